@@ -1,0 +1,260 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Dialog that shows a single level-up at a time and repeats until no team member has enough
+/// experience, then goes on to the screen that suits the mode.
+/// </summary>
+public class dialoglevelup : DefenseRPG2
+{
+    string mode;
+
+    //スライドインのフラグ
+    private bool isshow;
+
+    //スライドアウトのフラグ
+    private bool ishide;
+
+    //タッチ許可のフラグ
+    private bool istouch;
+
+    // Use this for initialization
+    void Start()
+    {
+        base.Start();
+
+        //スライドインのフラグ
+        isshow = false;
+
+        //スライドアウトのフラグ
+        ishide = false;
+
+        //タッチ許可のフラグ
+        istouch = false;
+    }
+
+    public void init(string mode)
+    {
+        this.mode = mode;
+
+        // Raising a level happens inside this check, so each call applies at most one level-up.
+        bool checklevelup = levelupChardata();
+
+        if (checklevelup)
+        {
+            // Starts at zero scale so Update can grow the dialog into view.
+            this.gameObject.GetComponent<RectTransform>().localScale = new Vector3(0, 0, 0);
+            this.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 0, 0);
+
+            isshow = true;
+        }
+        else
+        {
+
+            // The mode string decides where to go next: "trainingchar", "trainingjoint" and
+            // "dungeonreturn" are the only values handled, and any other leaves the dialog hidden
+            // with nothing opened.
+            if (mode == "trainingchar")
+            {
+                //トレーニング
+                GameObject getobject = mm.menuchar;
+                // Without a level-up this goes to "training", while after a level-up it goes to
+                // "training2".
+                getobject.GetComponent<menuchar>().init("training");
+
+                //ダイアログ画面を削除
+                unload();
+            }
+
+            if (mode == "trainingjoint")
+            {
+                //トレーニング3
+                GameObject getobject = mm.menubuild;
+                getobject.GetComponent<menubuild>().init();
+
+                //ダイアログ画面を削除
+                unload();
+            }
+
+            if (mode == "dungeonreturn")
+            {
+                //引退アラート
+                GameObject getobject = mm.dialogretire;
+                getobject.GetComponent<dialogretire>().init();
+
+                //ダイアログ画面を削除
+                unload();
+            }
+        }
+    }
+
+    void unload()
+    {
+        //前面画像を透過状態にする
+        mm.dialogfilter_w.SetActive(false);
+
+        this.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480, 0, 0);
+
+        //サイズ調整
+        this.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        isshow = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (istouch)
+        {
+            // Touch is accepted only after the grow animation has ended, so a tap during that
+            // animation is ignored.
+            if (Input.GetMouseButtonUp(0))
+            {
+                //スライドアウトモードに変更
+                istouch = false;
+                ishide = true;
+            }
+        }
+
+        //アニメーション
+        if (isshow)
+        {
+            // Grows at 5 per second, so it takes about 0.2 s, and spins at 2700 degrees per
+            // second, about 1.5 turns; the angle is set back to 0 at the end.
+            if (this.gameObject.GetComponent<RectTransform>().localScale.x >= 1.000f)
+            {
+                //スライドインモードを終了
+                isshow = false;
+
+                //タッチ処理を許可
+                istouch = true;
+
+                //角度を補正
+                Vector3 temp;
+                temp = this.gameObject.GetComponent<RectTransform>().eulerAngles;
+                temp.z = 0;
+                this.gameObject.GetComponent<RectTransform>().eulerAngles = temp;
+            }
+            else
+            {
+                Vector3 temp;
+                temp = this.gameObject.GetComponent<RectTransform>().localScale;
+                temp.x += 5f * Time.deltaTime;
+                temp.y += 5f * Time.deltaTime;
+
+                // Both axes are clamped together so a frame that overshoots ends at exactly 1.
+                if (temp.x >= 1f || temp.y >= 1f)
+                {
+                    temp.x = 1f;
+                    temp.y = 1f;
+                }
+
+                this.gameObject.GetComponent<RectTransform>().localScale = temp;
+
+                Vector3 temp2;
+                temp2 = this.gameObject.GetComponent<RectTransform>().eulerAngles;
+                temp2.z += 2700f * Time.deltaTime;
+                this.gameObject.GetComponent<RectTransform>().eulerAngles = temp2;
+            }
+        }
+
+        if (ishide)
+        {
+            //サイズを0にする
+            this.gameObject.GetComponent<RectTransform>().localScale = new Vector3(0, 0, 0);
+
+            ishide = false;
+
+            //レベルアップの確認
+            if (levelupChardata())
+            {
+                isshow = true;
+            }
+            else
+            {
+                if (mode == "trainingchar")
+                {
+                    //トレーニング2
+                    GameObject getobject = mm.menuchar;
+                    getobject.GetComponent<menuchar>().init("training2");
+
+                    //ダイアログ画面を削除
+                    unload();
+                }
+
+                if (mode == "trainingjoint")
+                {
+                    //トレーニング3
+                    GameObject getobject = mm.menubuild;
+                    getobject.GetComponent<menubuild>().init();
+
+                    //ダイアログ画面を削除
+                    unload();
+                }
+
+                if (mode == "dungeonreturn")
+                {
+                    //引退アラート
+                    GameObject getobject = mm.dialogretire;
+                    getobject.GetComponent<dialogretire>().init();
+
+                    //ダイアログ画面を削除
+                    unload();
+                }
+
+            }
+        }
+    }
+
+    //キャラクターのレベルアップ
+    private bool levelupChardata()
+    {
+        foreach (CharDataField p in gm.playData.getTeamData().Values)
+        {
+            if (p != null)
+            {
+                if (p.exp >= p.getNextExp())
+                {
+                    if (p.dungeonstatus == -1)
+                    {
+                        p.upLevel();
+
+                        JobDataField tempjobdata = gm.getFindJobData(p.job);
+                        transform.FindChild("Info/Capa/Image").GetComponent<Image>().sprite =
+                            (Sprite)Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[0];
+                        transform.FindChild("Info/Capa/TextName").GetComponent<Text>().text = p.getName();
+                        transform.FindChild("Info/Capa/TextJob").GetComponent<Text>().text = tempjobdata.name[gm.language];
+                        transform.FindChild("Info/Capa/TextAge").GetComponent<Text>().text = gm.getTextData("age1") + p.age + gm.getTextData("age2");
+                        transform.FindChild("Info/Capa/TextLevel1").GetComponent<Text>().text = "" + p.oldleve;
+                        // Index 5 of capa is shown as SP and 0 to 3 as STR, DEX, INT and SPR; the
+                        // old values are the stats from before upLevel.
+                        transform.FindChild("Info/Capa/TextSp1").GetComponent<Text>().text = "" + p.oldcapa[5];
+                        transform.FindChild("Info/Capa/TextStr1").GetComponent<Text>().text = "" + p.oldcapa[0];
+                        transform.FindChild("Info/Capa/TextDex1").GetComponent<Text>().text = "" + p.oldcapa[1];
+                        transform.FindChild("Info/Capa/TextInt1").GetComponent<Text>().text = "" + p.oldcapa[2];
+                        transform.FindChild("Info/Capa/TextSpr1").GetComponent<Text>().text = "" + p.oldcapa[3];
+                        transform.FindChild("Info/Capa/TextLevel2").GetComponent<Text>().text = "" + p.level;
+                        transform.FindChild("Info/Capa/TextSp2").GetComponent<Text>().text = "" + p.capa[5] + "(+" + (p.capa[5] - p.oldcapa[5]) + ")";
+                        transform.FindChild("Info/Capa/TextStr2").GetComponent<Text>().text = "" + p.capa[0] + "(+" + (p.capa[0] - p.oldcapa[0]) + ")";
+                        transform.FindChild("Info/Capa/TextDex2").GetComponent<Text>().text = "" + p.capa[1] + "(+" + (p.capa[1] - p.oldcapa[1]) + ")";
+                        transform.FindChild("Info/Capa/TextInt2").GetComponent<Text>().text = "" + p.capa[2] + "(+" + (p.capa[2] - p.oldcapa[2]) + ")";
+                        transform.FindChild("Info/Capa/TextSpr2").GetComponent<Text>().text = "" + p.capa[3] + "(+" + (p.capa[3] - p.oldcapa[3]) + ")";
+
+                        if (p.isnewskill)
+                        {
+                            transform.FindChild("Info/Capa/TextNewskill").GetComponent<Text>().text = gm.getTextData("newskill");
+                        }
+                        else
+                        {
+                            transform.FindChild("Info/Capa/TextNewskill").GetComponent<Text>().text = "";
+                        }
+
+                        return true;
+                    }
+                }
+            }
+
+        }
+
+        return false;
+    }
+}

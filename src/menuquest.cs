@@ -1,0 +1,435 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+using System.Collections.Generic;
+
+public class menuquest:DefenseRPG2
+{
+	private bool isshow;
+	private bool ishide;
+
+	private bool istouch;
+	private string geniusid;
+
+	private int gold;
+	private int unloadmode;
+
+	private GameObject panelaccept;
+	private GameObject panelresult;
+	private GameObject panelpay;
+
+	// Use this for initialization
+	void Start()
+	{
+		base.Start();
+		this.isshow = false;
+		this.ishide = false;
+
+		this.istouch = false;
+	}
+
+	public void init(string mode)
+	{
+		this.panelaccept = base.transform.FindChild("Panelaccept").gameObject;
+		this.panelaccept.SetActive(false);
+		this.panelresult = base.transform.FindChild("Panelresult").gameObject;
+		this.panelresult.SetActive(false);
+		this.panelpay = base.transform.FindChild("Alert/Panelpay").gameObject;
+		this.panelpay.SetActive(false);
+		// Start collapsed vertically so Update can grow the panel open once isshow is set. Accept
+		// mode sets it at once; result mode waits for showResult.
+		base.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 0f, 1f);
+		base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, 0f, 0f);
+		base.transform.FindChild("Alert/ImageCiv").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
+		base.transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
+		base.transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
+		base.transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = string.Empty;
+		base.transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = string.Empty;
+		base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
+		base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = string.Empty;
+		if (mode == "accept")
+		{
+			if (this.gm.playData.quest.id == "QUEST-RECRUIT1")
+			{
+				// The first sprite of the character sheet is used as the portrait.
+				base.transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + this.gm.playData.returnteam.image + "_" + this.gm.playData.returnteam.sex)[0];
+				base.transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = this.gm.playData.quest.name[this.gm.language];
+				base.transform.FindChild("Alert/Textquest").GetComponent<Text>().text = this.gm.getTextData("seniorteam1") + this.gm.playData.returnteam.getName() + this.gm.getTextData("seniorteam2");
+				base.transform.FindChild("Alert/Textquest").GetComponent<Text>().text += this.gm.playData.quest.text[this.gm.language];
+			}
+			else
+			{
+				// A fixed frame of the quest giver's sheet is used, so the sheet must have at
+				// least eight sprites.
+				base.transform.FindChild("Alert/ImageCiv").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + this.gm.playData.quest.image)[7];
+				base.transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = this.gm.playData.quest.name[this.gm.language];
+				base.transform.FindChild("Alert/Textquest").GetComponent<Text>().text = this.gm.playData.quest.text[this.gm.language];
+			}
+			this.panelaccept.SetActive(true);
+			this.isshow = true;
+		}
+		if (mode == "result")
+		{
+			string text = string.Empty;
+			string text2 = string.Empty;
+			string text3 = string.Empty;
+			// Reset on every result. Item upgrades never set gold, so they pay 0 in showResult.
+			this.gold = 0;
+			if (this.gm.playData.quest.id == "QUEST-ITEMPOWERUP")
+			{
+				ItemDataField findDepotData = this.gm.playData.getFindDepotData(this.gm.selectitemid);
+				base.transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Icon/Item/" + findDepotData.icon);
+				// The roll is 0 to 99, which gives 10% for +3, 20% for +2, 50% for +1 and 20% for
+				// a failure. The displayed value is the new total pow, not the increment.
+				int num = UnityEngine.Random.Range(0, 100);
+				if (num < 10)
+				{
+					findDepotData.pow += 3;
+					text = this.gm.getTextData("powerupsuccess3");
+					text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + findDepotData.pow + this.gm.getTextData("questpowerup2");
+					text3 = "questsuccess";
+				}
+				else if (num < 30)
+				{
+					findDepotData.pow += 2;
+					text = this.gm.getTextData("powerupsuccess2");
+					text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + findDepotData.pow + this.gm.getTextData("questpowerup2");
+					text3 = "questsuccess";
+				}
+				else if (num < 80)
+				{
+					findDepotData.pow++;
+					text = this.gm.getTextData("powerupsuccess1");
+					text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + findDepotData.pow + this.gm.getTextData("questpowerup2");
+					text3 = "questsuccess";
+				}
+				else
+				{
+					text = this.gm.getTextData("powerupfail");
+					// A failure resets pow to 0. When it is already 0, a separate message is shown
+					// instead of "+0".
+					if (findDepotData.pow == 0)
+					{
+						text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup3");
+					}
+					else
+					{
+						findDepotData.pow = 0;
+						text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + findDepotData.pow + this.gm.getTextData("questpowerup2");
+					}
+					text3 = "questfail";
+				}
+			}
+			else
+			{
+				CharDataField findTeamData = this.gm.playData.getFindTeamData(this.gm.selectcharid);
+				base.transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + findTeamData.image + "_" + findTeamData.sex)[0];
+				int num = UnityEngine.Random.Range(0, 100);
+				if (num < this.gm.playData.quest.successrate)
+				{
+					text = this.gm.getTextData("kakko1") + this.gm.playData.quest.name[this.gm.language] + this.gm.getTextData("kakko2") + " " + this.gm.getTextData("questsuccess");
+					text2 = this.gm.playData.quest.textsuccess[this.gm.language];
+					text3 = "questsuccess";
+					// The reward scales with fame. For example, quest gold 50 and fame 3 pay 150
+					// G.
+					this.gold = this.gm.playData.quest.gold * this.gm.playData.fame;
+					base.transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = this.gm.getTextData("questpay") + " " + this.gold.ToString() + " G";
+					bool flag = false;
+					int i = 0;
+					while (i < 4)
+					{
+						if (this.gm.playData.quest.upcapa[i] > 0)
+						{
+							// upcapa is stored in hundredths and rounded up. A value of 150 adds 2
+							// and a value of 1 still adds 1. Only the first four entries are read.
+							findTeamData.capa[i] += Mathf.CeilToInt((float)this.gm.playData.quest.upcapa[i] * 0.01f);
+							flag = true;
+						}
+						i++;
+					}
+					if (flag)
+					{
+						base.transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questcapaup");
+					}
+					int num2 = 0;
+					int num3 = -1;
+					// Index 0 enables a 50% trait roll. Index 2 names a trait to remove and index
+					// 1 one to add, with -1 meaning none. Removal is tried first, so at most one
+					// trait changes per quest.
+					if (this.gm.playData.quest.successresult[0] > 0 && UnityEngine.Random.Range(0, 100) < 50)
+					{
+						// Removal applies only if the member has the trait, and adding applies
+						// only if the member lacks it. Otherwise nothing changes and no trait line
+						// is shown.
+						if (this.gm.playData.quest.successresult[2] > -1 && findTeamData.special[this.gm.playData.quest.successresult[2]] != 0)
+						{
+							findTeamData.special[this.gm.playData.quest.successresult[2]] = 0;
+							num2 = 1;
+							num3 = this.gm.playData.quest.successresult[2];
+						}
+						else if (this.gm.playData.quest.successresult[1] > -1 && findTeamData.special[this.gm.playData.quest.successresult[1]] == 0)
+						{
+							findTeamData.special[this.gm.playData.quest.successresult[1]] = 1;
+							num2 = 2;
+							num3 = this.gm.playData.quest.successresult[1];
+						}
+					}
+					if (num2 == 1)
+					{
+						SpecialDataTable specialDataTable = new SpecialDataTable();
+						// The sprite index is the same trait index used for the special array and
+						// SpecialDataTable, so the sheet order must match the table.
+						base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num3];
+						base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable.field[num3].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
+					}
+					else if (num2 == 2)
+					{
+						SpecialDataTable specialDataTable2 = new SpecialDataTable();
+						base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num3];
+						base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable2.field[num3].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
+					}
+				}
+				else
+				{
+					text = this.gm.getTextData("kakko1") + this.gm.playData.quest.name[this.gm.language] + this.gm.getTextData("kakko2") + " " + this.gm.getTextData("questfail");
+					text2 = this.gm.playData.quest.textfail[this.gm.language];
+					text3 = "questfail";
+					base.transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = this.gm.getTextData("questnopay");
+					base.transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questcapanoup");
+					int num4 = 0;
+					int num5 = -1;
+					// Same rules as on success, driven by failresult instead of successresult.
+					if (this.gm.playData.quest.failresult[0] > 0 && UnityEngine.Random.Range(0, 100) < 50)
+					{
+						if (this.gm.playData.quest.failresult[2] > -1 && findTeamData.special[this.gm.playData.quest.failresult[2]] != 0)
+						{
+							findTeamData.special[this.gm.playData.quest.failresult[2]] = 0;
+							num4 = 1;
+							num5 = this.gm.playData.quest.failresult[2];
+						}
+						else if (this.gm.playData.quest.failresult[1] > -1 && findTeamData.special[this.gm.playData.quest.failresult[1]] == 0)
+						{
+							findTeamData.special[this.gm.playData.quest.failresult[1]] = 1;
+							num4 = 2;
+							num5 = this.gm.playData.quest.failresult[1];
+						}
+					}
+					if (num4 == 1)
+					{
+						SpecialDataTable specialDataTable3 = new SpecialDataTable();
+						base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num5];
+						base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable3.field[num5].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
+					}
+					else if (num4 == 2)
+					{
+						SpecialDataTable specialDataTable4 = new SpecialDataTable();
+						base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num5];
+						base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable4.field[num5].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
+					}
+				}
+			}
+			base.transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = text;
+			base.transform.FindChild("Alert/Textquest").GetComponent<Text>().text = text2;
+			this.panelresult.SetActive(true);
+			this.panelpay.SetActive(true);
+			if (text3 == "questsuccess")
+			{
+				base.transform.FindChild("Panelresult/ButtonCheck/Text").GetComponent<Text>().text = this.gm.getTextData("goodjob");
+			}
+			else
+			{
+				base.transform.FindChild("Panelresult/ButtonCheck/Text").GetComponent<Text>().text = this.gm.getTextData("badjob");
+			}
+			// The sound name doubles as the outcome flag passed to showResult.
+			base.StartCoroutine(this.showResult(text3));
+		}
+	}
+
+	private IEnumerator showResult(string sound)
+	{
+		// In result mode the panel stays collapsed for 4 seconds before it opens. The reward is
+		// paid and the quest cleared before saveAuto, so the save already holds the payout and no
+		// pending quest.
+		yield return new WaitForSeconds(4f);
+		this.gm.SendMessage("playSE", sound);
+		this.gm.playData.incMoney(this.gold);
+		this.gm.playData.quest = null;
+		this.gm.saveAuto();
+		this.isshow = true;
+	}
+
+	private void unload()
+	{
+		// Moving to x 480 takes the panel off screen, and the scale is restored so the next init
+		// starts from a known state.
+		base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f, 0f, 0f);
+		base.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+		this.istouch = false;
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+		if (this.isshow)
+		{
+			// Opening runs at 5 scale units per second, about 0.2 s from 0, and is clamped at 1.
+			// Input is accepted only after the panel is fully open.
+			if (base.gameObject.GetComponent<RectTransform>().localScale.y >= 1f)
+			{
+				this.isshow = false;
+				this.istouch = true;
+			}
+			else
+			{
+				Vector3 localScale = base.gameObject.GetComponent<RectTransform>().localScale;
+				localScale.y += 5f * Time.deltaTime;
+				if (localScale.y > 1f)
+				{
+					localScale.y = 1f;
+				}
+				base.gameObject.GetComponent<RectTransform>().localScale = localScale;
+			}
+		}
+		if (this.ishide)
+		{
+			// The shrink is not clamped, so y may go slightly below 0 before this branch runs.
+			// unloadmode then picks the screen to return to. Any other value leaves the panel
+			// collapsed in place.
+			if (base.gameObject.GetComponent<RectTransform>().localScale.y <= 0f)
+			{
+				this.ishide = false;
+				if (this.unloadmode == 0)
+				{
+					GameObject.Find("town").GetComponent<town>().showBuild();
+					this.mm.menutown.GetComponent<menutown>().init();
+					this.unload();
+				}
+				else if (this.unloadmode == 1)
+				{
+					this.mm.menuitem.GetComponent<menuitem>().init("quest");
+					this.unload();
+				}
+				else if (this.unloadmode == 2)
+				{
+					this.mm.menuchar.GetComponent<menuchar>().init("quest");
+					this.unload();
+				}
+				else if (this.unloadmode == 3)
+				{
+					// geniusid was set when the recruit was added, so the team screen opens on the
+					// new member.
+					this.gm.selectcharid = this.geniusid;
+					this.mm.menuchar.GetComponent<menuchar>().init("checkteam2");
+					this.unload();
+				}
+			}
+			else
+			{
+				Vector3 localScale2 = base.gameObject.GetComponent<RectTransform>().localScale;
+				localScale2.y -= 5f * Time.deltaTime;
+				base.gameObject.GetComponent<RectTransform>().localScale = localScale2;
+			}
+		}
+	}
+
+	private void actionOk()
+	{
+		this.gm.SendMessage("playSE", "click");
+		// RECRUIT0 must match exactly, while RECRUIT1 is found as a substring. Both are checked
+		// before the ITEM and TEAM substrings, so a recruit id never falls through to them.
+		if (this.gm.playData.quest.id == "QUEST-RECRUIT0")
+		{
+			// Both guards return before anything changes, so the quest stays pending and the panel
+			// stays open.
+			if (this.gm.playData.getTeamDataNum() >= this.gm.playData.getMaxteamNum())
+			{
+				this.mm.dialogalert.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), this.gm.getTextData("alert_shortguildlevel"), string.Empty, "error");
+				return;
+			}
+			// Total team members may not exceed population minus 100.
+			if (this.gm.playData.getTotalTeamMember() > this.gm.playData.getPopulation() - 100)
+			{
+				this.mm.dialogalert.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), this.gm.getTextData("alert_shortpopulation"), string.Empty, "error");
+				return;
+			}
+			CharDataField charDataField = new CharDataField();
+			JobDataField[] schoolJob = this.gm.playData.getSchoolJob();
+			charDataField.createNewchar(schoolJob[UnityEngine.Random.Range(0, schoolJob.Length)].id, true);
+			int totalBuildLevel = this.gm.playData.getTotalBuildLevel("training");
+			// Each training building level gives one level-up. Setting exp to the next threshold
+			// makes each upLevel call succeed.
+			for (int i = 0; i < totalBuildLevel; i++)
+			{
+				charDataField.exp = charDataField.getNextExp();
+				charDataField.upLevel();
+			}
+			// The clone is what joins the team. It is set to 100 max HP and full HP.
+			CharDataField charDataField2 = charDataField.clone();
+			charDataField2.setMaxhp(100);
+			charDataField2.setHp(100);
+			this.geniusid = this.gm.playData.addTeamData(charDataField2);
+			Sprite sprite = Resources.LoadAll<Sprite>("Image/char/" + charDataField2.image + "_" + charDataField2.sex)[0];
+			string info = charDataField2.getName() + this.gm.getTextData("alert_newteam");
+			this.mm.dialogalert.GetComponent<dialogalert>().init(sprite, info, string.Empty, "newteam");
+			this.gm.playData.quest = null;
+			this.unloadmode = 3;
+		}
+		else if (this.gm.playData.quest.id.IndexOf("QUEST-RECRUIT1") > -1)
+		{
+			if (this.gm.playData.getTeamDataNum() >= this.gm.playData.getMaxteamNum())
+			{
+				this.mm.dialogalert.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), this.gm.getTextData("alert_shortguildlevel"), string.Empty, "error");
+				return;
+			}
+			if (this.gm.playData.getTotalTeamMember() > this.gm.playData.getPopulation() - 100)
+			{
+				this.mm.dialogalert.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), this.gm.getTextData("alert_shortpopulation"), string.Empty, "error");
+				return;
+			}
+			// A clone of returnteam is added, not returnteam itself.
+			CharDataField charDataField3 = this.gm.playData.returnteam.clone();
+			// The returning member leaves the retired list, so it is not held both as retired and
+			// active.
+			this.gm.playData.retiredata.Remove(charDataField3.id);
+			charDataField3.setMaxhp(100);
+			charDataField3.setHp(100);
+			this.geniusid = this.gm.playData.addTeamData(charDataField3);
+			Sprite sprite2 = Resources.LoadAll<Sprite>("Image/char/" + charDataField3.image + "_" + charDataField3.sex)[0];
+			string info2 = charDataField3.getName() + this.gm.getTextData("alert_newteam");
+			this.mm.dialogalert.GetComponent<dialogalert>().init(sprite2, info2, string.Empty, "newteam");
+			this.gm.playData.quest = null;
+			this.unloadmode = 3;
+		}
+		else
+		{
+			// ITEM is checked before TEAM. An id with neither keeps the previous unloadmode.
+			if (this.gm.playData.quest.id.IndexOf("ITEM") > -1)
+			{
+				this.unloadmode = 1;
+			}
+			else if (this.gm.playData.quest.id.IndexOf("TEAM") > -1)
+			{
+				this.unloadmode = 2;
+			}
+		}
+		this.ishide = true;
+	}
+
+	private void actionCancel()
+	{
+		this.gm.SendMessage("playSE", "cancel");
+		this.unloadmode = 0;
+		this.ishide = true;
+	}
+
+	private void actionCheck()
+	{
+		this.gm.SendMessage("playSE", "click");
+		// The town buildings are shown here before the hide starts. Mode 0 shows them again once
+		// the panel has closed.
+		GameObject.Find("town").GetComponent<town>().showBuild();
+		this.unloadmode = 0;
+		this.ishide = true;
+	}
+
+}
