@@ -1043,7 +1043,7 @@ public class menuchar : DefenseRPG2
                     // If the roll against dex loses to the roll against disco, gold is 90–110% of
                     // the base amount. Otherwise it is 190–210%, so df.gold 100 gives about 90–110
                     // or 190–210.
-                    if (Random.Range(0, selectdata.getDex()) < Random.Range(0, df.disco))
+                    if (Random.Range(0, selectdata.getDex(0)) < Random.Range(0, df.disco))
                     {
                         selectdata.dungeongold = (int)Random.Range(df.gold * 0.9f, df.gold * 1.1f);
                     }
@@ -1058,7 +1058,7 @@ public class menuchar : DefenseRPG2
                     // tier is raised. With rare 5 it is ceil(2.5)-1 = 2, so only items with drop 3
                     // to 5 qualify. If the roll wins, droprare is -1 and every tier up to rare
                     // qualifies.
-                    if (Random.Range(0, selectdata.getItl()) < Random.Range(0, df.judg))
+                    if (Random.Range(0, selectdata.getItl(0)) < Random.Range(0, df.judg))
                     {
                         //悪鑑定のとき下限は許容限界
                         droprare = Mathf.CeilToInt(df.rare / 2.0f) - 1;
@@ -1245,15 +1245,15 @@ public class menuchar : DefenseRPG2
         Vector2 vector = transform.FindChild("Info/Capa/Exp/bar").GetComponent<RectTransform>().sizeDelta;
         vector.x = 136 * percent;
         transform.FindChild("Info/Capa/Exp/bar").GetComponent<RectTransform>().sizeDelta = vector;
-        transform.FindChild("Info/Capa/TextAt").GetComponent<Text>().text = string.Empty + selectchardata.getAt1() + "-" + selectchardata.getAt2();
-        transform.FindChild("Info/Capa/TextDf").GetComponent<Text>().text = string.Empty + selectchardata.getDf();
+        transform.FindChild("Info/Capa/TextAt").GetComponent<Text>().text = string.Empty + selectchardata.getAt1(0) + "-" + selectchardata.getAt2(0);
+        transform.FindChild("Info/Capa/TextDf").GetComponent<Text>().text = string.Empty + selectchardata.getDf(0);
 
         transform.FindChild("Info/Capa/TextHp").GetComponent<Text>().text = string.Empty + selectchardata.getHp() + " / " + selectchardata.getMaxhp();
         transform.FindChild("Info/Capa/TextSp").GetComponent<Text>().text = string.Empty + selectchardata.getSp() + " / " + selectchardata.getMaxsp();
-        transform.FindChild("Info/Capa/TextStr").GetComponent<Text>().text = string.Empty + selectchardata.getStr();
-        transform.FindChild("Info/Capa/TextDex").GetComponent<Text>().text = string.Empty + selectchardata.getDex();
-        transform.FindChild("Info/Capa/TextInt").GetComponent<Text>().text = string.Empty + selectchardata.getItl();
-        transform.FindChild("Info/Capa/TextSpr").GetComponent<Text>().text = string.Empty + selectchardata.getSpr();
+        transform.FindChild("Info/Capa/TextStr").GetComponent<Text>().text = string.Empty + selectchardata.getStr(0);
+        transform.FindChild("Info/Capa/TextDex").GetComponent<Text>().text = string.Empty + selectchardata.getDex(0);
+        transform.FindChild("Info/Capa/TextInt").GetComponent<Text>().text = string.Empty + selectchardata.getItl(0);
+        transform.FindChild("Info/Capa/TextSpr").GetComponent<Text>().text = string.Empty + selectchardata.getSpr(0);
 
         //特殊リストとステータスでそれぞれの最大数まで回す
         for (int i = 0; i < 9; i++)

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The typed commands of the start, one a line: send, tap, gui, wait, show and # comments. Every
+/// command runs at least one frame.
+/// </summary>
+public static class Commands
+{
+    public static void Run(TextReader input, TextWriter output)
+    {
+        string line;
+        while ((line = input.ReadLine()) != null) Execute(line, output);
+    }
+
+    public static void Execute(string line, TextWriter output)
+    {
+        string text = line.Trim();
+        if (text.Length == 0 || text.StartsWith("#")) return;
+        string[] words = text.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+        switch (words[0])
+        {
+            case "send":
+                GameObject target = Find(words[1], output);
+                if (target != null) target.SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
+                Engine.Step();
+                break;
+            case "tap":
+                Engine.Tap(words.Length > 1 ? Find(words[1], output) : null);
+                Engine.Step();
+                Engine.Step();
+                break;
+            case "gui":
+                Engine.ClickGUI(text.Substring(4).Trim());
+                Engine.Step();
+                break;
+            case "wait":
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "show":
+                Engine.Step();
+                Show(words.Length > 1 ? Find(words[1], output) : null, output);
+                break;
+            default:
+                output.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+    }
+
+    /// <summary>"@path" is that object; anything else goes as text (SendMessage converts it to the method's type).</summary>
+    static object Argument(string word)
+    {
+        return word.StartsWith("@") ? GameObject.Find(word.Substring(1)) : (object)word;
+    }
+
+    static GameObject Find(string path, TextWriter output)
+    {
+        GameObject obj = GameObject.Find(path);
+        if (obj == null) output.WriteLine("no active object at " + path);
+        return obj;
+    }
+
+    /// <summary>The screen: the texts of active objects (panels moved off-screen left out), then the IMGUI labels.</summary>
+    public static void Show(GameObject under, TextWriter output)
+    {
+        var lines = new List<string>();
+        if (under != null) Collect(under, under.name, lines);
+        else foreach (var root in Engine.Roots.ToArray()) Collect(root, root.name, lines);
+        foreach (var label in Engine.GuiLabels) lines.Add("[gui] " + label);
+        foreach (var l in lines) output.WriteLine(l);
+    }
+
+    static void Collect(GameObject obj, string path, List<string> lines)
+    {
+        if (!obj.activeSelf || obj.GetComponent<RectTransform>().anchoredPosition.x >= 480) return;
+        foreach (var t in obj.GetComponents<Text>())
+            if (t.enabled && t.text.Length > 0) lines.Add(path + ": " + t.text.Replace("\n", " / "));
+        foreach (Transform child in obj.transform) Collect(child.gameObject, path + "/" + child.name, lines);
+    }
+}
