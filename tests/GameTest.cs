@@ -35,6 +35,17 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
+    /// <summary>Boots, then starts a new game in slot 1 at that difficulty (actionDifficulty1..3 give 0..2).</summary>
+    protected void NewGame(int difficulty = 1)
+    {
+        Run("wait 10\n" +
+            "send UIManager/MenuData init @title\n" +
+            "send UIManager/MenuData click 0\n" +
+            "send UIManager/DialogNewgame actionOk\n" +
+            "send UIManager/DialogDifficulty actionDifficulty" + (difficulty + 1) + "\n" +
+            "wait 1");
+    }
+
     protected void Run(string script)
     {
         foreach (var line in script.Split('\n')) Commands.Execute(line, output);

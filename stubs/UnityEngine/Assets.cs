@@ -28,8 +28,9 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>How many sprites a sheet holds: enough for every index the scripts use.</summary>
-        const int SheetLength = 64;
+        /// <summary>How many sprites a sheet holds: enough for every index the scripts use; an
+        /// effect's flipbook has at most ten frames.</summary>
+        static int SheetLength(string path) { return path.StartsWith("Image/effect/", StringComparison.OrdinalIgnoreCase) ? 10 : 64; }
 
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -61,7 +62,7 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            return Enumerable.Range(0, SheetLength).Select(i => { var t = (T)Load(path, typeof(T)); t.name += "_" + i; return t; }).ToArray();
+            return Enumerable.Range(0, SheetLength(path)).Select(i => { var t = (T)Load(path, typeof(T)); t.name += "_" + i; return t; }).ToArray();
         }
 
         /// <summary>Paths are case-insensitive; any extension.</summary>

@@ -14,7 +14,7 @@ namespace UnityEngine
         /// <summary>Playing from Play until the clip's length has passed (for ever when looping).</summary>
         public bool isPlaying
         {
-            get { return startedAt >= 0 && (loop || (clip != null && Time.time < startedAt + clip.length)); }
+            get { return startedAt >= 0 && (loop || (clip is not null && Time.time < startedAt + clip.length)); }
         }
     }
 

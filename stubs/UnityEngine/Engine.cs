@@ -43,7 +43,7 @@ namespace UnityEngine
         /// <summary>Takes the object out of the scene and makes Resources.Load&lt;GameObject&gt;("Prefab/" + name) return it.</summary>
         public static void RegisterPrefab(GameObject obj)
         {
-            if (obj.transform.parent != null) obj.transform.parent.children.Remove(obj.transform);
+            if (obj.transform.parent is not null) obj.transform.parent.children.Remove(obj.transform);
             obj.transform.parentRef = null;
             roots.Remove(obj);
             prefabs["Prefab/" + obj.name] = obj;
@@ -74,7 +74,7 @@ namespace UnityEngine
             {
                 GameObject target = taps.Dequeue();
                 mouseDown = true;
-                tapped = target == null ? null : target.GetComponent<BoxCollider2D>();
+                tapped = target is null ? null : target.GetComponent<BoxCollider2D>();
             }
 
             List<MonoBehaviour> active;
@@ -111,7 +111,7 @@ namespace UnityEngine
             if (o is GameObject go)
             {
                 if (go.destroyed) return;
-                if (go.transform.parentRef != null) go.transform.parentRef.children.Remove(go.transform);
+                if (go.transform.parentRef is not null) go.transform.parentRef.children.Remove(go.transform);
                 else roots.Remove(go);
                 MarkDestroyed(go);
             }
@@ -228,7 +228,7 @@ namespace UnityEngine
             t.position = st.position; t.localPosition = st.localPosition; t.localScale = st.localScale; t.eulerAngles = st.eulerAngles;
             ((RectTransform)t).anchoredPosition = ((RectTransform)st).anchoredPosition;
             ((RectTransform)t).sizeDelta = ((RectTransform)st).sizeDelta;
-            if (parent != null) { t.parentRef = parent; parent.children.Add(t); }
+            if (parent is not null) { t.parentRef = parent; parent.children.Add(t); }
             foreach (var c in src.components)
             {
                 if (c is Transform || c.destroyed) continue;

@@ -77,7 +77,7 @@ namespace UnityEngine
         public bool activeSelf { get { return selfActive; } }
         public bool activeInHierarchy
         {
-            get { return selfActive && (transform.parentRef == null ? Engine.roots.Contains(this) : transform.parentRef.gameObject.activeInHierarchy); }
+            get { return selfActive && (transform.parentRef is null ? Engine.roots.Contains(this) : transform.parentRef.gameObject.activeInHierarchy); }
         }
 
         public void SetActive(bool value)
@@ -143,9 +143,9 @@ namespace UnityEngine
             foreach (var root in Engine.roots.ToArray())
             {
                 first = FindActive(root, parts[0]);
-                if (first != null) break;
+                if (first is not null) break;
             }
-            if (first == null) return null;
+            if (first is null) return null;
             return parts.Length == 1 ? first : first.transform.Find(parts[1]).gameObject;
         }
 
@@ -156,7 +156,7 @@ namespace UnityEngine
             foreach (var child in obj.transform.children.ToArray())
             {
                 var found = FindActive(child.gameObject, name);
-                if (found != null) return found;
+                if (found is not null) return found;
             }
             return null;
         }
@@ -167,7 +167,7 @@ namespace UnityEngine
         internal GameObject owner;
         internal void Attach(GameObject go) { owner = go; }
 
-        internal override bool IsAlive { get { return !destroyed && owner != null && !owner.destroyed; } }
+        internal override bool IsAlive { get { return !destroyed && owner is not null && !owner.destroyed; } }
 
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
@@ -253,10 +253,10 @@ namespace UnityEngine
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             bool wasInScene = gameObject.activeInHierarchy;
-            if (parentRef != null) parentRef.children.Remove(this);
+            if (parentRef is not null) parentRef.children.Remove(this);
             else Engine.roots.Remove(gameObject);
             parentRef = newParent;
-            if (newParent != null) newParent.children.Add(this);
+            if (newParent is not null) newParent.children.Add(this);
             else Engine.roots.Add(gameObject);
             if (!wasInScene && gameObject.activeInHierarchy) Engine.AwakeTree(gameObject);
         }
@@ -269,7 +269,7 @@ namespace UnityEngine
             {
                 Transform next = t.children.FirstOrDefault(c => c.name == part && !c.owner.placeholder && !c.owner.destroyed)
                     ?? t.children.FirstOrDefault(c => c.name == part && !c.owner.destroyed);
-                if (next == null)
+                if (next is null)
                 {
                     var go = new GameObject(part, false) { placeholder = true };
                     go.transform.parentRef = t;
