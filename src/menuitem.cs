@@ -108,7 +108,7 @@ public class menuitem : DefenseRPG2 {
 			}			
 		}else if (mode == "orb") {
 			btn_orb.SetActive(true);
-			if(gm.playData.tutorial == 2 && gm.playData.tutorial_job == 1){
+			if(gm.playData.tutorial == 2 && gm.playData.tutorial_orb == 1){
 				mm.tutorial.GetComponent<tutorialManager>().init("orb");
 			}				
 		}else if (mode == "quest"){
