@@ -27,7 +27,7 @@ public static class Commands
         {
             case "send":
                 GameObject target = Find(words[1], output);
-                if (target != null) target.SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
+                if (target is not null) target.SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
                 Engine.Step();
                 break;
             case "tap":
@@ -61,7 +61,7 @@ public static class Commands
     static GameObject Find(string path, TextWriter output)
     {
         GameObject obj = GameObject.Find(path);
-        if (obj == null) output.WriteLine("no active object at " + path);
+        if (obj is null) output.WriteLine("no active object at " + path);
         return obj;
     }
 
@@ -69,7 +69,7 @@ public static class Commands
     public static void Show(GameObject under, TextWriter output)
     {
         var lines = new List<string>();
-        if (under != null) Collect(under, under.name, lines);
+        if (under is not null) Collect(under, under.name, lines);
         else foreach (var root in Engine.Roots.ToArray()) Collect(root, root.name, lines);
         foreach (var label in Engine.GuiLabels) lines.Add("[gui] " + label);
         foreach (var l in lines) output.WriteLine(l);
