@@ -523,11 +523,11 @@ public class PlayData {
 		return allskillpoint - skillpoint;
 	}
 	/// <summary>
-	/// Takes one level from each skill in turn. If more points are asked for than are spent, the
-	/// loop never ends.
+	/// Takes one level from each skill in turn, until the points left unspent cover the points
+	/// removed.
 	/// </summary>
 	public void delSkillPowPoint(int point) {
-		int num = point;
+		int num = point - getSkillPowPoint();
 		while(true) {
 			foreach (SkillLevelData skilllv in skillleveldata.Values) {
 				if (num > 0) {

@@ -129,6 +129,10 @@ public class menubuild : DefenseRPG2
 	// ===================================
 	private void initGate ()
 	{
+		// ボタン初期化
+		foreach (Transform child in transform.FindChild ("ScrollView/Vertical")) {
+			Destroy (child.gameObject);
+		}
 		if (gm.playData.tutorial == 2 && gm.playData.tutorial_wall == 1) {
 			mm.tutorial.GetComponent<tutorialManager> ().init ("wall");
 		}
@@ -487,10 +491,8 @@ public class menubuild : DefenseRPG2
 			gm.playData.castledata.setHp (gm.playData.castledata.getMaxhp ());
 			infocaption [0].text = gm.getTextData ("wall");
 			infotext [0].text = gm.playData.castledata.getHp () + " / " + gm.playData.castledata.getMaxhp ();
-			// After repair the list is rebuilt by initBuild, which reads buildid with "build"
-			// removed and parses it; for a wall id this parse does not yield a building number, so
-			// the wall info set just above is what the player sees only if initBuild completes.
-			initBuild ();
+			// After repair the wall's list is rebuilt, so the repair button shows the new cost.
+			initGate ();
 		}
 
 		// 潜入を行った場合

@@ -435,7 +435,7 @@ public class town : DefenseRPG2 {
         // 難易度2で襲撃があった場合は増えない
         int increasepeople = 0;
         // Population grows unless there was an intrusion on difficulty 2.
-        if(intrusion == 0 || gm.diffuculty != 2)
+        if(intrusion == 0 || gm.playData.difficulty != 2)
         {
             // The integer maximum is exclusive. For example, 2 farm levels give 3 to 9 people, and
             // with no farms the range collapses to 1.
@@ -499,7 +499,7 @@ public class town : DefenseRPG2 {
         }
         // アイテムのロスト
         int lost = 0;
-        if (gm.diffuculty != 0)
+        if (gm.playData.difficulty != 0)
         {
             // When difficulty is not 0, one random unequipped depot item is lost per intrusion.
             // The candidate list is rebuilt each pass because the deletion changes the depot.

@@ -75,10 +75,10 @@ namespace UnityEngine
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
-        /// <summary>max exclusive; bounds given the wrong way round are swapped.</summary>
+        /// <summary>min inclusive, max exclusive; with min above max, from min down to just above max.</summary>
         public static int Range(int min, int max)
         {
-            if (min > max) { int t = min; min = max; max = t; }
+            if (min > max) return rng.Next(max + 1, min + 1);
             return min == max ? min : rng.Next(min, max);
         }
 
