@@ -1235,9 +1235,8 @@ public class battleManager : MonoBehaviour {
 			}
 		}
 		if (infostr.IndexOf("robot") > -1) {
-			// Robot objects sit under a team object, and 1 is added to its index to match
-			// sortiestatus.
-			int num = int.Parse(infoobj.transform.parent.name.Replace("team", string.Empty)) + 1;
+			// Robot objects sit under a team object, whose index is the member's sortiestatus.
+			int num = int.Parse(infoobj.transform.parent.name.Replace("team", string.Empty));
 			foreach (CharDataField mychardata in gm.playData.getTeamData().Values) {
 				if (mychardata != null && mychardata.sortiestatus == num && mychardata.robot != null && mychardata.robot.battlestatus > -1) {
 					chardata = mychardata.robot;

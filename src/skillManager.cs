@@ -108,11 +108,11 @@ public class skillManager : MonoBehaviour {
 		StartCoroutine(bm.showEnemy(string.Empty));
 		yield return new WaitForSeconds(0.5f);
 		
-		// When the next turn should start, this waits frame by frame until no "EffectSkill" object
+		// When the next turn should start, this waits frame by frame until no "effectskill" object
 		// remains, so the turn never begins while an effect is still playing.
 		while(isnextturn)
 		{
-			if ( GameObject.Find("EffectSkill") == null )
+			if ( GameObject.Find("effectskill") == null )
 			{
 				bm.startBattle();
 				isnextturn = false;
