@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -113,5 +114,25 @@ public class TitleTests : GameTest
         gm.SendMessage("stopBGM");
         Engine.Step();
         Assert.False(GameObject.Find("BGM"));
+    }
+
+    [Fact]
+    public void AGameSavedDuringARaidContinuesInTheBattle()
+    {
+        NewGame();
+        gm.playData.raidturn = 0;
+        Run("send UIManager/Tutorial actionCancel\nsend UIManager/MenuTown nextTurn\nwait 9");
+        string[] enemies = gm.playData.enemyid;
+        Run("send UIManager/MenuBattle showSetting\nsend UIManager/MenuSetting saveData");
+
+        Restart();
+        Run("wait 10\nsend UIManager/MenuData init @title\nsend UIManager/MenuData click 0\nwait 5");
+        Assert.Equal("battle", gm.gameMode);
+        Assert.True(GameObject.Find("battle"));
+        Assert.False(GameObject.Find("town"));
+        Assert.False(GameObject.Find("title"));
+        Assert.Equal(enemies, gm.playData.enemydata.Select(e => e == null ? "" : e.id));
+        Assert.Equal(0, X(ui.menubattle));
+        Assert.Empty(exceptions);
     }
 }
