@@ -225,7 +225,7 @@ namespace UnityEngine
             var t = go.transform;
             var st = src.transform;
             map[st] = t;
-            t.position = st.position; t.localPosition = st.localPosition; t.localScale = st.localScale; t.eulerAngles = st.eulerAngles;
+            t.position = st.position; t.localScale = st.localScale; t.eulerAngles = st.eulerAngles;
             ((RectTransform)t).anchoredPosition = ((RectTransform)st).anchoredPosition;
             ((RectTransform)t).sizeDelta = ((RectTransform)st).sizeDelta;
             if (parent is not null) { t.parentRef = parent; parent.children.Add(t); }

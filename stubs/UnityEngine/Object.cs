@@ -59,7 +59,6 @@ namespace UnityEngine
         internal bool placeholder;
         private readonly Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool inScene)
         {
@@ -238,7 +237,6 @@ namespace UnityEngine
         internal Transform parentRef;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 position;
-        public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Vector3 eulerAngles;
 
@@ -246,11 +244,8 @@ namespace UnityEngine
 
         public Transform parent { get { return parentRef; } set { SetParent(value); } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        public void SetParent(Transform newParent)
         {
             bool wasInScene = gameObject.activeInHierarchy;
             if (parentRef is not null) parentRef.children.Remove(this);

@@ -53,7 +53,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(message + "", string.Empty, LogType.Log); }
-        public static void LogWarning(object message) { Write(message + "", string.Empty, LogType.Warning); }
         public static void LogError(object message) { Write(message + "", string.Empty, LogType.Error); }
         public static void LogException(Exception e) { Write(e.GetType().Name + ": " + e.Message, e.StackTrace ?? string.Empty, LogType.Exception); }
 
