@@ -7,8 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The typed commands of the start, one a line: send, tap, gui, wait, show and # comments. Every
-/// command runs at least one frame.
+/// The typed commands of the start, one a line: send, tap, set, gui, wait, show and # comments.
+/// Every command runs at least one frame.
 /// </summary>
 public static class Commands
 {
@@ -31,8 +31,17 @@ public static class Commands
                 Engine.Step();
                 break;
             case "tap":
-                Engine.Tap(words.Length > 1 ? Find(words[1], output) : null);
+                GameObject tapped = words.Length > 1 ? Find(words[1], output) : null;
+                if (words.Length == 1 || tapped is not null)
+                {
+                    Engine.Tap(tapped);
+                    Engine.Step();
+                }
                 Engine.Step();
+                break;
+            case "set":
+                GameObject widget = Find(words[1], output);
+                if (widget is not null) Set(widget, string.Join(" ", words.Skip(2)));
                 Engine.Step();
                 break;
             case "gui":
@@ -44,7 +53,8 @@ public static class Commands
                 break;
             case "show":
                 Engine.Step();
-                Show(words.Length > 1 ? Find(words[1], output) : null, output);
+                GameObject under = words.Length > 1 ? Find(words[1], output) : null;
+                if (words.Length == 1 || under is not null) Show(under, output);
                 break;
             default:
                 output.WriteLine("unknown command: " + words[0]);
@@ -56,6 +66,14 @@ public static class Commands
     static object Argument(string word)
     {
         return word.StartsWith("@") ? GameObject.Find(word.Substring(1)) : (object)word;
+    }
+
+    /// <summary>What a touch does: a Toggle turns on or off, a Slider takes a number, an InputField a text.</summary>
+    static void Set(GameObject widget, string value)
+    {
+        foreach (var toggle in widget.GetComponents<Toggle>()) toggle.isOn = value == "on" || value == "true";
+        foreach (var slider in widget.GetComponents<Slider>()) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+        foreach (var field in widget.GetComponents<InputField>()) field.text = value;
     }
 
     static GameObject Find(string path, TextWriter output)

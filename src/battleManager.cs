@@ -682,10 +682,14 @@ public class battleManager : MonoBehaviour {
 				// Defeat handling only applies to enemies still marked in battle; the undead flag
 				// above lifts HP to 1 first so they survive.
 				if (gm.playData.enemydata[i].battlestatus > -1 && gm.playData.enemydata[i].getHp() < 1) {
-					// LASTBOSS1 is replaced in place by a fresh LASTBOSS2 clone without awarding
-					// gold or exp.
+					// LASTBOSS1 is taken out of the battle and replaced in place by a fresh LASTBOSS2
+					// clone without awarding gold or exp.
 					if (gm.playData.enemydata[i].id == "LASTBOSS1") {
 						// 第一形態がやられたので第２形態に移行
+						gm.playData.enemydata[i].setHp(0);
+						gm.playData.enemydata[i].resetStatus ();
+						gm.playData.enemydata[i].statusdown[0] = -1;
+						gm.playData.enemydata[i].battlestatus = -1;
 						CharDataTable ct = new CharDataTable();
 						gm.playData.enemydata[i] = ct.getEnemydata("LASTBOSS2", gm.playData.fame, gm.playData.difficulty).clone();
 						gm.playData.enemydata[i].obj = "enemy"+i;

@@ -190,6 +190,8 @@ public class menubuild : DefenseRPG2
 			infotext [1].text = "" + gm.playData.getTotalTeamMember ();
 			infocaption [2].text = gm.getTextData ("itemnum");
 			infotext [2].text = gm.playData.getItemNum () + " / " + gm.playData.getDepotableNum ();
+			gm.selectitemid = "";
+			gm.selectcategoryid = "all";
 		}
 		if (builddata.id == "house") {
 			// 幽霊屋敷
@@ -254,8 +256,8 @@ public class menubuild : DefenseRPG2
 			infotext [0].text = "" + itemnum;
 			infocaption [1].text = gm.getTextData ("itemnum");
 			infotext [1].text = gm.playData.getItemNum () + " / " + gm.playData.getDepotableNum ();
-			// The shop and depot clear the selected item and set the category to "all" so the item
-			// menus they open begin unfiltered.
+			// The shop, depot, guild and workshop clear the selected item and set the category to
+			// "all" so the item menus they open begin unfiltered.
 			gm.selectitemid = "";
 			gm.selectcategoryid = "all";
 		}
@@ -284,6 +286,8 @@ public class menubuild : DefenseRPG2
 			initButton ("icon_remodeling", "remodeling", "", true, "remodeling");
 			initButton ("icon_dissolution", "dissolution", "", true, "dissolution");
 			initButton ("icon_powerup", "powerup", "", true, "powerup");
+			gm.selectitemid = "";
+			gm.selectcategoryid = "all";
 
 			initButton ("icon_build", "buildlevelup", "" + builddattable.getCostRebuild (builddata), true, "rebuild");
 		}

@@ -53,11 +53,9 @@ public class DebugTests : GameTest
         Run("send UIManager/MenuCheat init\nsend UIManager/MenuCheat upMoney\nsend UIManager/MenuCheat upMoney\n" +
             "send UIManager/MenuCheat upPeople\nsend UIManager/MenuCheat upLevel\nsend UIManager/MenuCheat upAge");
         Assert.Contains("FAME/Label: FAME 1", Screen("UIManager/MenuCheat"));
-        Field<Slider>("FAME").value = 12.7f;
+        Run("set UIManager/MenuCheat/Info/FAME 12.7\nset UIManager/MenuCheat/Info/Freebuild on\nset UIManager/MenuCheat/Info/ENEMY0 LASTBOSS1");
         Field<Slider>("ENCOUNT").value = 3;
-        Field<Toggle>("Freebuild").isOn = true;
         Field<Toggle>("Noencount").isOn = true;
-        Field<InputField>("ENEMY0").text = "LASTBOSS1";
         Field<InputField>("ENEMY1").text = "NOPE";
         Field<InputField>("QUEST").text = "QUEST-RECRUIT0";
         gm.playData.money = 100;

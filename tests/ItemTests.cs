@@ -215,6 +215,36 @@ public class ItemTests : GameTest
     }
 
     [Fact]
+    public void GuildItemsBeginUnchosenAndUnfilteredAfterASaleOrEquipping()
+    {
+        Open("guild", 1, "blacksmith");
+        string potion = Add("ITEM-POTION"), dagger = Add("WEP-DAGGER"), shield = Add("SHIELD-BUCKLER");
+        Run("send UIManager/MenuBuild click checkitem\nwait 1\nsend UIManager/MenuItem/ScrollView/Vertical/Button_" + potion + " click" +
+            "\nsend UIManager/MenuItem actionSell\nwait 1\nsend UIManager/MenuItem back\nwait 1\nsend UIManager/MenuBuild click checkitem\nwait 1");
+        Assert.Null(Item(potion));
+        Assert.Empty(exceptions);
+
+        Run("send UIManager/MenuItem back\nwait 1\nsend UIManager/MenuBuild click equipteam\nwait 1\nsend UIManager/MenuChar click 0\n" +
+            "send UIManager/MenuChar actionEquipment\nwait 1\nsend UIManager/MenuEquip actionShields\nwait 1\nsend UIManager/MenuEquip back\nwait 1\n" +
+            "send UIManager/MenuChar back\nwait 1\nsend UIManager/MenuBuild click checkitem\nwait 1");
+        Assert.Contains("Button_" + dagger + "/", Menu);
+        Assert.Contains("Button_" + shield + "/", Menu);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void WorkshopItemChosenInRemodelIsNotDissolvedFromDissolution()
+    {
+        Open("factory", 1);
+        string dagger = Add("WEP-DAGGER");
+        Run("send UIManager/MenuBuild click remodeling\nwait 1\nsend UIManager/MenuItem click " + dagger + "\nsend UIManager/MenuItem back\nwait 1\n" +
+            "send UIManager/MenuBuild click dissolution\nwait 1\nsend UIManager/MenuItem actionDissolution");
+        Assert.NotNull(Item(dagger));
+        Assert.Contains("Choose an item first.", Alert);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
     public void OrbTutorialFollowsItsOwnFlag()
     {
         Open("factory", 1);

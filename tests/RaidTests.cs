@@ -305,8 +305,10 @@ public class RaidTests : GameTest
         Sortie(0, hunter, "Forward");
         Run("send UIManager/MenuSortie back");
         foreach (var enemy in gm.playData.enemydata) enemy.setHp(1);
+        var first = gm.playData.enemydata[0];
         Fight(() => gm.playData.enemydata[0].id == "LASTBOSS2");
         Assert.Equal(3, gm.playData.bossmode);
+        Assert.Equal(-1, first.battlestatus);
         gm.playData.enemydata[0].setHp(1);
         Fight(() => GameObject.Find("ending"));
         Assert.True(GameObject.Find("ending"));

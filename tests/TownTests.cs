@@ -206,7 +206,9 @@ public class TownTests : GameTest
         Assert.True(leveled.getHp() > 1);
         Assert.Equal(old.maxage, old.age);
         Assert.NotEmpty(gm.playData.skillleveldata);
-        Assert.Contains("Population  +", ui.dialogrepot.transform.Find("Alert/Text").GetComponent<Text>().text);
+        Assert.Contains("DialogReport/Alert/Text: Population  +", Screen());
+        Run("tap Nope\nwait 1");
+        Assert.Contains("DialogReport/Alert/Text", Screen());
         Assert.Contains("Spring", Screen("town"));
 
         Run("tap\nwait 1");

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: the built-in components the scripts use (audio, animation,
 // sprites, camera, 2D colliders). They keep their state; nothing is drawn or heard.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -23,7 +25,14 @@ namespace UnityEngine
         /// <summary>The state last asked for.</summary>
         public string state;
 
-        public void Play(string stateName) { state = stateName; }
+        /// <summary>Clips that move the object, as the scene set them up: state name, where the clip leaves it.</summary>
+        public Dictionary<string, Vector2> moves = new Dictionary<string, Vector2>();
+
+        public void Play(string stateName)
+        {
+            state = stateName;
+            if (moves.TryGetValue(stateName, out Vector2 to)) gameObject.GetComponent<RectTransform>().anchoredPosition = to;
+        }
     }
 
     public class SpriteRenderer : Component
