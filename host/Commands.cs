@@ -76,9 +76,13 @@ public static class Commands
         foreach (var field in widget.GetComponents<InputField>()) field.text = value;
     }
 
+    /// <summary>As Unity's GameObject.Find: an active object at each part of the path (parts made by the scripts' own lookups count), or null; nothing is made on the way.</summary>
     static GameObject Find(string path, TextWriter output)
     {
-        GameObject obj = GameObject.Find(path);
+        string[] parts = path.Split('/');
+        GameObject obj = GameObject.Find(parts[0]);
+        foreach (string part in parts.Skip(1))
+            obj = obj?.transform.Cast<Transform>().Select(c => c.gameObject).Where(c => c.name == part && c.activeSelf).OrderBy(c => c == null).FirstOrDefault();
         if (obj is null) output.WriteLine("no active object at " + path);
         return obj;
     }

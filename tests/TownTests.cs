@@ -207,7 +207,7 @@ public class TownTests : GameTest
         Assert.Equal(old.maxage, old.age);
         Assert.NotEmpty(gm.playData.skillleveldata);
         Assert.Contains("DialogReport/Alert/Text: Population  +", Screen());
-        Run("tap Nope\nwait 1");
+        Run("tap UIManager/DialogReprot\nwait 1");
         Assert.Contains("DialogReport/Alert/Text", Screen());
         Assert.Contains("Spring", Screen("town"));
 
