@@ -352,7 +352,7 @@ public class CharDataField {
 		for( int i=0; i<equipment.Length; i++ ){
 			at += getEquip( i ).getAt2();
 		}
-		return at + getStr(mode);
+		return at + getItl(mode);
 	}
 
 	/// <summary>

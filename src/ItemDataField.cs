@@ -409,7 +409,7 @@ public class ItemDataField
             ItemDataField tmp = getGm().getFindItemData(orb[i]);
             if (tmp != null)
             {
-                if (tmp.resist2 > -1)
+                if (tmp.resist2 > -1 && tmp.resist2 != 99)
                 {
                     resistStatus[tmp.resist2] = 2;
                 }
@@ -424,7 +424,7 @@ public class ItemDataField
             ItemDataField tmp = getGm().getFindItemData(natureorb[i]);
             if (tmp != null)
             {
-                if (tmp.resist2 > -1)
+                if (tmp.resist2 > -1 && tmp.resist2 != 99)
                 {
                     resistStatus[tmp.resist2] = 2;
                 }

@@ -1014,9 +1014,11 @@ public class battleManager : MonoBehaviour {
 		// Starts at -1 so one attack item with no bonuses gives atnum plus the skill's num, less
 		// one.
 		int actionnum = -1;						// 使用スキル数取得
+		int[] itemnum = new int[commandchar.equipment.Length];
 		for (int i=0; i<commandchar.equipment.Length; i++) {
 			ItemDataField item = commandchar.getEquip(i);
 			if (item.atskill != "NONE") {
+				itemnum[i] = -actionnum;
 				actionnum += item.atnum;
 				// 複数回攻撃の数分足す
 				actionnum += gm.getFindSkillData (item.atskill).num;
@@ -1051,11 +1053,12 @@ public class battleManager : MonoBehaviour {
 					// プレイヤーの場合レベル回攻撃できる
 					actionnum = commandchar.level;
 				}
+				itemnum[i] += actionnum;
 			}
 		}
 		
-		// The array must have at least one slot per hit; every attack item fills the same slots
-		// 0..actionnum-1, so a later item overwrites an earlier one.
+		// The array must have at least one slot per hit; each attack item fills the next slots, as
+		// many as it added to actionnum, so the last one loses the slot of the -1 start.
 		useskill = new UseSkillData[actionnum];	// 攻撃回数の数
 		int nownum = 0;
 		for (int i=0; i<commandchar.equipment.Length; i++) {
@@ -1128,7 +1131,7 @@ public class battleManager : MonoBehaviour {
 						}
 					}
 				}
-				for (int j=0; j<actionnum; j++) {	// 攻撃回数分だけ攻撃スキルを記憶する
+				for (int j=nownum; j<actionnum && j<nownum+itemnum[i]; j++) {	// 攻撃回数分だけ攻撃スキルを記憶する
 					useskill[j] = us.clone ();
 					useskill [j].targetchar = getTargetChar (useskill [j].skilldata.target);
 					// Rampage targets the whole group; a reminder, checked last, overrides it with
@@ -1142,6 +1145,7 @@ public class battleManager : MonoBehaviour {
 						useskill [j].targetchar = getTargetChar ("ENEMYR");
 					}
 				}
+				nownum += itemnum[i];
 			}
 		}
 		StartCoroutine (sm.loadSkill (useskill, true));

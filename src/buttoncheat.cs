@@ -26,6 +26,7 @@ public class buttoncheat : DefenseRPG2 {
 	/// </summary>
 	void touchcheat(){
 		if (counttouch == 0) {
+			StopAllCoroutines ();
 			StartCoroutine (countTime ());
 		}
 		counttouch++;

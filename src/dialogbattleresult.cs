@@ -110,6 +110,7 @@ public class dialogbattleresult : DefenseRPG2 {
             gm.playData.raidturn = Random.Range(6,10);
             // Every enemy that is left counts toward intrusion, which is handed to the town on
             // return.
+            intrusion = 0;
             for (int i = 0; i < gm.playData.enemydata.Length;i++){
                 if(gm.playData.enemydata[i] != null){
                     intrusion++;

@@ -81,6 +81,8 @@ public class dialogretirecheck : DefenseRPG2 {
 
 	//パーティ解散
 	private void actionDisband () {
+		if (!istouch) return;
+		istouch = false;
 		gm.SendMessage ("playSE", "retire");
 		gm.playData.getFindTeamData (gm.selectcharid).setDisarm ();
 		gm.playData.delTeamData (gm.selectcharid);
@@ -91,6 +93,8 @@ public class dialogretirecheck : DefenseRPG2 {
 
 	//キャンセルアクション
 	private void actionCancel () {
+		if (!istouch) return;
+		istouch = false;
 		gm.SendMessage ("playSE", "cancel");
 		unloadmode = 1;
 		ishide = true;

@@ -232,6 +232,11 @@ public class menuchar : DefenseRPG2
                     buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                     num++;
 
+                    if (gm.selectcharid == teamdic.id)
+                    {
+                        gm.selectbutton = buttonlist;
+                        buttonlist.transform.GetComponent<Image>().color = new Color(0, 1, 0);
+                    }
                     yield return null;
                 }
             }
@@ -428,6 +433,11 @@ public class menuchar : DefenseRPG2
                     buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                     num++;
 
+                    if (gm.selectcharid == teamdic.id)
+                    {
+                        gm.selectbutton = buttonlist;
+                        buttonlist.transform.GetComponent<Image>().color = new Color(0, 1, 0);
+                    }
                     yield return null;
                 }
             }
@@ -658,8 +668,8 @@ public class menuchar : DefenseRPG2
         selectdata.setHp(gm.playData.getFindTeamData(gm.selectcharid).getMaxhp());
         
         StartCoroutine(showCharInfo());
-        // gm.selectbutton is only set in equipteam, equipbattle and buy while building the list,
-        // or by the button script. This line assumes it points at this member's button.
+        // gm.selectbutton is set for the chosen member while the list is built, or by the button
+        // script, so it points at this member's button.
         gm.selectbutton.GetComponent<buttonchar>().init(selectdata, string.Empty);
         panelmember.transform.FindChild("Population/TextPop").GetComponent<Text>().text = gm.playData.getTotalTeamMember() + " / " + gm.playData.getPopulation();
     }

@@ -57,6 +57,7 @@ public class menuequip : DefenseRPG2 {
 			gm.selectcategory.transform.GetComponent<Image> ().color = new Color (1, 0, 0);
 		}
 		//選択ボタン取得
+		StopAllCoroutines ();
 		StartCoroutine (showButton (true));
 		//情報取得
 		showCharInfo ();
@@ -109,6 +110,7 @@ public class menuequip : DefenseRPG2 {
 		}
 		gm.selectcategory = transform.FindChild ("ButtonWeapons").gameObject;
 		gm.selectcategory.transform.GetComponent<Image> ().color = new Color (1, 0, 0);
+		StopAllCoroutines ();
 		StartCoroutine (showButton (true));
 	}
 	//防具カテゴリへ
@@ -121,6 +123,7 @@ public class menuequip : DefenseRPG2 {
 		}
 		gm.selectcategory = transform.FindChild ("ButtonArmors").gameObject;
 		gm.selectcategory.transform.GetComponent<Image> ().color = new Color (1, 0, 0);
+		StopAllCoroutines ();
 		StartCoroutine (showButton (true));
 	}
 	//サブ武器カテゴリへ
@@ -133,6 +136,7 @@ public class menuequip : DefenseRPG2 {
 		}
 		gm.selectcategory = transform.FindChild ("ButtonShields").gameObject;
 		gm.selectcategory.transform.GetComponent<Image> ().color = new Color (1, 0, 0);
+		StopAllCoroutines ();
 		StartCoroutine (showButton (true));
 	}
 	//指カテゴリへ
@@ -145,6 +149,7 @@ public class menuequip : DefenseRPG2 {
 		}
 		gm.selectcategory = transform.FindChild ("ButtonRings").gameObject;
 		gm.selectcategory.transform.GetComponent<Image> ().color = new Color (1, 0, 0);
+		StopAllCoroutines ();
 		StartCoroutine (showButton (true));
 	}
 	//装備アクション

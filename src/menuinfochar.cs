@@ -60,6 +60,8 @@ public class menuinfochar : DefenseRPG2 {
 		}
 		//メニュー画面で確認するだけの場合は攻撃力や画像の処理を行う
 		if(this.gameObject.name == "MenuInfoChar"){
+			// Found again here, since init can run before Start.
+			this.expbar = this.transform.FindChild("Info/Capa/Exp").gameObject;
 			JobDataField jobdata = this.gm.getFindJobData (this.selectchardata.job);
 			// chartype 1 gets portrait, job, experience and age; other types get a blank portrait
 			// and no bar.

@@ -544,11 +544,10 @@ public class menuitem : DefenseRPG2 {
 			}
 			int num = 0;
 			foreach (ItemDataField itemdata in gm.getItemDataBase().Values) {
-				// Because && binds tighter than ||, gm.isFreeshop alone lists every database
-				// entry, including null ones, and the null entry then fails at itemdata.id.
-				// Without free shop, an item shows only when dep is above deplow and below shop
-				// and the character's job index has a positive value.
-				if(itemdata != null && itemdata.id.IndexOf(gm.selectcategoryid) > -1 && itemdata.shop != 0 && itemdata.dep > deplow && itemdata.dep < shop && itemdata.job [no] > 0 || gm.isFreeshop){
+				// gm.isFreeshop lists every item of the category. Without free shop, an item shows
+				// only when dep is above deplow and below shop and the character's job index has a
+				// positive value.
+				if(itemdata != null && itemdata.id.IndexOf(gm.selectcategoryid) > -1 && (itemdata.shop != 0 && itemdata.dep > deplow && itemdata.dep < shop && itemdata.job [no] > 0 || gm.isFreeshop)){
 					GameObject prefab = GameObject.Instantiate (buttonobj);
 					prefab.transform.SetParent(content.transform);
 					prefab.transform.localScale = new Vector3(1,1,1);
@@ -562,9 +561,9 @@ public class menuitem : DefenseRPG2 {
 		}else if (mode == "buyitem") {
 			int num = 0;
 			foreach (ItemDataField itemdata in gm.getItemDataBase().Values) {
-				// Same precedence as the equipment list: with gm.isFreeshop the ITEM filter and
-				// the shop level limit are skipped entirely.
-				if(itemdata != null && itemdata.id.IndexOf("ITEM") > -1 && itemdata.shop != 0 && itemdata.dep < gm.playData.getTotalBuildLevel ("shop") || gm.isFreeshop){
+				// As in the equipment list, gm.isFreeshop skips the shop level limit but keeps the
+				// ITEM filter.
+				if(itemdata != null && itemdata.id.IndexOf("ITEM") > -1 && (itemdata.shop != 0 && itemdata.dep < gm.playData.getTotalBuildLevel ("shop") || gm.isFreeshop)){
 					GameObject prefab = GameObject.Instantiate (buttonobj);
 					prefab.transform.SetParent(content.transform);
 					prefab.transform.localScale = new Vector3(1,1,1);

@@ -133,6 +133,10 @@ public class menuskill : DefenseRPG2 {
 		}
 	}
 	void actionUp(){
+		if (this.gm.selectskillid == string.Empty) {
+			this.mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_error"), this.gm.getTextData ("alert_notselectskill"), string.Empty, "error");
+			return;
+		}
 		// Needs at least one skill power point. This method never spends it, so any charge has to
 		// come from getSkillPowPoint's side.
 		if (this.gm.playData.getSkillPowPoint() < 1) {
@@ -197,9 +201,8 @@ public class menuskill : DefenseRPG2 {
 			if (this.mode == "labo" && setdata != null && this.gm.playData.getFindSkillLevelData (setdata.id) != null && setdata.num >0) {
 				this.setButton (setdata);
 			}
-			// Because && binds tighter than ||, isFreeskill lists every skill, including null
-			// entries, in any mode.
-			if (this.mode == "battle" && setdata != null && setdata.job [jobno] > 0 && setdata.job [jobno] <= charData.level || this.gm.isFreeskill) {
+			// In battle, isFreeskill lists every skill whatever the job and level.
+			if (this.mode == "battle" && setdata != null && (setdata.job [jobno] > 0 && setdata.job [jobno] <= charData.level || this.gm.isFreeskill)) {
 				this.setButton (setdata);
 			}
 		}

@@ -38,8 +38,8 @@ public class soundManager : MonoBehaviour {
     
     void setPlay(string bgmname,bool isloop) {
         // Asking for the track already playing is ignored, so the music does not restart from the
-        // beginning.
-        if (nowbgm == bgmname) {
+        // beginning; a track played once that has ended starts again.
+        if (nowbgm == bgmname && GameObject.Find("BGM").GetComponent<AudioSource>().isPlaying) {
             return;
         }
         

@@ -469,9 +469,9 @@ public class town : DefenseRPG2 {
             int decpeople = (int)(gm.playData.getPopulation() * (intrusion * 0.02f));
             int decpeme = gm.playData.getTeamDataNum() * 100;
             // This clamp is meant to leave at least 100 people for each team member.
-            if (gm.playData.getMaxpopulation() - decpeople < decpeme)
+            if (gm.playData.getPopulation() - decpeople < decpeme)
             {
-                decpeople = gm.playData.getMaxpopulation() - decpeme;
+                decpeople = gm.playData.getPopulation() - decpeme;
             }
             // The loss varies by ±10% and is taken from houses in order. A house that runs empty
             // passes the remainder on.

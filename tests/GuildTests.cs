@@ -72,12 +72,15 @@ public class GuildTests : GameTest
         Hire();
         var member = gm.playData.getTeamData().Values.First();
         member.statusdown[2] = 1;
+        member.capa[0] = 7;
+        member.capa[2] = 12;
         Run("send UIManager/MenuBuild click checkteam\nwait 1\n" +
             "send UIManager/MenuChar/ScrollView/Vertical/Button0 click\nwait 1");
 
         string info = Screen("UIManager/MenuChar/Info");
         Assert.Contains("TextName: " + member.getName(), info);
         Assert.Contains("TextStr: " + member.getStr(0), info);
+        Assert.Contains("TextAt: 9-17", info);    // bare hands 2-5, str 7, itl 12
         Assert.Contains("TextHp: 100 / 100", info);
         int special = System.Array.FindIndex(member.special, s => s != 0);
         var icon = GameObject.Find("UIManager/MenuChar/Info/Special/ImageSpecial0").GetComponent<button>();
@@ -131,14 +134,15 @@ public class GuildTests : GameTest
         gm.playData.getFindDepotData("0").equiper = "0";
         Run("send UIManager/MenuBuild click retireteam\nwait 1\n" +
             "send UIManager/MenuChar/ScrollView/Vertical/Button0 click\nwait 1\n" +
-            "send UIManager/MenuChar actionRetire\nwait 1");
+            "send UIManager/MenuChar actionRetire\nsend UIManager/DialogRetireCheck actionCancel\nwait 1");
         Assert.Equal(0, ui.dialogretirecheck.GetComponent<RectTransform>().anchoredPosition.x);
+        Assert.Equal(1, ui.dialogretirecheck.GetComponent<RectTransform>().localScale.y);
 
         Run("send UIManager/DialogRetireCheck actionCancel\nwait 1");
         Assert.Equal(480, ui.dialogretirecheck.GetComponent<RectTransform>().anchoredPosition.x);
         Assert.Equal(2, gm.playData.getTeamDataNum());
 
-        Run("send UIManager/MenuChar actionRetire\nwait 1\nsend UIManager/DialogRetireCheck actionDisband\nwait 1");
+        Run("send UIManager/MenuChar actionRetire\nwait 1\nsend UIManager/DialogRetireCheck actionDisband\nsend UIManager/DialogRetireCheck actionDisband\nwait 1");
         Assert.Null(gm.playData.getFindTeamData("0"));
         Assert.Equal(1, gm.playData.getTeamDataNum());
         Assert.Equal("-1", gm.playData.getFindDepotData("0").equiper);
@@ -187,6 +191,11 @@ public class GuildTests : GameTest
         Assert.Equal(new[] { "WEP-NONE", "SHIELD-NONE", "ARMOR-NONE", "RING-NONE" }, member.equipment);
         Assert.Equal("-1", gm.playData.getFindDepotData(shield).equiper);
         Assert.Contains("TextEquipName1: " + gm.getFindItemData("SHIELD-NONE").name[0], Screen("UIManager/MenuEquip/Info"));
+
+        // a category chosen while the weapons are still being listed lists only its own items
+        Run("send UIManager/MenuEquip actionWeapons\nsend UIManager/MenuEquip actionShields\nwait 1");
+        var list = GameObject.Find("UIManager/MenuEquip/ScrollView/Vertical").transform.Cast<Transform>();
+        Assert.Equal(new[] { "Button_SHIELD-NONE", "Button_" + shield }, list.Select(t => t.name));
         Assert.Empty(exceptions);
     }
 
@@ -267,7 +276,9 @@ public class GuildTests : GameTest
         Run("send UIManager/MenuBuild back\nwait 1\ntap town/BuildImage/build0\nwait 1");
         Assert.Contains("Text1: 2 pt", Screen("UIManager/MenuBuild/Info"));
 
-        Run("send UIManager/MenuBuild click research\nwait 1\n" +
+        Run("send UIManager/MenuBuild click research\nwait 1\nsend UIManager/MenuSkill actionUp\nwait 1");
+        Assert.Contains("Choose a skill first.", Alert);
+        Run("tap\nwait 1\n" +
             "send UIManager/MenuSkill/ScrollView/Vertical/Button_SKILL-DOUBLESLASH click\n" +
             "send UIManager/MenuSkill actionUp\nsend UIManager/MenuSkill actionUp\nwait 1");
         Assert.Equal(2, gm.playData.getFindSkillLevelData("SKILL-DOUBLESLASH").powerlv);

@@ -58,6 +58,13 @@ public class ItemTests : GameTest
 
         Run("send UIManager/MenuItem back\nwait 1\nsend UIManager/MenuChar click 1\nsend UIManager/MenuChar actionBuy");
         Assert.Contains("Button_SHIELD-BOOK1/", Menu);
+
+        // the free shop lifts the shop level and job limits, not the category
+        gm.isFreeshop = true;
+        Run("send UIManager/MenuItem actionRings");
+        Assert.Contains("Button_RING-GUARD/", Menu);
+        Assert.DoesNotContain("Button_WEP", Menu);
+        Assert.DoesNotContain("Button_ITEM", Menu);
         Assert.Empty(exceptions);
     }
 
@@ -98,6 +105,11 @@ public class ItemTests : GameTest
         Assert.Equal(money - 50, gm.playData.money);
         Assert.Equal("ITEM-POTION", Item("0").id);
         Assert.Contains("In stock 1", Menu);
+
+        gm.isFreeshop = true;
+        Run("send UIManager/MenuItem back\nwait 1\nsend UIManager/MenuBuild click buyitem\nwait 1");
+        Assert.Contains("Button_ITEM-ELIXIR/", Menu);
+        Assert.DoesNotContain("Button_WEP", Menu);
         Assert.Empty(exceptions);
     }
 

@@ -197,6 +197,38 @@ public class RaidTests : GameTest
     }
 
     [Fact]
+    public void AResistAllOrbWardsOffAStatusDown()
+    {
+        var hunter = Raid(false, "hunter")[0];
+        hunter.level = 10;
+        gm.getItemDataBase()["ORB-SLEEPGUARD"].resist2 = 99;
+        gm.getItemDataBase()[gm.playData.enemydata[1].equipment[2]].natureorb = new[] { "ORB-SLEEPGUARD" };
+        Sortie(0, hunter, "Forward");
+        Run("send UIManager/MenuSortie back");
+        NextCommand();
+        Run("send UIManager/MenuCommand actionSkill\nsend UIManager/MenuSkill click SKILL-WEAKEN\nsend UIManager/MenuSkill actionUse\ntap battle/enemy1\nwait 2");
+        Assert.Equal(0, gm.playData.enemydata[1].statusdown[6]);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void EachAttackItemStrikesItsOwnHits()
+    {
+        var hunter = Raid(false, "hunter")[0];
+        gm.getItemDataBase()["RING-POWER"].atskill = "AT-SWORD";
+        gm.getItemDataBase()["RING-POWER"].atnum = 1;
+        hunter.equipment[0] = gm.playData.addItem(gm.getFindItemData("WEP-BOW"));
+        hunter.equipment[3] = gm.playData.addItem(gm.getFindItemData("RING-POWER"));
+        Sortie(0, hunter, "Forward");
+        Run("send UIManager/MenuSortie back");
+        NextCommand();
+        Run("send UIManager/MenuCommand actionAttack\ntap battle/enemy2");
+        // atnum 1 + num 1 each, less the one of the -1 start
+        Assert.Equal(new[] { "AT-BOW", "AT-BOW", "AT-SWORD" }, bm.useskill.Select(u => u.skilldata.id));
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
     public void TapsOnTeamAndEnemiesOpenTheirInfoAndBackReturns()
     {
         var hunter = Raid(false, "hunter")[0];
@@ -275,6 +307,16 @@ public class RaidTests : GameTest
         Assert.Equal("town", gm.playData.scene);
         Assert.Equal(1, gm.playData.castledata.getHp());
         Assert.Single(gm.playData.getDepotData());
+        Assert.EndsWith(gm.getTextData("lostitem") + "  3", Text(ui.dialogrepot, "Alert/Text"));
+
+        // the next loss counts only its own intruders
+        for (int i = 0; i < 5; i++) gm.playData.addItem(gm.getFindItemData("ITEM-POTION"));
+        Run("tap\nwait 1\ntap\nwait 1\ntap\nwait 1\ntap\nwait 1");
+        gm.playData.raidturn = 0;
+        Run("send UIManager/MenuTown nextTurn\nwait 9");
+        Fight();
+        Run("wait 1\ntap\nwait 1");
+        Assert.Equal(3, gm.playData.getItemNum());
         Assert.EndsWith(gm.getTextData("lostitem") + "  3", Text(ui.dialogrepot, "Alert/Text"));
         Assert.Empty(exceptions);
     }
