@@ -37,14 +37,14 @@ public class soundManager : MonoBehaviour {
    
     
     void setPlay(string bgmname,bool isloop) {
+        GameObject obj = GameObject.Find("BGM");
         // Asking for the track already playing is ignored, so the music does not restart from the
         // beginning; a track played once that has ended starts again.
-        if (nowbgm == bgmname && GameObject.Find("BGM").GetComponent<AudioSource>().isPlaying) {
+        if (nowbgm == bgmname && obj.GetComponent<AudioSource>().isPlaying) {
             return;
         }
         
         
-        GameObject obj = GameObject.Find("BGM");
         // Only one object named BGM is kept; the old one is destroyed before the new one is
         // created.
         if (GameObject.Find("BGM") != null) {
