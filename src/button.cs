@@ -45,7 +45,7 @@ public class button : DefenseRPG2
                 // Parsing throws if anything other than digits is left after the prefix is
                 // removed.
                 int no = int.Parse(this.buttonid.Replace("special", string.Empty));
-                image = (Sprite)Resources.LoadAll<Sprite>("Image/icon/icon_special")[no];
+                image = Resources.LoadAll<Sprite>("Image/icon/icon_special")[no];
                 var dataTable = new SpecialDataTable();
                 alerttext = "\n\n" + dataTable.field[no].text[gm.language];
                 name = dataTable.field[no].name[gm.language];
@@ -53,7 +53,7 @@ public class button : DefenseRPG2
             if (this.buttonid.IndexOf("statusup") > -1)
             {
                 int no = int.Parse(this.buttonid.Replace("statusup", string.Empty));
-                image = (Sprite)Resources.LoadAll<Sprite>("Image/icon/icon_statusup")[no];
+                image = Resources.LoadAll<Sprite>("Image/icon/icon_statusup")[no];
                 var dataTable = new StatusupDataTable();
                 alerttext = "\n\n" + dataTable.field[no].text[gm.language];
                 name = dataTable.field[no].name[gm.language];
@@ -61,7 +61,7 @@ public class button : DefenseRPG2
             if (this.buttonid.IndexOf("statusdown") > -1)
             {
                 int no = int.Parse(this.buttonid.Replace("statusdown", string.Empty));
-                image = (Sprite)Resources.LoadAll<Sprite>("Image/icon/icon_statusdown")[no];
+                image = Resources.LoadAll<Sprite>("Image/icon/icon_statusdown")[no];
                 var dataTable = new StatusdownDataTable();
                 alerttext = "\n\n" + dataTable.field[no].text[gm.language];
                 name = dataTable.field[no].name[gm.language];
@@ -70,7 +70,7 @@ public class button : DefenseRPG2
             if (this.buttonid.IndexOf("ORB") > -1)
             {
                 var itemdata = gm.getFindItemData(this.buttonid);
-                image = (Sprite)Resources.Load<Sprite>("Image/Icon/Item/" + itemdata.icon);
+                image = Resources.Load<Sprite>("Image/Icon/Item/" + itemdata.icon);
                 alerttext = "\n\n" + itemdata.text[gm.language];
                 name = itemdata.name[gm.language];
             }

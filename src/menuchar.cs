@@ -140,7 +140,7 @@ public class menuchar : DefenseRPG2
             {
                 if (recruitdic != null && recruitdic.job == gm.selectjobid)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(recruitdic, string.Empty);
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -164,7 +164,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -190,7 +190,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -223,7 +223,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -257,7 +257,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, "age");
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -284,7 +284,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -346,7 +346,7 @@ public class menuchar : DefenseRPG2
 
                     if (teamdic != null)
                     {
-                        GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                        GameObject buttonlist = Instantiate(buttonobj);
                         buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
                         buttonlist.name = "Button" + num;
                         buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -373,7 +373,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, "training");
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -424,7 +424,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1 && teamdic.getHp() < teamdic.getMaxhp())
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -459,7 +459,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
@@ -489,7 +489,7 @@ public class menuchar : DefenseRPG2
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = (GameObject)Instantiate(buttonobj);
+                    GameObject buttonlist = Instantiate(buttonobj);
                     buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
                     buttonlist.name = "Button" + num;
                     buttonlist.GetComponent<button>().menuobject = gameObject;
