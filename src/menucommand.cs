@@ -29,7 +29,7 @@ public class menucommand : DefenseRPG2 {
     }
 
     public void init(){
-        base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f,0f,0f);
+        gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f,0f,0f);
         bm = GameObject.Find("battle").GetComponent<battleManager>();
         sm = GameObject.Find("battle").GetComponent<skillManager>();
 
@@ -79,7 +79,7 @@ public class menucommand : DefenseRPG2 {
     }
 
     private void unload(){
-        base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f,0f,0f);
+        gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f,0f,0f);
         istouch = false;
         panelbutton.SetActive(false);
     }
