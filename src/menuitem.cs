@@ -298,7 +298,6 @@ public class menuitem : DefenseRPG2 {
 	}
 	
 	private void sell(){
-		int num = 0;
 		bool isSelect = false;
 		bool isEquip = false;
 		bool isCanSell = false;
@@ -363,13 +362,12 @@ public class menuitem : DefenseRPG2 {
 			if(itemdata.usenum == 0){
 				gm.playData.delItem(gm.selectitemid);
 			}
-			SkillDataField skilldata1 = skilldata;
-			int usenum = skilldata1.num;
+			int usenum = skilldata.num;
 			// The skill runs num times, each time against a target from bm.getTargetChar.
 			UseSkillData[] useskilldata = new UseSkillData[usenum];		
 			for(int i=0; i<useskilldata.Length; i++) {
 				useskilldata[i] = new UseSkillData();
-				useskilldata[i].skilldata = skilldata1;
+				useskilldata[i].skilldata = skilldata;
 				useskilldata[i].targetchar = bm.getTargetChar(useskilldata[i].skilldata.target);
 			}
 			bm.isShowStatus2 = false;
@@ -542,7 +540,6 @@ public class menuitem : DefenseRPG2 {
 					deplow = -1;
 				}
 			}
-			int num = 0;
 			foreach (ItemDataField itemdata in gm.getItemDataBase().Values) {
 				// gm.isFreeshop lists every item of the category. Without free shop, an item shows
 				// only when dep is above deplow and below shop and the character's job index has a
@@ -555,11 +552,9 @@ public class menuitem : DefenseRPG2 {
 					prefab.name = "Button_"+itemdata.id;
 					prefab.GetComponent<button>().buttonid = itemdata.id;
 					prefab.GetComponent<button>().menuobject = this.gameObject;
-					num ++;
 				}
 			}
 		}else if (mode == "buyitem") {
-			int num = 0;
 			foreach (ItemDataField itemdata in gm.getItemDataBase().Values) {
 				// As in the equipment list, gm.isFreeshop skips the shop level limit but keeps the
 				// ITEM filter.
@@ -571,11 +566,9 @@ public class menuitem : DefenseRPG2 {
 					prefab.name = "Button_"+itemdata.id;
 					prefab.GetComponent<button>().buttonid = itemdata.id;
 					prefab.GetComponent<button>().menuobject = this.gameObject;
-					num ++;
 				}
 			}
 		}else{
-			int num = 0;
 			//アイテムを種類別にソート
 			List<ItemDataField> olditemdata = new List<ItemDataField>();
 			foreach (ItemDataField itemdata in gm.playData.getDepotData().Values) {
@@ -673,7 +666,6 @@ public class menuitem : DefenseRPG2 {
 					if(mode == "sell" || mode == "checkitem"){
 						prefab.GetComponent<button>().buttontype = "MULTI";
 					}
-					num ++;
 				}
 			}
 		}
