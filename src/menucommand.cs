@@ -40,29 +40,29 @@ public class menucommand : DefenseRPG2 {
         transform.FindChild("Name/Text").GetComponent<Text>().text = bm.commandchar.getName();
 
         //麻痺やら混乱やらやらせとくか
-        bool flag = true;
+        bool isnormal = true;
         // Only the first matching status applies, in this order: statusdown 2, 3, then 4. Status 4
         // always takes the commandConfuse branch, so the 10% roll after it never runs.
-        if(bm.commandchar.statusdown[2] != 0 && flag){ // 戦闘不能
-            flag = false;
+        if(bm.commandchar.statusdown[2] != 0 && isnormal){ // 戦闘不能
+            isnormal = false;
             statusdown = "TURN-FALLING";
             StartCoroutine(commandCantaction());
         }
-        if(bm.commandchar.statusdown[3] != 0 && flag){ // 睡眠
-            flag = false;
+        if(bm.commandchar.statusdown[3] != 0 && isnormal){ // 睡眠
+            isnormal = false;
             statusdown = "TURN-SLEEPING";
             StartCoroutine(commandCantaction());
         }
-        if(bm.commandchar.statusdown[4] != 0 && flag){ // 混乱
-            flag = false;
+        if(bm.commandchar.statusdown[4] != 0 && isnormal){ // 混乱
+            isnormal = false;
             StartCoroutine(commandConfuse());
         }
-        if(bm.commandchar.statusdown[4] != 0 && flag && UnityEngine.Random.Range(0,100) < 10){ // 混乱
-            flag = false;
+        if(bm.commandchar.statusdown[4] != 0 && isnormal && UnityEngine.Random.Range(0,100) < 10){ // 混乱
+            isnormal = false;
             StartCoroutine(commandSelfishness());
         }
 
-        if(flag){
+        if(isnormal){
             if(bm.commandchar.chartype != 1){
                 StartCoroutine(commandNpc());
             }else{
@@ -127,8 +127,8 @@ public class menucommand : DefenseRPG2 {
             int totalrate = 100;
             for(int i = 0;i < skillrate.Length;i++){
                 if(skillrate[i] > 0 && skillid == string.Empty){
-                    int no = UnityEngine.Random.Range(0,totalrate);
-                    if(skillrate[i] > no){
+                    int roll = UnityEngine.Random.Range(0,totalrate);
+                    if(skillrate[i] > roll){
                         if(gm.getFindSkillData(bm.commandchar.skill[i]) != null){
                             skillid = bm.commandchar.skill[i];
                         }
@@ -236,9 +236,9 @@ public class menucommand : DefenseRPG2 {
                         return;
                     }
                     Vector2 position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    Collider2D value = Physics2D.OverlapPoint(position);
-                    if(value){
-                        if(bm.showCharInfo(value.gameObject,"menucommand")){
+                    Collider2D hit = Physics2D.OverlapPoint(position);
+                    if(hit){
+                        if(bm.showCharInfo(hit.gameObject,"menucommand")){
                             unload();
                         }
                     }
@@ -250,15 +250,15 @@ public class menucommand : DefenseRPG2 {
     //各ボタン
     private void actionAttack(){
         gm.SendMessage("playSE","click");
-        bool flag = false;
+        bool hasenemyweapon = false;
         //敵攻撃用の武器がある
         for (int i = 0;i < bm.commandchar.equipment.Length;i++){
             SkillDataField skilldata = bm.commandchar.getEquip(i).getAtskill();
             if(skilldata != null && skilldata.target == "ENEMY"){
-                flag = true;
+                hasenemyweapon = true;
             }
         }
-        if(flag && bm.commandchar.statusup[30] == 0 && bm.commandchar.statusup[47] == 0){
+        if(hasenemyweapon && bm.commandchar.statusup[30] == 0 && bm.commandchar.statusup[47] == 0){
             mm.menutarget.GetComponent<menutarget>().init("attack");
             unload();
         }else{
