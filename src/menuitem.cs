@@ -271,7 +271,7 @@ public class menuitem : DefenseRPG2 {
 	
 	private void actionSell(){
 		//选中的确认
-		bool isbang = false;
+		bool hasorb = false;
 		GameObject vertical = this.transform.FindChild ("ScrollView/Vertical").gameObject;
 		
 		foreach (Transform child in vertical.transform) {
@@ -283,14 +283,14 @@ public class menuitem : DefenseRPG2 {
 				if(itemdata.equiper == "-1") {
 					for(int i=0; i<itemdata.orb.Length; i++){
 						if(itemdata.orb[i] != string.Empty){
-							isbang = true;
+							hasorb = true;
 						}
 					}
 				}
 			}
 		}
 		//賣出的配裝解除確認
-		if (isbang) {
+		if (hasorb) {
 			mm.dialogsellcheck.GetComponent<dialogsellcheck>().init();
 		}else{
 			this.sell();
@@ -384,14 +384,14 @@ public class menuitem : DefenseRPG2 {
 			return;
 		}
 		ItemDataField itemdata = gm.playData.getFindDepotData(gm.selectitemid);
-		int num = 0;
+		int orbnum = 0;
 		for(int i=0; i<itemdata.orb.Length; i++){
 			if(itemdata.orb[i] != string.Empty){
-				num++;
+				orbnum++;
 			}
 		}
 		// Sockets already full: remodelling stops once the filled count reaches maxorb.
-		if (itemdata.maxorb <= num) {
+		if (itemdata.maxorb <= orbnum) {
 			mm.dialogalert.GetComponent<dialogalert>().init(Resources.Load<Sprite> ("Image/icon/icon_error"), gm.getTextData("alert_cantmoreremodeling"), string.Empty, "error");
 			return;			
 		}
@@ -436,8 +436,8 @@ public class menuitem : DefenseRPG2 {
 			return;
 		}
 		
-		ItemDataField buildingdata = gm.playData.getFindDepotData(gm.selectremodeling);
-		if(gm.playData.getMoney() < buildingdata.getRemodelingCost()){
+		ItemDataField remodeldata = gm.playData.getFindDepotData(gm.selectremodeling);
+		if(gm.playData.getMoney() < remodeldata.getRemodelingCost()){
 			mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_error"), string.Empty, gm.getTextData ("alert_shortmoney"), "error");
 			return;			
 		}		
@@ -445,8 +445,8 @@ public class menuitem : DefenseRPG2 {
 		
 		// Read the orb before delItem removes it from the depot; setOrb takes its id.
 		ItemDataField orbdata = gm.playData.getFindDepotData(gm.selectitemid);
-		gm.playData.decMoney (buildingdata.getRemodelingCost());
-		buildingdata.setOrb (orbdata.id);
+		gm.playData.decMoney (remodeldata.getRemodelingCost());
+		remodeldata.setOrb (orbdata.id);
 		gm.playData.delItem (gm.selectitemid);
 
 		//元の装備品を選択
@@ -738,157 +738,157 @@ public class menuitem : DefenseRPG2 {
 		}
 
 		//項目
-		int i2 = 0;
+		int row = 0;
 		if (itemdata.getAt2 () > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = gm.getTextData ("at");
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = gm.getTextData ("at");
 			if(eqdata != null){
 				// Attack is compared on the midpoint of the range, in integer division: 3-8 gives
 				// 5 and 4-6 gives 5, so both show as equal. Blue means the new item is better, red
 				// means worse.
-				int at1 = (eqdata.getAt1() + eqdata.getAt2())/2;
-				int at11 = (itemdata.getAt1() + itemdata.getAt2())/2;
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = (eqdata.getAt1() + eqdata.getAt2())/2;
+				int itemvalue = (itemdata.getAt1() + itemdata.getAt2())/2;
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty+itemdata.getAt1()+"-"+itemdata.getAt2();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty+itemdata.getAt1()+"-"+itemdata.getAt2();
+			row ++;
 		}
 		if (itemdata.df > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = gm.getTextData ("df");
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = gm.getTextData ("df");
 			if(eqdata != null){
-				int at1 = eqdata.getDf();
-				int at11 = itemdata.getDf();
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = eqdata.getDf();
+				int itemvalue = itemdata.getDf();
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty + itemdata.getDf ();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty + itemdata.getDf ();
+			row ++;
 		}
 		if (itemdata.mt > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = gm.getTextData ("mt");
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = gm.getTextData ("mt");
 			if(eqdata != null){
-				int at1 = eqdata.getMt();
-				int at11 = itemdata.getMt();
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = eqdata.getMt();
+				int itemvalue = itemdata.getMt();
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
 					// Equal MT shows black, while every other stat uses dark grey.
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,0);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,0);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty + itemdata.getMt ();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty + itemdata.getMt ();
+			row ++;
 		}
 		if (itemdata.av > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = gm.getTextData ("av");
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = gm.getTextData ("av");
 			if(eqdata != null){
-				int at1 = eqdata.getAv();
-				int at11 = itemdata.getAv();
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = eqdata.getAv();
+				int itemvalue = itemdata.getAv();
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty + itemdata.getAv ();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty + itemdata.getAv ();
+			row ++;
 		}
 		if (itemdata.str > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = gm.getTextData ("str");
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = gm.getTextData ("str");
 			if(eqdata != null){
-				int at1 = eqdata.getStr();
-				int at11 = itemdata.getStr();
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = eqdata.getStr();
+				int itemvalue = itemdata.getStr();
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty + itemdata.getStr ();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty + itemdata.getStr ();
+			row ++;
 		}
 		if (itemdata.dex > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = gm.getTextData ("dex");
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = gm.getTextData ("dex");
 			if(eqdata != null){
-				int at1 = eqdata.getDex();
-				int at11 = itemdata.getDex();
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = eqdata.getDex();
+				int itemvalue = itemdata.getDex();
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty + itemdata.getDex ();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty + itemdata.getDex ();
+			row ++;
 		}
 		if (itemdata.itl > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = gm.getTextData ("int");
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = gm.getTextData ("int");
 			if(eqdata != null){
-				int at1 = eqdata.getItl();
-				int at11 = itemdata.getItl();
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = eqdata.getItl();
+				int itemvalue = itemdata.getItl();
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty + itemdata.getItl ();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty + itemdata.getItl ();
+			row ++;
 		}
 		if (itemdata.spr > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = gm.getTextData ("spr");
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = gm.getTextData ("spr");
 			if(eqdata != null){
-				int at1 = eqdata.getSpr();
-				int at11 = itemdata.getSpr();
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = eqdata.getSpr();
+				int itemvalue = itemdata.getSpr();
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty + itemdata.getSpr ();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty + itemdata.getSpr ();
+			row ++;
 		}
 		if (itemdata.sp > 0) {
-			this.transform.FindChild ("Info/TextCap"+i2).GetComponent<Text> ().text = "SP";
+			this.transform.FindChild ("Info/TextCap"+row).GetComponent<Text> ().text = "SP";
 			if(eqdata != null){
-				int at1 = eqdata.getSp();
-				int at11 = itemdata.getSp();
-				if(at1 < at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0,0,1);
-				}else if(at1 > at11){
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(1,0,0);
+				int eqvalue = eqdata.getSp();
+				int itemvalue = itemdata.getSp();
+				if(eqvalue < itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0,0,1);
+				}else if(eqvalue > itemvalue){
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(1,0,0);
 				}else{
-					this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
+					this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
 				}
 			}
-			this.transform.FindChild ("Info/TextData"+i2).GetComponent<Text> ().text = string.Empty + itemdata.getSp ();
-			i2 ++;
+			this.transform.FindChild ("Info/TextData"+row).GetComponent<Text> ().text = string.Empty + itemdata.getSp ();
+			row ++;
 		}
 		//残りの項目を削除
-		for (int i0 = i2; i0 < 4; i0 ++) {
+		for (int i0 = row; i0 < 4; i0 ++) {
 			this.transform.FindChild ("Info/TextCap"+i0).GetComponent<Text> ().text = string.Empty;
 			this.transform.FindChild ("Info/TextData"+i0).GetComponent<Text> ().text = string.Empty;
 			this.transform.FindChild ("Info/TextData"+i0).GetComponent<Text> ().color = new Color(0.2f,0.2f,0.2f);
