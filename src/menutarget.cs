@@ -57,11 +57,11 @@ public class menutarget : DefenseRPG2 {
 			Vector2 touchPos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			Collider2D touchObject = Physics2D.OverlapPoint (touchPos);
 			if (touchObject) {
-				string sortieid = touchObject.gameObject.name.ToString ();
-				if (this.targetmode == "attack" && sortieid.IndexOf ("enemy") > -1) {
+				string touchname = touchObject.gameObject.name.ToString ();
+				if (this.targetmode == "attack" && touchname.IndexOf ("enemy") > -1) {
 					// A collider name such as "enemy3" gives slot 3. A name that leaves non-digits
 					// after removing "enemy" makes int.Parse throw.
-					int enemyno = int.Parse (sortieid.Replace ("enemy", string.Empty));
+					int enemyno = int.Parse (touchname.Replace ("enemy", string.Empty));
 					// An empty slot, or an enemy whose battlestatus is -1, cannot be picked. The
 					// tap is ignored and the picker stays open.
 					if (this.gm.playData.enemydata [enemyno] == null || this.gm.playData.enemydata [enemyno].battlestatus == -1) {
@@ -82,8 +82,8 @@ public class menutarget : DefenseRPG2 {
 					this.unload ();
 				}
 
-				if (this.targetmode == "attackskill" && sortieid.IndexOf ("enemy") > -1) {
-					int enemyno = int.Parse (sortieid.Replace ("enemy", string.Empty));
+				if (this.targetmode == "attackskill" && touchname.IndexOf ("enemy") > -1) {
+					int enemyno = int.Parse (touchname.Replace ("enemy", string.Empty));
 					if (this.gm.playData.enemydata [enemyno] == null || this.gm.playData.enemydata [enemyno].battlestatus == -1) {
 						return;
 					}
@@ -126,8 +126,8 @@ public class menutarget : DefenseRPG2 {
 					this.StartCoroutine (this.sm.loadSkill (usedata,true));
 					this.unload ();
 				}
-				if (this.targetmode == "attackitem" && sortieid.IndexOf ("enemy") > -1) {
-					int enemyno = int.Parse (sortieid.Replace ("enemy", string.Empty));
+				if (this.targetmode == "attackitem" && touchname.IndexOf ("enemy") > -1) {
+					int enemyno = int.Parse (touchname.Replace ("enemy", string.Empty));
 					if (this.gm.playData.enemydata [enemyno] == null || this.gm.playData.enemydata [enemyno].battlestatus == -1) {
 						return;
 					}
@@ -163,8 +163,8 @@ public class menutarget : DefenseRPG2 {
 					this.StartCoroutine (this.sm.loadSkill (usedata,true));
 					this.unload ();
 				}
-				if (this.targetmode == "teamskill" && sortieid.IndexOf ("team") > -1) {
-					int teamid = int.Parse (sortieid.Replace ("team", string.Empty));
+				if (this.targetmode == "teamskill" && touchname.IndexOf ("team") > -1) {
+					int teamid = int.Parse (touchname.Replace ("team", string.Empty));
 					CharDataField targetchar = null;
 					// Team collider names carry the sortie slot. If more than one member shares
 					// that sortiestatus, the last one found wins.
@@ -195,8 +195,8 @@ public class menutarget : DefenseRPG2 {
 					this.StartCoroutine (this.sm.loadSkill (usedata,true));
 					this.unload ();
 				}
-				if (this.targetmode == "teamitem" && sortieid.IndexOf ("team") > -1) {
-					int teamid = int.Parse (sortieid.Replace ("team", string.Empty));
+				if (this.targetmode == "teamitem" && touchname.IndexOf ("team") > -1) {
+					int teamid = int.Parse (touchname.Replace ("team", string.Empty));
 					CharDataField targetchar = null;
 					foreach (CharDataField charData in this.gm.playData.getTeamData().Values) {
 						if (charData != null) {
