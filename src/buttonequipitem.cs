@@ -71,13 +71,13 @@ public class buttonequipitem : DefenseRPG2{
 		// blue.
 		if( equipitemdata.getAt2() > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getAt1 () + equipeditemdata.getAt2 ())/2;
-				int small = (equipitemdata.getAt1 () + equipitemdata.getAt2 ())/2;
+				int eqvalue = (equipeditemdata.getAt1 () + equipeditemdata.getAt2 ())/2;
+				int itemvalue = (equipitemdata.getAt1 () + equipitemdata.getAt2 ())/2;
 				// Blue means this item is better than the worn one, red means worse and black
 				// means equal. The colour is left unchanged when nothing worn was found.
-				if (big < small) {
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
@@ -92,11 +92,11 @@ public class buttonequipitem : DefenseRPG2{
 		// getDf(), so the two can differ.
 		if( equipitemdata.df > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getDf ());
-				int small = (equipitemdata.getDf ());
-				if (big < small) {
+				int eqvalue = (equipeditemdata.getDf ());
+				int itemvalue = (equipitemdata.getDf ());
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
@@ -109,11 +109,11 @@ public class buttonequipitem : DefenseRPG2{
 		}
 		if( equipitemdata.mt > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getMt ());
-				int small = (equipitemdata.getMt ());
-				if (big < small) {
+				int eqvalue = (equipeditemdata.getMt ());
+				int itemvalue = (equipitemdata.getMt ());
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
@@ -126,11 +126,11 @@ public class buttonequipitem : DefenseRPG2{
 		}
 		if( equipitemdata.av > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getAv ());
-				int small = (equipitemdata.getAv ());
-				if (big < small) {
+				int eqvalue = (equipeditemdata.getAv ());
+				int itemvalue = (equipitemdata.getAv ());
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
@@ -143,11 +143,11 @@ public class buttonequipitem : DefenseRPG2{
 		}
 		if( equipitemdata.str > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getStr ());
-				int small = (equipitemdata.getStr ());
-				if (big < small) {
+				int eqvalue = (equipeditemdata.getStr ());
+				int itemvalue = (equipitemdata.getStr ());
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
@@ -160,11 +160,11 @@ public class buttonequipitem : DefenseRPG2{
 		}
 		if( equipitemdata.dex > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getDex ());
-				int small = (equipitemdata.getDex ());
-				if (big < small) {
+				int eqvalue = (equipeditemdata.getDex ());
+				int itemvalue = (equipitemdata.getDex ());
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
@@ -177,11 +177,11 @@ public class buttonequipitem : DefenseRPG2{
 		}
 		if( equipitemdata.itl > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getItl ());
-				int small = (equipitemdata.getItl ());
-				if (big < small) {
+				int eqvalue = (equipeditemdata.getItl ());
+				int itemvalue = (equipitemdata.getItl ());
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
@@ -194,11 +194,11 @@ public class buttonequipitem : DefenseRPG2{
 		}
 		if( equipitemdata.spr > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getSpr ());
-				int small = (equipitemdata.getSpr ());
-				if (big < small) {
+				int eqvalue = (equipeditemdata.getSpr ());
+				int itemvalue = (equipitemdata.getSpr ());
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
@@ -211,11 +211,11 @@ public class buttonequipitem : DefenseRPG2{
 		}
 		if( equipitemdata.sp > 0 && j < 4 ){
 			if (equipeditemdata != null) {
-				int big = (equipeditemdata.getSp ());
-				int small = (equipitemdata.getSp ());
-				if (big < small) {
+				int eqvalue = (equipeditemdata.getSp ());
+				int itemvalue = (equipitemdata.getSp ());
+				if (eqvalue < itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 1f);
-				} else if ( big > small) {
+				} else if ( eqvalue > itemvalue) {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (1f, 0f, 0f);
 				} else {
 					this.transform.FindChild ("TextData" + j).GetComponent<Text> ().color = new Color (0f, 0f, 0f);
