@@ -149,13 +149,12 @@ public class menutarget : DefenseRPG2 {
 					if (itemdata.usenum == 0) {
 						this.gm.playData.delItem (this.gm.selectitemid);
 					}
-					SkillDataField skis = skilldata;
-					int skillnum = skis.num;
+					int skillnum = skilldata.num;
 					// Items get no dex or orb bonus. The hit count is exactly the skill's num.
 					UseSkillData[] usedata = new UseSkillData[skillnum];
 					for (int i=0; i<usedata.Length; i++) {
 						usedata [i] = new UseSkillData ();
-						usedata [i].skilldata = skis;
+						usedata [i].skilldata = skilldata;
 						usedata [i].targetchar = this.bm.getTargetChar (usedata [i].skilldata.target);
 					}
 					this.bm.isShowStatus2 = false;
@@ -219,12 +218,11 @@ public class menutarget : DefenseRPG2 {
 					if (itemdata.usenum == 0) {
 						this.gm.playData.delItem (this.gm.selectitemid);
 					}
-					SkillDataField skis = skilldata;
-					int skillnum = skis.num;
+					int skillnum = skilldata.num;
 					UseSkillData[] usedata = new UseSkillData[skillnum];
 					for (int i=0; i<usedata.Length; i++) {
 						usedata [i] = new UseSkillData ();
-						usedata [i].skilldata = skis;
+						usedata [i].skilldata = skilldata;
 						usedata [i].targetchar = this.bm.getTargetChar (usedata [i].skilldata.target);
 					}
 					this.bm.isShowStatus2 = false;
