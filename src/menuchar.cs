@@ -771,8 +771,8 @@ public class menuchar : DefenseRPG2
 
         //ダイアログを開く
         Sprite icon = Resources.LoadAll<Sprite>("Image/char/" + selectdata.image + "_" + selectdata.sex)[0];
-        string text = selectdata.getName() + gm.getTextData("alert_newteam");
-        mm.dialogalert.GetComponent<dialogalert>().init(icon, text, string.Empty, "newteam");
+        string message = selectdata.getName() + gm.getTextData("alert_newteam");
+        mm.dialogalert.GetComponent<dialogalert>().init(icon, message, string.Empty, "newteam");
 
         gm.selectcharid = string.Empty;
 
@@ -804,10 +804,10 @@ public class menuchar : DefenseRPG2
     }
 
     /// <summary>
-    /// The mode parameter here hides the field of the same name. It is the battle position kind, 1
-    /// for forward and 2 for backward, and it is written straight into battlestatus.
+    /// row is the battle position kind, 1 for forward and 2 for backward, and it is written
+    /// straight into battlestatus.
     /// </summary>
-    private void setSortie(int mode)
+    private void setSortie(int row)
     {
         if (gm.selectcharid == string.Empty)
         {
@@ -841,7 +841,7 @@ public class menuchar : DefenseRPG2
         selectchardata.sortiestatus = placeno;
         // From here on battlestatus means 1 for forward or 2 for backward. A value of -1 is
         // refused above.
-        selectchardata.battlestatus = mode;
+        selectchardata.battlestatus = row;
 
         gm.playData.sortieteam[placeno] = selectchardata.id;
         if(selectchardata.robot!=null)
@@ -852,7 +852,7 @@ public class menuchar : DefenseRPG2
         // Hate is only raised here, never lowered. Every entry below 30 (or below 10 for the
         // backward row) goes up to that floor, and higher entries stay as they are.
         int hate = 30;
-        if(mode==2)
+        if(row==2)
         {
             //退避組はヘイトが低い
             hate = 10;
@@ -911,7 +911,7 @@ public class menuchar : DefenseRPG2
     {
         bool excute = false;
         int cost = 0;
-        int num = 0;
+        int selectnum = 0;
         foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
         {
             if (child.gameObject.GetComponent<button>().isButton)
@@ -924,7 +924,7 @@ public class menuchar : DefenseRPG2
                     // "MULTI", so several members can be chosen at once.
                     excute = true;
                     cost += selectdata.getTrainingCost();
-                    num++;
+                    selectnum++;
                 }
             }
         }
@@ -937,7 +937,7 @@ public class menuchar : DefenseRPG2
         
         // Both the charge count and the money are checked against the whole selection at once.
         // Free training skips both the checks and the deduction.
-        if(gm.playData.trainingnum < num && !gm.isFreetraining)
+        if(gm.playData.trainingnum < selectnum && !gm.isFreetraining)
         {
             mm.dialogalert.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), string.Empty, gm.getTextData("alert_shorttrainingnum"), "error");
             return;
@@ -953,7 +953,7 @@ public class menuchar : DefenseRPG2
             gm.playData.decMoney(cost);
             // Each selected member uses one training charge. With 3 selected and 5 charges left, 2
             // remain.
-            gm.playData.trainingnum -= num;
+            gm.playData.trainingnum -= selectnum;
         }
 
         foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
@@ -1077,29 +1077,29 @@ public class menuchar : DefenseRPG2
                     // The first pass counts the items that match and the second pass fills an
                     // array of exactly that size. Both passes use the same filter, so the counts
                     // agree.
-                    int num = 0;
+                    int dropnum = 0;
                     foreach (ItemDataField data in gm.getItemDataBase().Values)
                     {
                         if (data.drop > droprare && data.drop <= df.rare)
                         {
-                            num++;
+                            dropnum++;
                         }
                     }
-                    ItemDataField[] value = new ItemDataField[num];
+                    ItemDataField[] dropitems = new ItemDataField[dropnum];
 
-                    num = 0;
+                    dropnum = 0;
                     foreach (ItemDataField data in gm.getItemDataBase().Values)
                     {
                         if (data.drop > droprare && data.drop <= df.rare)
                         {
-                            value[num] = data;
-                            num++;
+                            dropitems[dropnum] = data;
+                            dropnum++;
                         }
                     }
 
                     // If no item matches the tier range, the array is empty and indexing it
                     // throws.
-                    selectdata.dungeonitem = value[Random.Range(0, value.Length)].clone();
+                    selectdata.dungeonitem = dropitems[Random.Range(0, dropitems.Length)].clone();
 
                     Debug.Log(selectdata.getName() + " 获得预定G:" + selectdata.dungeongold + " 获得预定道具:" + selectdata.dungeonitem.name[0] + " " + selectdata.dungeonitem.drop);
                 }
@@ -1139,22 +1139,22 @@ public class menuchar : DefenseRPG2
         if (mode == "training" || mode=="training2")
         {
             int cost = 0;
-            int num = 0;
+            int selectnum = 0;
             foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
             {
                 if (child.gameObject.GetComponent<button>().isButton)
                 {
-                    string aid = child.gameObject.GetComponent<button>().buttonid;
-                    CharDataField selectdata = gm.playData.getFindTeamData(aid);
+                    string charid = child.gameObject.GetComponent<button>().buttonid;
+                    CharDataField selectdata = gm.playData.getFindTeamData(charid);
                     if (selectdata != null)
                     {
                         cost += selectdata.getTrainingCost();
-                        num++;
+                        selectnum++;
                     }
                 }
             }
 
-            if (num > gm.playData.trainingnum)
+            if (selectnum > gm.playData.trainingnum)
             {
                 paneltraining.transform.FindChild("Cost/Text").GetComponent<Text>().text = "---------";
             }
@@ -1171,8 +1171,8 @@ public class menuchar : DefenseRPG2
             {
                 if (child.gameObject.GetComponent<button>().isButton)
                 {
-                    string aid = child.gameObject.GetComponent<button>().buttonid;
-                    CharDataField selectdata = gm.playData.getFindTeamData(aid);
+                    string charid = child.gameObject.GetComponent<button>().buttonid;
+                    CharDataField selectdata = gm.playData.getFindTeamData(charid);
                     if (selectdata != null)
                     {
                         cost += selectdata.getDungeonCost();
