@@ -570,54 +570,54 @@ public class battleManager : MonoBehaviour {
 	 * バトルキャラデータを作成
 	 */
 	private void setBattleChar() {
-		int num = 0;					// 格納数取得
+		int charnum = 0;					// 格納数取得
 		foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 			if (chardata != null && chardata.sortiestatus > -1 && chardata.battlestatus > -1) {	// 出撃していて生きてる
-				num++;
+				charnum++;
 				if (chardata.robot != null) {
-					num++;
+					charnum++;
 				}
 			}
 		}
 		if (gm.playData.towerdata != null) {
 			for (int i = 0; i < gm.playData.towerdata.Length; i++) {
 				if (gm.playData.towerdata[i] != null) {
-					num++;
+					charnum++;
 				}
 			}
 		}
 		for (int i=0; i<gm.playData.enemydata.Length; i++) {
 			if (gm.playData.enemydata[i] != null)  {
-				num++;
+				charnum++;
 			}
 		}
 		// Team (with robots), towers, then enemies; the count and fill loops must use matching
 		// conditions or the array will be mis-sized.
-		battlechardata = new CharDataField[num];	// 格納数で配列作成
+		battlechardata = new CharDataField[charnum];	// 格納数で配列作成
 		
-		num = 0;		//キャラを突っ込む
+		charnum = 0;		//キャラを突っ込む
 		foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 			if (chardata != null && chardata.sortiestatus > -1 && chardata.battlestatus > -1) {	// 出撃していて生きてる
-				battlechardata[num] = chardata;
-				num++;
+				battlechardata[charnum] = chardata;
+				charnum++;
 				if (chardata.robot != null) {
-					battlechardata[num] = chardata.robot;
-					num++;
+					battlechardata[charnum] = chardata.robot;
+					charnum++;
 				}
 			}
 		}
 		if (gm.playData.towerdata != null) {
 			for (int i = 0; i < gm.playData.towerdata.Length; i++) {
 				if (gm.playData.towerdata[i] != null) {
-					battlechardata[num] = gm.playData.towerdata[i];
-					num++;
+					battlechardata[charnum] = gm.playData.towerdata[i];
+					charnum++;
 				}
 			}
 		}
 		for (int i=0; i<gm.playData.enemydata.Length; i++) {
 			if (gm.playData.enemydata[i] != null)  {
-				battlechardata[num] = gm.playData.enemydata[i];
-				num++;
+				battlechardata[charnum] = gm.playData.enemydata[i];
+				charnum++;
 			}
 		}
 		
@@ -812,19 +812,19 @@ public class battleManager : MonoBehaviour {
 					if (gm.playData.getTotalBuildLevel("hospital") > 0) {
 						// Healing rate grows 10% per hospital level above the first: level 3 gives
 						// 1.2, doubled by special[28], halved by special[29].
-						float num =  1.0f + 0.1f * (gm.playData.getTotalBuildLevel("hospital") - 1);	// 回復倍率を取得
+						float healrate =  1.0f + 0.1f * (gm.playData.getTotalBuildLevel("hospital") - 1);	// 回復倍率を取得
 						if (chardata2.special[28] != 0) {
-							num *= 2;
+							healrate *= 2;
 						}
 						if (chardata2.special[29] != 0) {
-							num /= 2;
+							healrate /= 2;
 						}
 						// Live characters heal 80–120% of STR times the rate; downed ones heal
 						// 40–60% and only come back into battle at full HP.
 						if (chardata2.battlestatus > -1) {
-							chardata2.incHp((int)Random.Range(chardata2.getStr(1) * 0.8f * num, chardata2.getStr(1) * 1.2f * num));
+							chardata2.incHp((int)Random.Range(chardata2.getStr(1) * 0.8f * healrate, chardata2.getStr(1) * 1.2f * healrate));
 						} else {
-							chardata2.incHp((int)Random.Range(chardata2.getStr(1) * 0.4f * num, chardata2.getStr(1) * 0.6f * num));
+							chardata2.incHp((int)Random.Range(chardata2.getStr(1) * 0.4f * healrate, chardata2.getStr(1) * 0.6f * healrate));
 							if (chardata2.getHp() == chardata2.getMaxhp()) {
 								chardata2.statusdown[0] = 0;
 								chardata2.battlestatus = 0;
@@ -896,18 +896,18 @@ public class battleManager : MonoBehaviour {
 					
 					// The enemy slot index is parsed from the object name, so commandchar.obj must
 					// stay "enemyN" for any chartype above 2.
-					int num = int.Parse(commandchar.obj.Replace("enemy", string.Empty));
+					int enemyno = int.Parse(commandchar.obj.Replace("enemy", string.Empty));
 					int totalhate = 0;
 					for (int i=0; i<targetgroup.Length; i++) {
-						totalhate += targetgroup[i].getHate(num);
+						totalhate += targetgroup[i].getHate(enemyno);
 					}
 					for (int i=0; i<targetgroup.Length; i++) {
 						if (targetchar == null) {
-							int targetnum = Random.Range(0, totalhate);
-							if (targetnum < targetgroup[i].getHate(num)) {
+							int roll = Random.Range(0, totalhate);
+							if (roll < targetgroup[i].getHate(enemyno)) {
 								targetchar = targetgroup[i];
 							} else {
-								totalhate -= targetgroup[i].getHate(num);
+								totalhate -= targetgroup[i].getHate(enemyno);
 							}
 						}
 					}
@@ -1169,9 +1169,9 @@ public class battleManager : MonoBehaviour {
 			retchardata = targetgroup;
 		}
 		if (targetstr == "ENEMYR") {
-			int num = Random.Range(0, targetgroup.Length);
+			int pick = Random.Range(0, targetgroup.Length);
 			retchardata = new CharDataField[1];
-			retchardata[0] = targetgroup[num];
+			retchardata[0] = targetgroup[pick];
 		}
 		if (targetstr == "ENEMYH") {
 			retchardata = null;
@@ -1181,21 +1181,21 @@ public class battleManager : MonoBehaviour {
 			} else {
 				// Same weighted pick as the turn-start target choice; the slot number comes from
 				// the "enemyN" object name.
-				int num = int.Parse(commandchar.obj.Replace("enemy", string.Empty));
+				int enemyno = int.Parse(commandchar.obj.Replace("enemy", string.Empty));
 				int totalhate = 0;
 				for (int i=0; i<targetgroup.Length; i++) {
-					totalhate += targetgroup[i].getHate(num);
+					totalhate += targetgroup[i].getHate(enemyno);
 				}
 				for (int i=0; i<targetgroup.Length; i++) {
 					// Once a target is chosen, later iterations skip, so at most one character is
 					// returned.
 					if (retchardata == null) {
-						int targetnum = Random.Range(0, totalhate);
-						if (targetnum < targetgroup[i].getHate(num)) {
+						int roll = Random.Range(0, totalhate);
+						if (roll < targetgroup[i].getHate(enemyno)) {
 							retchardata = new CharDataField[1];
 							retchardata[0] = targetgroup[i];
 						} else {
-							totalhate -= targetgroup[i].getHate(num);
+							totalhate -= targetgroup[i].getHate(enemyno);
 						}
 					}
 				}
@@ -1209,14 +1209,14 @@ public class battleManager : MonoBehaviour {
 			retchardata = teamgroup;
 		}
 		if (targetstr == "TEAMR") {
-			int num = Random.Range(0, teamgroup.Length);
+			int pick = Random.Range(0, teamgroup.Length);
 			retchardata = new CharDataField[1];
-			retchardata[0] = teamgroup[num];
+			retchardata[0] = teamgroup[pick];
 		}
 		if (targetstr == "ALLR") {
-			int num = Random.Range(0, battlechardata.Length);
+			int pick = Random.Range(0, battlechardata.Length);
 			retchardata = new CharDataField[1];
-			retchardata[0] = battlechardata[num];
+			retchardata[0] = battlechardata[pick];
 		}
 		return retchardata;
 	}
@@ -1229,24 +1229,24 @@ public class battleManager : MonoBehaviour {
 		string infostr = infoobj.name.ToString();
 		CharDataField chardata = null;
 		if (infostr.IndexOf("team") > -1) {
-			int num = int.Parse(infostr.Replace("team", string.Empty));
+			int teamno = int.Parse(infostr.Replace("team", string.Empty));
 			foreach (CharDataField mychardata in gm.playData.getTeamData().Values) {
-				if (mychardata != null && mychardata.sortiestatus == num) {
+				if (mychardata != null && mychardata.sortiestatus == teamno) {
 					chardata = mychardata;
 				}
 			}
 		}
 		if (infostr.IndexOf("enemy") > -1) {
-			int num = int.Parse(infostr.Replace("enemy", string.Empty));
-			if (gm.playData.enemydata[num] != null && gm.playData.enemydata[num].battlestatus > -1) {
-				chardata = gm.playData.enemydata[num];
+			int enemyno = int.Parse(infostr.Replace("enemy", string.Empty));
+			if (gm.playData.enemydata[enemyno] != null && gm.playData.enemydata[enemyno].battlestatus > -1) {
+				chardata = gm.playData.enemydata[enemyno];
 			}
 		}
 		if (infostr.IndexOf("robot") > -1) {
 			// Robot objects sit under a team object, whose index is the member's sortiestatus.
-			int num = int.Parse(infoobj.transform.parent.name.Replace("team", string.Empty));
+			int teamno = int.Parse(infoobj.transform.parent.name.Replace("team", string.Empty));
 			foreach (CharDataField mychardata in gm.playData.getTeamData().Values) {
-				if (mychardata != null && mychardata.sortiestatus == num && mychardata.robot != null && mychardata.robot.battlestatus > -1) {
+				if (mychardata != null && mychardata.sortiestatus == teamno && mychardata.robot != null && mychardata.robot.battlestatus > -1) {
 					chardata = mychardata.robot;
 				}
 			}
