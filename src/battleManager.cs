@@ -791,54 +791,53 @@ public class battleManager : MonoBehaviour {
 			gm.playData.battleturn++;	// 戦闘ターンを+1
 			// キャラが全員行動したのでステータスとかを割り振る
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
-				CharDataField chardata2 = chardata;
-				if (chardata2 != null && chardata2.sortiestatus != -1) {
-					chardata2.sortienum++;
+				if (chardata != null && chardata.sortiestatus != -1) {
+					chardata.sortienum++;
 				}
 				// Between-turn upkeep only applies to characters neither in sortie nor in a
 				// dungeon.
-				if (chardata2 != null && chardata2.sortiestatus == -1 && chardata2.dungeonstatus == -1) {	// 出撃していない、遠征していないキャラの処理
-					for (int j=0; j<chardata2.statusup.Length; j++) {
-						if (chardata2.statusup[j] > 0) {
-							chardata2.statusup[j] = 0;
+				if (chardata != null && chardata.sortiestatus == -1 && chardata.dungeonstatus == -1) {	// 出撃していない、遠征していないキャラの処理
+					for (int j=0; j<chardata.statusup.Length; j++) {
+						if (chardata.statusup[j] > 0) {
+							chardata.statusup[j] = 0;
 						}
 					}
-					for (int j=0; j<chardata2.statusdown.Length; j++) {
-						if (chardata2.statusdown[j] > 0) {
-							chardata2.statusdown[j]--;
+					for (int j=0; j<chardata.statusdown.Length; j++) {
+						if (chardata.statusdown[j] > 0) {
+							chardata.statusdown[j]--;
 						}
 					}
-					chardata2.robot = null;
+					chardata.robot = null;
 					if (gm.playData.getTotalBuildLevel("hospital") > 0) {
 						// Healing rate grows 10% per hospital level above the first: level 3 gives
 						// 1.2, doubled by special[28], halved by special[29].
 						float healrate =  1.0f + 0.1f * (gm.playData.getTotalBuildLevel("hospital") - 1);	// 回復倍率を取得
-						if (chardata2.special[28] != 0) {
+						if (chardata.special[28] != 0) {
 							healrate *= 2;
 						}
-						if (chardata2.special[29] != 0) {
+						if (chardata.special[29] != 0) {
 							healrate /= 2;
 						}
 						// Live characters heal 80–120% of STR times the rate; downed ones heal
 						// 40–60% and only come back into battle at full HP.
-						if (chardata2.battlestatus > -1) {
-							chardata2.incHp((int)Random.Range(chardata2.getStr(1) * 0.8f * healrate, chardata2.getStr(1) * 1.2f * healrate));
+						if (chardata.battlestatus > -1) {
+							chardata.incHp((int)Random.Range(chardata.getStr(1) * 0.8f * healrate, chardata.getStr(1) * 1.2f * healrate));
 						} else {
-							chardata2.incHp((int)Random.Range(chardata2.getStr(1) * 0.4f * healrate, chardata2.getStr(1) * 0.6f * healrate));
-							if (chardata2.getHp() == chardata2.getMaxhp()) {
-								chardata2.statusdown[0] = 0;
-								chardata2.battlestatus = 0;
+							chardata.incHp((int)Random.Range(chardata.getStr(1) * 0.4f * healrate, chardata.getStr(1) * 0.6f * healrate));
+							if (chardata.getHp() == chardata.getMaxhp()) {
+								chardata.statusdown[0] = 0;
+								chardata.battlestatus = 0;
 							}
 						}
 					}
 					// The roll uses ITL*0.08 as the lower bound and ITL*0.012 as the upper; any
 					// result under 1 is raised to 1, so SP always grows by at least 1.
-					int rand = (int)Random.Range(chardata2.getItl(1) * 0.08f, chardata2.getItl(1) * 0.012f);
+					int rand = (int)Random.Range(chardata.getItl(1) * 0.08f, chardata.getItl(1) * 0.012f);
 					if (rand < 1) {
 						rand = 1;
 					}
-					chardata2.incSp(rand);
-					chardata2.perfection = 0;
+					chardata.incSp(rand);
+					chardata.perfection = 0;
 				}
 			}
 			// bossmode 2 is the fame-40 boss sequence, which does not show a new turn.
@@ -1082,11 +1081,10 @@ public class battleManager : MonoBehaviour {
 				}
 				for (int j=0; j<us.skilldata.power.Length; j++) {
 					if (us.skilldata.type[j] == "PHYSICAL-AT") {
-						int powerdex = fixpower;
 						// For physical attacks, power becomes fixpower and the turn value is
 						// scaled by ratepower percent, rounded up: turn 3 at 150 gives 5.
 						int turndex = Mathf.CeilToInt(us.skilldata.turn[j] * ratepower * 0.01f);
-						us.skilldata.power [j] = powerdex;
+						us.skilldata.power [j] = fixpower;
 						us.skilldata.turn [j] = turndex;
 					}
 				}
