@@ -147,7 +147,7 @@ public class skillManager : MonoBehaviour {
 			if ( distance == "weapon" ) distance = gm.getFindSkillData(equip.atskill).distance;
 			if ( skilldata.type[i] == "PHYSICAL-AT" )
 			{
-				effectSkill limit = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int power = skilldata.power[i];
 				int turn = skilldata.turn[i];
@@ -155,8 +155,8 @@ public class skillManager : MonoBehaviour {
 				// Skill level scales only the first slot. For physical attacks only the percentage
 				// part grows: powerlv 3 turns 100 into (int)(100*1.6) = 160.
 				if ( sldata != null && i==0 ) turn = (int)(turn*(1f+sldata.powerlv*0.2f));
-				string before = getWeaponAttack(target, equip , power, turn, skilldata.ch, skilldata.attribute, true, false, distance);
-				if ( before == "miss" )					// 失敗時
+				string result = getWeaponAttack(target, equip , power, turn, skilldata.ch, skilldata.attribute, true, false, distance);
+				if ( result == "miss" )					// 失敗時
 				{
 					effect = string.Empty;
 					se = "miss";
@@ -174,34 +174,34 @@ public class skillManager : MonoBehaviour {
 						// copy uses critical -1, which turns off the critical roll.
 						if ( target.getOrbAt()[14]>0 || target.statusup[25]!=0 )		// 反射鏡 or ムラマサ
 						{
-							effectSkill miragejewel = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
-							Vector3 target_pos2 = GameObject.Find(bm.commandchar.obj).transform.position;
+							effectSkill reflecteffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+							Vector3 attacker_pos = GameObject.Find(bm.commandchar.obj).transform.position;
 
-							string before2 = getWeaponAttack(bm.commandchar, equip , power, turn, 0, skilldata.attribute, true, false, distance);
+							string reflectresult = getWeaponAttack(bm.commandchar, equip , power, turn, 0, skilldata.attribute, true, false, distance);
 							// A missed reflected hit clears effect and se, and the primary effect
 							// below shows with these cleared values too.
-							if ( before2 == "miss" )
+							if ( reflectresult == "miss" )
 							{
 								effect = string.Empty;
 								se = "miss";
 							}
-							miragejewel.init(target_pos2, effect, before2, new Color(1f,0f,0f), se, isswing);
+							reflecteffect.init(attacker_pos, effect, reflectresult, new Color(1f,0f,0f), se, isswing);
 						}
 					}
 				}
-				limit.init(target_pos, effect, before, new Color(1f,0f,0f), se, isswing);
+				skilleffect.init(target_pos, effect, result, new Color(1f,0f,0f), se, isswing);
 			}
 			// Same as PHYSICAL-AT, except that defence and the resistance multiplier are ignored.
 			if ( skilldata.type[i] == "PHYSICAL-ATIGNORE" )
 			{
-				effectSkill limit = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int power = skilldata.power[i];
 				int turn = skilldata.turn[i];
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
 				if ( sldata != null && i==0 ) turn = (int)(turn*(1f+sldata.powerlv*0.2f));
-				string before = getWeaponAttack(target, equip , power, turn, skilldata.ch, skilldata.attribute, true, true, distance);
-				if ( before == "miss" )					// 失敗時
+				string result = getWeaponAttack(target, equip , power, turn, skilldata.ch, skilldata.attribute, true, true, distance);
+				if ( result == "miss" )					// 失敗時
 				{
 					effect = string.Empty;
 					se = "miss";
@@ -216,24 +216,24 @@ public class skillManager : MonoBehaviour {
 					{
 						if ( target.getOrbAt()[14]>0 || target.statusup[25]!=0 )		// 反射鏡 or ムラマサ
 						{
-							effectSkill miragejewel = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
-							Vector3 target_pos2 = GameObject.Find(bm.commandchar.obj).transform.position;
+							effectSkill reflecteffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+							Vector3 attacker_pos = GameObject.Find(bm.commandchar.obj).transform.position;
 
-							string before2 = getWeaponAttack(bm.commandchar, equip , power, turn, 0, skilldata.attribute, true, true, distance);
-							if ( before2 == "miss" )
+							string reflectresult = getWeaponAttack(bm.commandchar, equip , power, turn, 0, skilldata.attribute, true, true, distance);
+							if ( reflectresult == "miss" )
 							{
 								effect = string.Empty;
 								se = "miss";
 							}
-							miragejewel.init(target_pos2, effect, before2, new Color(1f,0f,0f), se, isswing);
+							reflecteffect.init(attacker_pos, effect, reflectresult, new Color(1f,0f,0f), se, isswing);
 						}
 					}
 				}
-				limit.init(target_pos, effect, before, new Color(1f,0f,0f), se, isswing);
+				skilleffect.init(target_pos, effect, result, new Color(1f,0f,0f), se, isswing);
 			}
 			if ( skilldata.type[i] == "CHEMICAL-AT" )
 			{
-				effectSkill fire = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int power = skilldata.power[i];
 				int turn = skilldata.turn[i];
@@ -246,8 +246,8 @@ public class skillManager : MonoBehaviour {
 					power = (int)(power*(1f+sldata.powerlv*0.2f));
 					turn = (int)(turn*(1f+sldata.powerlv*0.2f));
 				}
-				string before = getChemicalAttack(target, power, turn, skilldata.attribute);
-				fire.init(target_pos, effect, before, new Color(1f,0f,0f), se, isswing);
+				string result = getChemicalAttack(target, power, turn, skilldata.attribute);
+				skilleffect.init(target_pos, effect, result, new Color(1f,0f,0f), se, isswing);
 				if ( bm.commandchar.chartype == 0 )		// プレイヤー
 				{
 				}
@@ -255,17 +255,17 @@ public class skillManager : MonoBehaviour {
 				{
 					if ( target.getOrbDf()[10]>0 || target.statusup[24]!=0 )		// 木霊
 					{
-						effectSkill ascarper = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
-						Vector3 target_pos2 = GameObject.Find(bm.commandchar.obj).transform.position;
+						effectSkill echoeffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+						Vector3 attacker_pos = GameObject.Find(bm.commandchar.obj).transform.position;
 
-						string before2 = getChemicalAttack(bm.commandchar, skilldata.power[i], skilldata.turn[i]/2, skilldata.attribute);
-						ascarper.init(target_pos2, effect, before2, new Color(1f,0f,0f), se, true);
+						string echoresult = getChemicalAttack(bm.commandchar, skilldata.power[i], skilldata.turn[i]/2, skilldata.attribute);
+						echoeffect.init(attacker_pos, effect, echoresult, new Color(1f,0f,0f), se, true);
 					}
 				}
 			}
 			if ( skilldata.type[i] == "HATE-UP" )
 			{
-				effectSkill divdelle = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int power = skilldata.power[i];
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
@@ -273,12 +273,12 @@ public class skillManager : MonoBehaviour {
 				{
 					power = (int)(power*(1f+sldata.powerlv*0.2f));
 				}
-				string before = getHateUp(target, equip, power);
-				divdelle.init(target_pos, effect, before, new Color(1f,0f,0f), se, isswing);
+				string result = getHateUp(target, equip, power);
+				skilleffect.init(target_pos, effect, result, new Color(1f,0f,0f), se, isswing);
 			}
 			if ( skilldata.type[i] == "HATE-DOWN" ) 
 			{
-				effectSkill lenon = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int power = skilldata.power[i];
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
@@ -288,12 +288,12 @@ public class skillManager : MonoBehaviour {
 					// threat: 50 at powerlv 5 gives (int)(50/2.0) = 25.
 					power = (int)(power/(1f+sldata.powerlv*0.2f));
 				}
-				string before = getHateDown(power);
-				lenon.init(target_pos, effect, before, new Color(0f,0f,1f), se, isswing);
+				string result = getHateDown(power);
+				skilleffect.init(target_pos, effect, result, new Color(0f,0f,1f), se, isswing);
 			}
 			if ( skilldata.type[i] == "STATUS-DOWN" ) 
 			{
-				effectSkill naytiri = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int rate = 100;
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
@@ -301,72 +301,72 @@ public class skillManager : MonoBehaviour {
 				// is more than double: 100 at powerlv 0 becomes 200, so the roll below always
 				// succeeds.
 				if ( sldata != null && i==0 ) rate += (int)(rate*(1f+sldata.powerlv*0.2f));
-				string before = getStatusDown(target, skilldata.power[i], skilldata.turn[i], rate);
+				string result = getStatusDown(target, skilldata.power[i], skilldata.turn[i], rate);
 				// Only in follow-up slots is a failed debuff shown with no text instead of "miss".
 				if ( i>0 )
 				{
-					if ( before=="miss") before = string.Empty;
+					if ( result=="miss") result = string.Empty;
 				}
-				naytiri.init(target_pos, effect, before, new Color(1f,0f,0f), se, isswing);
+				skilleffect.init(target_pos, effect, result, new Color(1f,0f,0f), se, isswing);
 			}
 			if ( skilldata.type[i] == "STATUS-DOWN10" ) 
 			{
-				effectSkill bj = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int rate = 10;
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
 				if ( sldata != null && i==0 ) rate += (int)(rate*(1f+sldata.powerlv*0.2f));
-				string before = getStatusDown(target, skilldata.power[i], skilldata.turn[i], rate);
+				string result = getStatusDown(target, skilldata.power[i], skilldata.turn[i], rate);
 				if ( i>0 )
 				{
-					if ( before=="miss") before = string.Empty;
+					if ( result=="miss") result = string.Empty;
 				}
-				bj.init(target_pos, effect, before, new Color(1f,0f,0f), se, isswing);
+				skilleffect.init(target_pos, effect, result, new Color(1f,0f,0f), se, isswing);
 			}
 			if ( skilldata.type[i] == "STATUS-DOWN50" ) 
 			{
-				effectSkill lafstashi  = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect  = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int rate = 50;
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
 				if ( sldata != null && i==0 ) rate += (int)(rate*(1f+sldata.powerlv*0.2f));
-				string before = getStatusDown(target, skilldata.power[i], skilldata.turn[i], rate);
+				string result = getStatusDown(target, skilldata.power[i], skilldata.turn[i], rate);
 				if ( i>0 )
 				{
-					if ( before=="miss") before = string.Empty;
+					if ( result=="miss") result = string.Empty;
 				}
-				lafstashi.init(target_pos, effect, before, new Color(1f,0f,0f), se, isswing);
+				skilleffect.init(target_pos, effect, result, new Color(1f,0f,0f), se, isswing);
 			}
 			if ( skilldata.type[i] == "STATUS-UP" )
 			{
-				effectSkill pinakion = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int turn = skilldata.turn[i];
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
 				// For buffs, skill level adds whole turns instead of scaling the duration.
 				if ( sldata != null && i==0 ) turn += sldata.powerlv;
-				pinakion.init(target_pos, effect, getStatusUp(target, skilldata.power[i], turn), new Color(0f,0f,1f), se, isswing);
+				skilleffect.init(target_pos, effect, getStatusUp(target, skilldata.power[i], turn), new Color(0f,0f,1f), se, isswing);
 			}
 			if ( skilldata.type[i] == "DF-SHIELD" )
 			{
-				effectSkill pinakion = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(bm.commandchar.obj).transform.position;
 				// The shield always applies status 33 for one turn to the acting character,
 				// whatever the chosen target.
-				pinakion.init(target_pos, effect, getStatusUp(bm.commandchar, 33,1), new Color(0f,0f,1f), se, isswing);
+				skilleffect.init(target_pos, effect, getStatusUp(bm.commandchar, 33,1), new Color(0f,0f,1f), se, isswing);
 			}
 			if ( skilldata.type[i] == "SONG" )
 			{
-				effectSkill tinsel = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				// Setting x to 0 places a song effect at the horizontal centre, at the target's
 				// height.
 				target_pos.x = 0;
-				tinsel.init(target_pos, effect, getSong(skilldata.power[i]), new Color(0f,0f,1f), se, isswing);
+				skilleffect.init(target_pos, effect, getSong(skilldata.power[i]), new Color(0f,0f,1f), se, isswing);
 			}
 			if ( skilldata.type[i] == "RECOVERY" )
 			{
-				effectSkill palabee = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int power = skilldata.power[i];
 				int turn = skilldata.turn[i];
@@ -376,45 +376,45 @@ public class skillManager : MonoBehaviour {
 					power = (int)(power*(1f+sldata.powerlv*0.2f));
 					turn = (int)(turn*(1f+sldata.powerlv*0.2f));
 				}
-				string before = getRecovery(target, power, turn);
+				string result = getRecovery(target, power, turn);
 				Color textcolor = new Color(0f,0f,1f);
 				// A target with status-down 1 gets no healing (see getRecovery); the magenta text
 				// marks the blocked heal.
 				if ( target.statusdown[1] != 0 ) textcolor = new Color(1f,0,1);
-				palabee.init(target_pos, effect, before, textcolor, se, isswing);
+				skilleffect.init(target_pos, effect, result, textcolor, se, isswing);
 			}
 			if ( skilldata.type[i] == "RECOVERY-STR" )
 			{
-				effectSkill lituya = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int power = skilldata.power[i];
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
 				if ( sldata != null && i==0 ) power = (int)(power*(1f+sldata.powerlv*0.2f));
-				string before = getRecoveryStr(target, power);
+				string result = getRecoveryStr(target, power);
 				Color textcolor = new Color(0f,0f,1f);
-				if ( before == "0" ) textcolor = new Color(1f,0,1);
-				lituya.init(target_pos, effect, before, textcolor, se, isswing);
+				if ( result == "0" ) textcolor = new Color(1f,0,1);
+				skilleffect.init(target_pos, effect, result, textcolor, se, isswing);
 			}
 			if ( skilldata.type[i] == "RECOVERY-SP" )
 			{
-				effectSkill beleechsoul = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
 				int power = skilldata.power[i];
 				SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
 				if ( sldata != null && i==0 ) power = (int)(power*(1f+sldata.powerlv*0.2f));
-				beleechsoul.init(target_pos, effect, getRecoverySP(target, power), new Color(0,1f,0), se, isswing);
+				skilleffect.init(target_pos, effect, getRecoverySP(target, power), new Color(0,1f,0), se, isswing);
 			}
 			if ( skilldata.type[i] == "CURE" ) 
 			{
-				effectSkill katnip = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
-				katnip.init(target_pos, effect, getCure(target, skilldata.power[i]), new Color(0f,0f,1f), se, isswing);
+				skilleffect.init(target_pos, effect, getCure(target, skilldata.power[i]), new Color(0f,0f,1f), se, isswing);
 			}
 			if ( skilldata.type[i] == "RELEASE" ) 
 			{
-				effectSkill suncut = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
-				suncut.init(target_pos, effect, getRelease(target), new Color(1f,0f,0f), se, isswing);
+				skilleffect.init(target_pos, effect, getRelease(target), new Color(1f,0f,0f), se, isswing);
 			}
 			if ( skilldata.type[i] == "ROBOT" )
 			{
@@ -425,9 +425,9 @@ public class skillManager : MonoBehaviour {
 				if ( skilldata.power[i] > 0 && bm.commandchar.robot == null) isbug = true;
 				if ( isbug )
 				{
-					effectSkill antonius = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+					effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 					Vector3 target_pos = GameObject.Find(target.obj).transform.position;
-					antonius.init(target_pos, effect, "miss", new Color(0f,0f,1f), se, isswing);
+					skilleffect.init(target_pos, effect, "miss", new Color(0f,0f,1f), se, isswing);
 				}
 				else
 				{
@@ -449,51 +449,51 @@ public class skillManager : MonoBehaviour {
 					int skilllevel = 0;
 					SkillLevelData sldata = gm.playData.getFindSkillLevelData(skilldata.id);
 					if ( sldata != null && i==0 ) skilllevel = sldata.powerlv;
-					effectSkill antonius = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
-					antonius.init(target_pos, effect, getRobot(skilldata.power[i], target, skilldata.attribute, skilllevel), color, se, isswing);
+					effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+					skilleffect.init(target_pos, effect, getRobot(skilldata.power[i], target, skilldata.attribute, skilllevel), color, se, isswing);
 				}
 			}
 			if ( skilldata.type[i] == "NEXTACTION" ) 
 			{
-				effectSkill sloth = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
-				sloth.init(target_pos, effect, getNextaction(), new Color(0,0,1f), se, isswing);
+				skilleffect.init(target_pos, effect, getNextaction(), new Color(0,0,1f), se, isswing);
 			}
 			if ( skilldata.type[i] == "RUSH" ) 
 			{
-				effectSkill sloth = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
-				sloth.init(target_pos, effect, getRush(target), new Color(1f,0,0), se, isswing);
+				skilleffect.init(target_pos, effect, getRush(target), new Color(1f,0,0), se, isswing);
 			}
 			if ( skilldata.type[i] == "SWALLOW" ) 
 			{
-				effectSkill mima = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
-				mima.init(target_pos, effect, getSwallow(target, skilldata.power[i]), new Color(1f,0,0), se, isswing);
+				skilleffect.init(target_pos, effect, getSwallow(target, skilldata.power[i]), new Color(1f,0,0), se, isswing);
 			}
 			if ( skilldata.type[i] == "SPAWN" )
 			{
-				effectSkill albireo = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(bm.commandchar.obj).transform.position;
-				string before = getSpawn();
+				string result = getSpawn();
 				string message = string.Empty;
-				if ( before != "miss" )
+				if ( result != "miss" )
 				{
 					// Success returns the new enemy's object name, and the effect plays at its
 					// position.
-					target_pos = GameObject.Find(before).transform.position;
+					target_pos = GameObject.Find(result).transform.position;
 				}
 				else
 				{
 					message = "miss";
 				}
-				albireo.init(target_pos, effect, message, new Color(0f,0f,1f), se, isswing);
+				skilleffect.init(target_pos, effect, message, new Color(0f,0f,1f), se, isswing);
 			}
 			if ( skilldata.type[i] == "EFFECT" )
 			{
-				effectSkill hak = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill skilleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(target.obj).transform.position;
-				hak.init(target_pos, effect, string.Empty, new Color(0f,0f,0f), se, isswing);
+				skilleffect.init(target_pos, effect, string.Empty, new Color(0f,0f,0f), se, isswing);
 			}
 		}
 	}
@@ -577,16 +577,16 @@ public class skillManager : MonoBehaviour {
 				}
 			}
 		}
-		bool ishit = false;
+		bool isavoided = false;
 		if ( iscritical )
 		{
-			effectSkill revels = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+			effectSkill criticaleffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 			Vector3 target_pos = GameObject.Find(targetchar.obj).transform.position;
-			revels.init(target_pos, "critical", string.Empty, new Color(0f,0f,0f), "critical", false);
+			criticaleffect.init(target_pos, "critical", string.Empty, new Color(0f,0f,0f), "critical", false);
 		}
 		else
 		{
-			// Despite its name, ishit true means the attack was dodged; it starts from the
+			// isavoided true means the attack was dodged; the chance starts from the
 			// target's evasion percent.
 			int rate = targetchar.getAv(1);
 			if ( bm.commandchar.statusdown[5] != 0 ) rate += 30;
@@ -598,23 +598,23 @@ public class skillManager : MonoBehaviour {
 			if ( targetchar.special[39] != 0 ) rate += 10;
 			if ( targetchar.special[41] != 0 && bm.commandchar.biome[5] > 0 ) rate += 10;
 			if ( tdf[3] > 0 || tdf[4] > 0 ) rate = (int)(rate*1.3f);
-			if ( rate > Random.Range(0,100) ) ishit = true;
+			if ( rate > Random.Range(0,100) ) isavoided = true;
 		}
 		// These attacker or target states make the attack impossible to dodge.
-		if ( at[3]>0 || bm.commandchar.statusup[22] != 0 || bm.commandchar.special[42] != 0 || targetchar.statusdown[2]!=0 || targetchar.statusdown[3]!=0 || targetchar.statusdown[9]!=0 ) ishit = false;
-		if ( ishit && isavoidable)
+		if ( at[3]>0 || bm.commandchar.statusup[22] != 0 || bm.commandchar.special[42] != 0 || targetchar.statusdown[2]!=0 || targetchar.statusdown[3]!=0 || targetchar.statusdown[9]!=0 ) isavoided = false;
+		if ( isavoided && isavoidable)
 		{
 			
 			if ( df[7]>0 )
 			{
 				// A dodged attack with this attacker orb heals the attacker by a share of the
 				// target's strength, scaled by the skill percentage.
-				int mhp = (int)Random.Range(targetchar.getStr(0)*0.8f,targetchar.getStr(0)*1.2f);
-				int value = (int)(mhp*(ratepower*0.01f));
-				bm.commandchar.incHp(value);
-				effectSkill anchor = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				int str = (int)Random.Range(targetchar.getStr(0)*0.8f,targetchar.getStr(0)*1.2f);
+				int heal = (int)(str*(ratepower*0.01f));
+				bm.commandchar.incHp(heal);
+				effectSkill cureeffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(bm.commandchar.obj).transform.position;
-				anchor.init(target_pos, "cure", string.Empty+value, new Color(0,0,1), string.Empty, false);
+				cureeffect.init(target_pos, "cure", string.Empty+heal, new Color(0,0,1), string.Empty, false);
 			}
 			after = gm.getTextData("miss");
 		}
@@ -630,13 +630,13 @@ public class skillManager : MonoBehaviour {
 
 			bool isatoffensive = false;
 			bool istdfdefensive = false;
-			int[] attribute2 = bm.commandchar.getAtribute();
-			int[] attribute3 = equipdata.getAtribute();
+			int[] totalattribute = bm.commandchar.getAtribute();
+			int[] itemattribute = equipdata.getAtribute();
 			// The element arrays of the attacker, the item and the skill are added together.
 			// getAtribute must return a new array each time, or the attacker's own values build up
 			// over calls.
-			for ( int i=0 ; i<attribute3.Length ; i++ ) attribute2[i]+=attribute3[i];
-			for ( int i=0 ; i<attribute2.Length ; i++ ) attribute2[i]+=atribute[i];
+			for ( int i=0 ; i<itemattribute.Length ; i++ ) totalattribute[i]+=itemattribute[i];
+			for ( int i=0 ; i<totalattribute.Length ; i++ ) totalattribute[i]+=atribute[i];
 			int[] tdfresist = targetchar.getResist1();
 			for ( int i=0 ; i<tdfresist.Length ; i++ )
 			{
@@ -644,11 +644,11 @@ public class skillManager : MonoBehaviour {
 				{
 					// Index 4 counts as every element when the target is weak. When weakness and
 					// resistance meet, the two multipliers cancel out.
-					if ( attribute2[i] > 0 || attribute2[4] > 0 ) isatoffensive = true;
+					if ( totalattribute[i] > 0 || totalattribute[4] > 0 ) isatoffensive = true;
 				}
 				if ( tdfresist[i]>0 || tdfresist[4] > 0 )
 				{
-					if ( attribute2[i] > 0 ) istdfdefensive = true;
+					if ( totalattribute[i] > 0 ) istdfdefensive = true;
 				}
 			}
 			if ( isatoffensive && !istdfdefensive ) rate *= 1.5f;
@@ -689,39 +689,39 @@ public class skillManager : MonoBehaviour {
 			
 			if ( at[10]>0 || bm.commandchar.statusup[7] != 0)
 			{
-				float dia = 0.5f;
-				if ( targetchar.statusup[4] != 0 ) dia*=2;
-				if ( targetchar.special[28] != 0 ) dia*=2;
-				if ( targetchar.special[29] != 0 ) dia/=2;
-				int hp = (int)(damage*dia);
+				float drainrate = 0.5f;
+				if ( targetchar.statusup[4] != 0 ) drainrate*=2;
+				if ( targetchar.special[28] != 0 ) drainrate*=2;
+				if ( targetchar.special[29] != 0 ) drainrate/=2;
+				int hp = (int)(damage*drainrate);
 				// Drain is half the damage by default and is capped at the target's current HP,
 				// with a minimum of 1.
 				if ( hp > targetchar.getHp() ) hp = targetchar.getHp();
 				if ( hp<1) hp = 1;
-				effectSkill bng = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				effectSkill draineffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(bm.commandchar.obj).transform.position;
 				if ( bm.commandchar.statusdown[1] != 0  )
 				{
 					// An attacker with status-down 1 cannot heal, so 0 is shown and nothing is
 					// added.
 					hp = 0;
-					bng.init(target_pos, "cure", string.Empty+hp, new Color(1f,0,1), string.Empty, false);
+					draineffect.init(target_pos, "cure", string.Empty+hp, new Color(1f,0,1), string.Empty, false);
 				}
 				else
 				{
 					bm.commandchar.incHp(hp);
-					bng.init(target_pos, "cure", string.Empty+hp, new Color(0,0,1f), string.Empty, false);
+					draineffect.init(target_pos, "cure", string.Empty+hp, new Color(0,0,1f), string.Empty, false);
 				}
 			}
 			if ( at[11]>0  || bm.commandchar.statusup[8] != 0)
 			{
-				int hp = (int)(damage*0.1f);
-				if ( hp > targetchar.getHp() ) hp = targetchar.getHp();
-				if ( hp<1) hp = 1;
-				bm.commandchar.incSp(hp);
-				effectSkill bbking = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+				int sp = (int)(damage*0.1f);
+				if ( sp > targetchar.getHp() ) sp = targetchar.getHp();
+				if ( sp<1) sp = 1;
+				bm.commandchar.incSp(sp);
+				effectSkill speffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 				Vector3 target_pos = GameObject.Find(bm.commandchar.obj).transform.position;
-				bbking.init(target_pos, "cure", string.Empty+hp, new Color(0,1f,0), string.Empty, false);
+				speffect.init(target_pos, "cure", string.Empty+sp, new Color(0,1f,0), string.Empty, false);
 			}
 			if ( df[8]>0 || targetchar.statusup[27] != 0 )
 			{
@@ -730,9 +730,9 @@ public class skillManager : MonoBehaviour {
 					// The SP gain happens only if the target survives the hit.
 					int sp = (int)(damage*0.03f);
 					targetchar.incSp(sp);
-					effectSkill terapin = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+					effectSkill speffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 					Vector3 target_pos = GameObject.Find(targetchar.obj).transform.position;
-					terapin.init(target_pos, string.Empty, string.Empty+sp, new Color(0,1f,0), string.Empty, true);
+					speffect.init(target_pos, string.Empty, string.Empty+sp, new Color(0,1f,0), string.Empty, true);
 				}
 			}
 			if ( at[15]>0 ) bm.commandchar.perfection++;
@@ -801,33 +801,33 @@ public class skillManager : MonoBehaviour {
 			if ( df[1]>0 || df[2]>0 ) rate/= 1.5f;
 
 			bool iskiller = false;
-			int[] charkiller = bm.commandchar.getBookKiller();
-			int[] chark = bm.commandchar.getKiller();
-			for ( int i=0 ; i<charkiller.Length ; i++ )
+			int[] bookkiller = bm.commandchar.getBookKiller();
+			int[] charkiller = bm.commandchar.getKiller();
+			for ( int i=0 ; i<bookkiller.Length ; i++ )
 			{
 				if ( targetchar.biome[i]>0 )
 				{
-					if ( charkiller[i] > 0 || chark[i] > 0 ) iskiller = true;
+					if ( bookkiller[i] > 0 || charkiller[i] > 0 ) iskiller = true;
 				}
 			}
 			if ( iskiller ) rate *= 2;
 			
-			bool isperfdefensive = false;
-			bool isperoffensive = false;
+			bool isatoffensive = false;
+			bool istdfdefensive = false;
 			int[] tdfresist = targetchar.getResist1();
 			for ( int i=0 ; i<tdfresist.Length ; i++ )
 			{
 				if ( tdfresist[i]<0 )
 				{
-					if ( atribute[i] > 0 || atribute[4] > 0 ) isperfdefensive = true;
+					if ( atribute[i] > 0 || atribute[4] > 0 ) isatoffensive = true;
 				}
 				if ( tdfresist[i]>0 || tdfresist[4] > 0 )
 				{
-					if ( atribute[i] > 0 ) isperoffensive = true;
+					if ( atribute[i] > 0 ) istdfdefensive = true;
 				}
 			}
-			if ( isperfdefensive && !isperoffensive ) rate *= 1.5f;
-			if ( isperoffensive && !isperfdefensive ) rate/=1.5f;
+			if ( isatoffensive && !istdfdefensive ) rate *= 1.5f;
+			if ( istdfdefensive && !isatoffensive ) rate/=1.5f;
 
 			if ( bm.commandchar.getSingingPower(36) > 0 ) rate *= 2;
 			if ( targetchar.getSingingPower(37) > 0 ) rate /= 2;
@@ -850,9 +850,9 @@ public class skillManager : MonoBehaviour {
 				{
 					int sp = (int)(damage*0.03f);
 					targetchar.incSp(sp);
-					effectSkill terapin = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+					effectSkill speffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 					Vector3 target_pos = GameObject.Find(targetchar.obj).transform.position;
-					terapin.init(target_pos, string.Empty, string.Empty+sp, new Color(0,1f,0), string.Empty, true);
+					speffect.init(target_pos, string.Empty, string.Empty+sp, new Color(0,1f,0), string.Empty, true);
 				}
 			}
 			targetchar.decHp(damage);
@@ -1112,9 +1112,9 @@ public class skillManager : MonoBehaviour {
 		if ( mode == 1 )
 		{
 			CharDataField robot = bm.commandchar.robot;
-			int mhp = (int)Random.Range(robot.getMaxhp()*0.9f,robot.getMaxhp()*1.1f);
-			robot.incHp(mhp);
-			return string.Empty+mhp;
+			int heal = (int)Random.Range(robot.getMaxhp()*0.9f,robot.getMaxhp()*1.1f);
+			robot.incHp(heal);
+			return string.Empty+heal;
 		}
 		if ( mode == 2 )
 		{
@@ -1124,9 +1124,9 @@ public class skillManager : MonoBehaviour {
 		}
 		if ( mode == 3 )
 		{
-			effectSkill antonius = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
+			effectSkill blasteffect = gm.instancePrefab("effectskill").GetComponent<effectSkill>();
 			Vector3 target_pos = GameObject.Find(bm.commandchar.robot.obj).transform.position;
-			antonius.init(target_pos, "blast_s", string.Empty, new Color(0f,0f,0f), "blast_s", false);
+			blasteffect.init(target_pos, "blast_s", string.Empty, new Color(0f,0f,0f), "blast_s", false);
 			string after;
 			// Blast damage is 2.8x to 3.2x the caster's intelligence, plus 0.1x per skill level,
 			// with no item or orb modifiers.
@@ -1206,16 +1206,16 @@ public class skillManager : MonoBehaviour {
 		string after = "miss";
 		// Picks a random slot from 1 to 5, with 6 left out. If that slot is taken or has no enemy
 		// id, the spawn fails and no other slot is tried.
-		int plnum = Random.Range(1,6);
-		if ( gm.playData.enemydata[plnum]==null )
+		int enemyno = Random.Range(1,6);
+		if ( gm.playData.enemydata[enemyno]==null )
 		{
-			string cid = gm.playData.enemyid[plnum];
+			string cid = gm.playData.enemyid[enemyno];
 			if ( cid != string.Empty )
 			{
-				gm.playData.enemydata[plnum] = new CharDataTable().getEnemydata(cid, gm.playData.fame, gm.playData.difficulty).clone();
-				gm.playData.enemydata[plnum].obj = "enemy"+plnum;
-				gm.playData.enemydata[plnum].actionsp = 0;
-				after = gm.playData.enemydata[plnum].obj;
+				gm.playData.enemydata[enemyno] = new CharDataTable().getEnemydata(cid, gm.playData.fame, gm.playData.difficulty).clone();
+				gm.playData.enemydata[enemyno].obj = "enemy"+enemyno;
+				gm.playData.enemydata[enemyno].actionsp = 0;
+				after = gm.playData.enemydata[enemyno].obj;
 			}
 		}
 
