@@ -747,19 +747,18 @@ public class skillManager : MonoBehaviour {
 					// Threat is indexed by the number after "enemy" in the target's object name,
 					// so enemy objects must be named "enemy<n>".
 					int no = int.Parse(targetchar.obj.Replace("enemy",string.Empty));
-					int hate = damage;
 					float up = 1f;
 
 					if ( iscritical ) up *= 2;
 					if ( at[12]>0 || bm.commandchar.statusup[9] != 0) up*=2;
 					if ( at[13]>0 || bm.commandchar.statusup[9] != 0 ) up /= 2;
-					bm.commandchar.hate[no]+=(int)(hate*up);
+					bm.commandchar.hate[no]+=(int)(damage*up);
 					for ( int i=0 ; i<bm.commandchar.hate.Length ; i++ )
 					{
 						// Slot 0 gets the spread threat only in boss fights. Every slot, the
 						// struck enemy's included, gets a fifth of the threat on top.
 						if ( i ==0 && !bm.getIsBoss() ) continue;
-						bm.commandchar.hate[i]+=(int)(hate*up/5);
+						bm.commandchar.hate[i]+=(int)(damage*up/5);
 					}
 				}
 			}
@@ -789,9 +788,8 @@ public class skillManager : MonoBehaviour {
 		}
 		else
 		{
-			int mpower = fixpower;
 			int patk = (int)(bm.commandchar.getItl(1)*(ratepower*0.01));
-			int atpower = mpower+patk;
+			int atpower = fixpower+patk;
 			atpower = (int)Random.Range(atpower*0.8f,atpower*1.2f);
 			float mt1 = 1f-targetchar.getMt(1)*0.01f;
 			if ( mt1<0f) mt1=0f;
@@ -863,15 +861,14 @@ public class skillManager : MonoBehaviour {
 				if ( targetchar.chartype == 3 || targetchar.chartype == 4 )
 				{
 					int no = int.Parse(targetchar.obj.Replace("enemy",string.Empty));
-					int hate = damage;
 					float up = 1f;
 					if ( bm.commandchar.statusup[9] != 0) up*=2;
 					if ( bm.commandchar.statusup[9] != 0 ) up /= 2;
-					bm.commandchar.hate[no]+=(int)(hate*up);
+					bm.commandchar.hate[no]+=(int)(damage*up);
 					for ( int i=0 ; i<bm.commandchar.hate.Length ; i++ )
 					{
 						if ( i ==0 && !bm.getIsBoss() ) continue;
-						bm.commandchar.hate[i]+=(int)(hate*up/5);
+						bm.commandchar.hate[i]+=(int)(damage*up/5);
 					}
 				}
 			}
@@ -963,11 +960,10 @@ public class skillManager : MonoBehaviour {
 			if ( targetchar.chartype == 3 || targetchar.chartype == 4 )
 			{
 				int no = int.Parse(targetchar.obj.Replace("enemy",string.Empty));
-				int hate = atpower;
 				float up = 1f;
 				if ( bm.commandchar.statusup[9] != 0 ) up*=2;
 				if ( bm.commandchar.statusup[9] != 0 ) up /= 2;
-				bm.commandchar.hate[no]+=(int)(hate*up);
+				bm.commandchar.hate[no]+=(int)(atpower*up);
 			}
 		}
 		return string.Empty;
@@ -992,11 +988,8 @@ public class skillManager : MonoBehaviour {
 		int[]	at = bm.commandchar.getOrbAt();
 		if ( targetchar.statusdown[1] == 0 )
 		{
-			int mpower = fixpower;
 			int patk = (int)(bm.commandchar.getItl(1)*(ratepower*0.01));
-			// str1 is not used in the healing below.
-			int str1 = (int)(targetchar.getStr(1)/2f);
-			int atpower = mpower+patk;
+			int atpower = fixpower+patk;
 			atpower = (int)Random.Range(atpower*0.8f,atpower*1.2f);
 			float rate = 1f;
 			if ( at[1]>0 ) rate*=1.3f;
@@ -1009,14 +1002,13 @@ public class skillManager : MonoBehaviour {
 			targetchar.incHp(atpower);
 			if ( bm.commandchar.chartype == 1 || bm.commandchar.chartype == 2 )
 			{
-				int hate = atpower;
 				float up = 1f;
 				if ( bm.commandchar.statusup[9] != 0 ) up*=2;
 				if ( bm.commandchar.statusup[9] != 0 ) up /= 2;
 				for ( int i=0 ; i<bm.commandchar.hate.Length ; i++ )
 				{
 					if ( i ==0 && !bm.getIsBoss() ) continue;
-					bm.commandchar.hate[i]+=(int)(hate*up);
+					bm.commandchar.hate[i]+=(int)(atpower*up);
 				}
 			}
 			after = string.Empty+atpower;
