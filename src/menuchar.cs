@@ -135,19 +135,19 @@ public class menuchar : DefenseRPG2
         {
             panelrecruit.SetActive(true);
 
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField recruitdic in gm.playData.getRecruitData().Values)
             {
                 if (recruitdic != null && recruitdic.job == gm.selectjobid)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(recruitdic, string.Empty);
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = recruitdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(recruitdic, string.Empty);
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = recruitdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
 
                     // This yields one frame per button, so a long roster fills in over several
                     // frames instead of stalling a single frame.
@@ -159,19 +159,19 @@ public class menuchar : DefenseRPG2
         if (mode == "checkteam" || mode == "checkteam2")
         {
             if (mode == "checkteam") panelcheck.SetActive(true);
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = "" + teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, string.Empty);
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = "" + teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
                     
                     yield return null;
                 }
@@ -185,24 +185,24 @@ public class menuchar : DefenseRPG2
         if (mode == "equipteam" || mode == "equipbattle")
         {
             panelequip.SetActive(true);
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, string.Empty);
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
 
                     if (gm.selectcharid == teamdic.id)
                     {
-                        gm.selectbutton = buttonlist;
-                        buttonlist.transform.GetComponent<Image>().color = new Color(0, 1, 0);
+                        gm.selectbutton = charbutton;
+                        charbutton.transform.GetComponent<Image>().color = new Color(0, 1, 0);
                     }
                     yield return null;
                 }
@@ -218,24 +218,24 @@ public class menuchar : DefenseRPG2
         {
             panelmember.SetActive(true);
 
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, string.Empty);
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
 
                     if (gm.selectcharid == teamdic.id)
                     {
-                        gm.selectbutton = buttonlist;
-                        buttonlist.transform.GetComponent<Image>().color = new Color(0, 1, 0);
+                        gm.selectbutton = charbutton;
+                        charbutton.transform.GetComponent<Image>().color = new Color(0, 1, 0);
                     }
                     yield return null;
                 }
@@ -252,19 +252,19 @@ public class menuchar : DefenseRPG2
         {
             panelretire.SetActive(true);
 
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, "age");
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, "age");
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
 
                     yield return null;
                 }
@@ -279,26 +279,26 @@ public class menuchar : DefenseRPG2
         {
             panelbuy.SetActive(true);
 
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, string.Empty);
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
                     if (gm.selectcharid == teamdic.id)
                     {
-                        gm.selectbutton = buttonlist;
-                        buttonlist.transform.GetComponent<Image>().color = new Color(0, 1, 0);
+                        gm.selectbutton = charbutton;
+                        charbutton.transform.GetComponent<Image>().color = new Color(0, 1, 0);
                     }
 
-                    num++;
+                    buttonno++;
 
                     yield return null;
                 }
@@ -327,7 +327,7 @@ public class menuchar : DefenseRPG2
                 sortiecancel.SetActive(false);
             }
 
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 // Only members who are not on a dungeon trip are listed, and of those only the
@@ -346,14 +346,14 @@ public class menuchar : DefenseRPG2
 
                     if (teamdic != null)
                     {
-                        GameObject buttonlist = Instantiate(buttonobj);
-                        buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
-                        buttonlist.name = "Button" + num;
-                        buttonlist.GetComponent<button>().menuobject = gameObject;
-                        buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                        buttonlist.transform.SetParent(vertical.transform);
-                        buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                        num++;
+                        GameObject charbutton = Instantiate(buttonobj);
+                        charbutton.GetComponent<buttonchar>().init(teamdic, string.Empty);
+                        charbutton.name = "Button" + buttonno;
+                        charbutton.GetComponent<button>().menuobject = gameObject;
+                        charbutton.GetComponent<button>().buttonid = teamdic.id;
+                        charbutton.transform.SetParent(vertical.transform);
+                        charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                        buttonno++;
 
                         yield return null;
                     }
@@ -368,20 +368,20 @@ public class menuchar : DefenseRPG2
             paneltraining.transform.FindChild("Cost/Text").GetComponent<Text>().text = "0 G";
 
             //カードボタンリストを作成
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, "training");
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.GetComponent<button>().buttontype = "MULTI";
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, "training");
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.GetComponent<button>().buttontype = "MULTI";
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
 
                     yield return null;
                 }
@@ -419,24 +419,24 @@ public class menuchar : DefenseRPG2
             panelcure.SetActive(true);
 
             //カードボタンリストを作成
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1 && teamdic.getHp() < teamdic.getMaxhp())
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, string.Empty);
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
 
                     if (gm.selectcharid == teamdic.id)
                     {
-                        gm.selectbutton = buttonlist;
-                        buttonlist.transform.GetComponent<Image>().color = new Color(0, 1, 0);
+                        gm.selectbutton = charbutton;
+                        charbutton.transform.GetComponent<Image>().color = new Color(0, 1, 0);
                     }
                     yield return null;
                 }
@@ -454,20 +454,20 @@ public class menuchar : DefenseRPG2
             paneldungeon.transform.FindChild("Cost/Text").GetComponent<Text>().text = "0 G";
 
             //カードボタンリストを作成
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.GetComponent<button>().buttontype = "MULTI";
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, string.Empty);
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.GetComponent<button>().buttontype = "MULTI";
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
 
                     yield return null;
                 }
@@ -484,19 +484,19 @@ public class menuchar : DefenseRPG2
             panelquest.SetActive(true);
 
             //カードボタンリストを作成
-            int num = 0;
+            int buttonno = 0;
             foreach (CharDataField teamdic in gm.playData.getTeamData().Values)
             {
                 if (teamdic != null && teamdic.dungeonstatus == -1)
                 {
-                    GameObject buttonlist = Instantiate(buttonobj);
-                    buttonlist.GetComponent<buttonchar>().init(teamdic, string.Empty);
-                    buttonlist.name = "Button" + num;
-                    buttonlist.GetComponent<button>().menuobject = gameObject;
-                    buttonlist.GetComponent<button>().buttonid = teamdic.id;
-                    buttonlist.transform.SetParent(vertical.transform);
-                    buttonlist.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    num++;
+                    GameObject charbutton = Instantiate(buttonobj);
+                    charbutton.GetComponent<buttonchar>().init(teamdic, string.Empty);
+                    charbutton.name = "Button" + buttonno;
+                    charbutton.GetComponent<button>().menuobject = gameObject;
+                    charbutton.GetComponent<button>().buttonid = teamdic.id;
+                    charbutton.transform.SetParent(vertical.transform);
+                    charbutton.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    buttonno++;
 
                     yield return null;
                 }
