@@ -186,41 +186,41 @@ public class CharDataField {
 		SpecialDataTable st = new SpecialDataTable();
 		// Draws distinct traits until schl_correction are set; a draw that hits an already-set
 		// slot or the opposite of a set trait is simply retried.
-		int ss = 0;
-		while( ss < schl_correction ){
+		int setnum = 0;
+		while( setnum < schl_correction ){
 
-			int tmp = Random.Range( 0, st.field.Length );
+			int pick = Random.Range( 0, st.field.Length );
 
-			if( special[ tmp ] == 0 ){
+			if( special[ pick ] == 0 ){
 				// Pairs such as 0/1, 3/4 and 18/19 are mutually exclusive; the second of a pair is
 				// never set once the first is.
-				if( tmp == 0 && special[1] == 1 )		continue;
-				if( tmp == 1 && special[0] == 1 )		continue;
-				if( tmp == 3 && special[4] == 1 )		continue;
-				if( tmp == 4 && special[3] == 1 )		continue;
-				if( tmp == 5 && special[6] == 1 )		continue;
-				if( tmp == 6 && special[5] == 1 )		continue;
-				if( tmp == 7 && special[8] == 1 )		continue;
-				if( tmp == 8 && special[7] == 1 )		continue;
-				if( tmp == 9 && special[10] == 1 )		continue;
-				if( tmp == 10 && special[9] == 1 )		continue;
-				if( tmp == 11 && special[12] == 1 )		continue;
-				if( tmp == 12 && special[11] == 1 )		continue;
-				if( tmp == 18 && special[19] == 1 )		continue;
-				if( tmp == 19 && special[18] == 1 )		continue;
-				if( tmp == 20 && special[21] == 1 )		continue;
-				if( tmp == 21 && special[20] == 1 )		continue;
-				if( tmp == 28 && special[29] == 1 )		continue;
-				if( tmp == 29 && special[28] == 1 )		continue;
-				if( tmp == 31 && special[32] == 1 )		continue;
-				if( tmp == 32 && special[31] == 1 )		continue;
-				if( tmp == 33 && special[34] == 1 )		continue;
-				if( tmp == 34 && special[33] == 1 )		continue;
-				if( tmp == 37 && special[38] == 1 )		continue;
-				if( tmp == 38 && special[37] == 1 )		continue;
+				if( pick == 0 && special[1] == 1 )		continue;
+				if( pick == 1 && special[0] == 1 )		continue;
+				if( pick == 3 && special[4] == 1 )		continue;
+				if( pick == 4 && special[3] == 1 )		continue;
+				if( pick == 5 && special[6] == 1 )		continue;
+				if( pick == 6 && special[5] == 1 )		continue;
+				if( pick == 7 && special[8] == 1 )		continue;
+				if( pick == 8 && special[7] == 1 )		continue;
+				if( pick == 9 && special[10] == 1 )		continue;
+				if( pick == 10 && special[9] == 1 )		continue;
+				if( pick == 11 && special[12] == 1 )		continue;
+				if( pick == 12 && special[11] == 1 )		continue;
+				if( pick == 18 && special[19] == 1 )		continue;
+				if( pick == 19 && special[18] == 1 )		continue;
+				if( pick == 20 && special[21] == 1 )		continue;
+				if( pick == 21 && special[20] == 1 )		continue;
+				if( pick == 28 && special[29] == 1 )		continue;
+				if( pick == 29 && special[28] == 1 )		continue;
+				if( pick == 31 && special[32] == 1 )		continue;
+				if( pick == 32 && special[31] == 1 )		continue;
+				if( pick == 33 && special[34] == 1 )		continue;
+				if( pick == 34 && special[33] == 1 )		continue;
+				if( pick == 37 && special[38] == 1 )		continue;
+				if( pick == 38 && special[37] == 1 )		continue;
 
-				special[ tmp ] = 1;
-				ss ++;
+				special[ pick ] = 1;
+				setnum ++;
 			}
 		}
 
@@ -253,7 +253,7 @@ public class CharDataField {
 	/// </summary>
 	/// <returns>The name.</returns>
 	public string getName(){
-		string str = string.Empty;
+		string charname = string.Empty;
 
 		// NPC以外
 		if( chartype == 1 ){
@@ -270,14 +270,14 @@ public class CharDataField {
 					}
 				}
 			}
-			str = getGm().getName( nameid , sex )[ getGm().language ];
+			charname = getGm().getName( nameid , sex )[ getGm().language ];
 
 		// NPC
 		}else{
-			str = getGm().getCharData(id).name[ getGm().language ];
+			charname = getGm().getCharData(id).name[ getGm().language ];
 		}
 
-		return str;
+		return charname;
 	}
 
 	/// <summary>
@@ -381,11 +381,11 @@ public class CharDataField {
 	/// <returns>The mt.</returns>
 	/// <param name="mode">0:能力値のみ 1:特性込</param>
 	public int getMt( int mode ){
-		int mg = 0;
+		int mt = 0;
 		for( int i=0; i<equipment.Length; i++ ){
-			mg += getEquip( i ).getMt();
+			mt += getEquip( i ).getMt();
 		}
-		return mg;
+		return mt;
 	}
 
 	/// <summary>
@@ -468,8 +468,8 @@ public class CharDataField {
 			}
 
 			if( special[23] != 0 || special[24] != 0 ){
-				CharDataField[] t = bm.getTeamData(0);
-				if( t != null && t.Length == 1 ){
+				CharDataField[] members = bm.getTeamData(0);
+				if( members != null && members.Length == 1 ){
 					if( special[23] != 0 )	correction /= spc;
 					if( special[24] != 0 )	correction *= spc;
 				}
@@ -478,13 +478,13 @@ public class CharDataField {
 			// 他人の影響
 			bool fc = false;
 			bool tw = false;
-			CharDataField[] p = bm.getTeamData( 0 );
-			if( p != null ){
-				for( int i=0; i<p.Length; i++ ){
-					if( p[i].special[13] != 0 ) fc = true;
+			CharDataField[] party = bm.getTeamData( 0 );
+			if( party != null ){
+				for( int i=0; i<party.Length; i++ ){
+					if( party[i].special[13] != 0 ) fc = true;
 					// A character sharing its job with another teammate of a different id counts
 					// as a twin; one such teammate is enough.
-					if( special[26] != 0 && id != p[i].id && p[i].job == job) tw = true;
+					if( special[26] != 0 && id != party[i].id && party[i].job == job) tw = true;
 				}
 			}
 			if( fc )	correction /= spc;
@@ -900,7 +900,7 @@ public class CharDataField {
 	public int getSingingPower( int no ){
 	
 		int sim = 0;
-		CharDataField[] bf = null;
+		CharDataField[] enemies = null;
 
 		if( chartype == 1 || chartype == 2 ){
 			foreach( CharDataField c in getGm().playData.getTeamData().Values ){
@@ -917,10 +917,10 @@ public class CharDataField {
 
 		}
 		if( chartype == 3 || chartype == 4 ){
-			bf = getGm().playData.enemydata;
-			for( int i=0; i<bf.Length; i++ ){
-				if( bf[i] != null && bf[i].battlestatus > -1 && bf[i].statusup[ no ] != 0 ){
-					if( bf[i].statusup[11] == 0 && sim < 2 ){
+			enemies = getGm().playData.enemydata;
+			for( int i=0; i<enemies.Length; i++ ){
+				if( enemies[i] != null && enemies[i].battlestatus > -1 && enemies[i].statusup[ no ] != 0 ){
+					if( enemies[i].statusup[11] == 0 && sim < 2 ){
 						sim = 1;
 					}else{
 						sim = 2;
@@ -937,27 +937,27 @@ public class CharDataField {
 	/// </summary>
 	/// <returns>The hate.</returns>
 	public int getHate( int no ){
-		int at = 0;
+		int hatevalue = 0;
 		int bhate = 0;
 		foreach( CharDataField c in getGm().playData.getTeamData().Values ){
 			if( c != null && c.sortiestatus > 0 && c.battlestatus > -1 ){
 				bhate += c.hate[ no ];
 			}
 		}
-		at = hate[ no ];
+		hatevalue = hate[ no ];
 
 		// 歌手ならヘイト上乗せ
 		if( isSinging() ){
-				at += bhate;
+				hatevalue += bhate;
 		}
 
 		// Overwrites the singer bonus: a front-line statusup[21] character takes 100 times the
 		// team's summed hate for that slot.
 		if( statusup[21] != 0 )
 			if( getBackForward() == 1 )
-				at = bhate * 100;
+				hatevalue = bhate * 100;
 
-		return at;
+		return hatevalue;
 	}
 
 	/// <summary>
