@@ -181,12 +181,12 @@ public class ItemDataField
     /// </summary>
     public SkillDataField getAtskill()
     {
-        SkillDataField skillDataField = null;
+        SkillDataField skill = null;
         if (atskill != "AT-NONE")
         {
-            skillDataField = getGm().getFindSkillData(atskill);
+            skill = getGm().getFindSkillData(atskill);
         }
-        return skillDataField;
+        return skill;
     }
 
     /// <summary>
@@ -200,9 +200,9 @@ public class ItemDataField
         {
             if (orb[i] != string.Empty) orbcnt++;
         }
-        bool tmp = true;
-        if (orbcnt >= maxorb) tmp = false;
-        return tmp;
+        bool remodelable = true;
+        if (orbcnt >= maxorb) remodelable = false;
+        return remodelable;
     }
     /// <summary>
     /// Fills the first empty slot only; if every slot is filled the orb is silently dropped, so
@@ -229,23 +229,23 @@ public class ItemDataField
         int[] tmpkiller = new int[7];
         for (int i = 0; i < orb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(orb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(orb[i]);
+            if (orbdata != null)
             {
-                if (tmp.killer > -1)
+                if (orbdata.killer > -1)
                 {
-                    tmpkiller[tmp.killer] = 1;
+                    tmpkiller[orbdata.killer] = 1;
                 }
             }
         }
         for (int i = 0; i < natureorb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(natureorb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(natureorb[i]);
+            if (orbdata != null)
             {
-                if (tmp.killer > -1)
+                if (orbdata.killer > -1)
                 {
-                    tmpkiller[tmp.killer] = 1;
+                    tmpkiller[orbdata.killer] = 1;
                 }
             }
         }
@@ -260,25 +260,25 @@ public class ItemDataField
         int[] tmpOrbAt = new int[16];
         for (int i = 0; i < orb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(orb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(orb[i]);
+            if (orbdata != null)
             {
-                for (int m = 0; m < tmp.orbat.Length; m++)
+                for (int m = 0; m < orbdata.orbat.Length; m++)
                 {
-                    tmpOrbAt[m] += tmp.orbat[m];
+                    tmpOrbAt[m] += orbdata.orbat[m];
                 }
             }
         }
         for (int i = 0; i < natureorb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(natureorb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(natureorb[i]);
+            if (orbdata != null)
             {
-                if (tmp != null)
+                if (orbdata != null)
                 {
-                    for (int m = 0; m < tmp.orbat.Length; m++)
+                    for (int m = 0; m < orbdata.orbat.Length; m++)
                     {
-                        tmpOrbAt[m] += tmp.orbat[m];
+                        tmpOrbAt[m] += orbdata.orbat[m];
                     }
                 }
             }
@@ -293,25 +293,25 @@ public class ItemDataField
         int[] tmpOrbDf = new int[11];
         for (int i = 0; i < orb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(orb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(orb[i]);
+            if (orbdata != null)
             {
-                for (int m = 0; m < tmp.orbdf.Length; m++)
+                for (int m = 0; m < orbdata.orbdf.Length; m++)
                 {
-                    tmpOrbDf[m] += tmp.orbdf[m];
+                    tmpOrbDf[m] += orbdata.orbdf[m];
                 }
             }
         }
         for (int i = 0; i < natureorb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(natureorb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(natureorb[i]);
+            if (orbdata != null)
             {
-                if (tmp != null)
+                if (orbdata != null)
                 {
-                    for (int m = 0; m < tmp.orbdf.Length; m++)
+                    for (int m = 0; m < orbdata.orbdf.Length; m++)
                     {
-                        tmpOrbDf[m] += tmp.orbdf[m];
+                        tmpOrbDf[m] += orbdata.orbdf[m];
                     }
                 }
             }
@@ -326,23 +326,23 @@ public class ItemDataField
         int[] satribute = new int[5] { 0, 0, 0, 0, 0 };
         for (int i = 0; i < orb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(orb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(orb[i]);
+            if (orbdata != null)
             {
-                if (tmp.attribute > -1)
+                if (orbdata.attribute > -1)
                 {
-                    satribute[tmp.attribute] = 1;
+                    satribute[orbdata.attribute] = 1;
                 }
             }
         }
         for (int i = 0; i < natureorb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(natureorb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(natureorb[i]);
+            if (orbdata != null)
             {
-                if (tmp.attribute > -1)
+                if (orbdata.attribute > -1)
                 {
-                    satribute[tmp.attribute] = 1;
+                    satribute[orbdata.attribute] = 1;
                 }
             }
         }
@@ -373,23 +373,23 @@ public class ItemDataField
         int[] satribute = new int[5] { 0, 0, 0, 0, 0 };
         for (int i = 0; i < orb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(orb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(orb[i]);
+            if (orbdata != null)
             {
-                if (tmp.resist1 > -1)
+                if (orbdata.resist1 > -1)
                 {
-                    satribute[tmp.resist1] = 1;
+                    satribute[orbdata.resist1] = 1;
                 }
             }
         }
         for (int i = 0; i < natureorb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(natureorb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(natureorb[i]);
+            if (orbdata != null)
             {
-                if (tmp.resist1 > -1)
+                if (orbdata.resist1 > -1)
                 {
-                    satribute[tmp.resist1] = 1;
+                    satribute[orbdata.resist1] = 1;
                 }
             }
         }
@@ -406,14 +406,14 @@ public class ItemDataField
         bool isResistAll = false;
         for (int i = 0; i < orb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(orb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(orb[i]);
+            if (orbdata != null)
             {
-                if (tmp.resist2 > -1 && tmp.resist2 != 99)
+                if (orbdata.resist2 > -1 && orbdata.resist2 != 99)
                 {
-                    resistStatus[tmp.resist2] = 2;
+                    resistStatus[orbdata.resist2] = 2;
                 }
-                if (tmp.resist2 == 99)
+                if (orbdata.resist2 == 99)
                 {
                     isResistAll = true;
                 }
@@ -421,14 +421,14 @@ public class ItemDataField
         }
         for (int i = 0; i < natureorb.Length; i++)
         {
-            ItemDataField tmp = getGm().getFindItemData(natureorb[i]);
-            if (tmp != null)
+            ItemDataField orbdata = getGm().getFindItemData(natureorb[i]);
+            if (orbdata != null)
             {
-                if (tmp.resist2 > -1 && tmp.resist2 != 99)
+                if (orbdata.resist2 > -1 && orbdata.resist2 != 99)
                 {
-                    resistStatus[tmp.resist2] = 2;
+                    resistStatus[orbdata.resist2] = 2;
                 }
-                if (tmp.resist2 == 99)
+                if (orbdata.resist2 == 99)
                 {
                     isResistAll = true;
                 }
@@ -446,8 +446,8 @@ public class ItemDataField
     /// </summary>
     public ItemDataField clone()
     {
-        string _json = LitJson.JsonMapper.ToJson(this);
-        return LitJson.JsonMapper.ToObject<ItemDataField>(_json);
+        string json = LitJson.JsonMapper.ToJson(this);
+        return LitJson.JsonMapper.ToObject<ItemDataField>(json);
 
     }
 
