@@ -19,8 +19,8 @@ public class JobDataField
     /// </summary>
     public JobDataField clone()
     {
-        string _json = LitJson.JsonMapper.ToJson(this);
-        return LitJson.JsonMapper.ToObject<JobDataField>(_json);
+        string json = LitJson.JsonMapper.ToJson(this);
+        return LitJson.JsonMapper.ToObject<JobDataField>(json);
 
     }
 }

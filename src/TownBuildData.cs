@@ -17,12 +17,12 @@ public class TownBuildData
 
     private gameManager getGm()
     {
-        gameManager component = null;
+        gameManager gm = null;
         if (GameObject.Find("GameManager"))
         {
-            component = GameObject.Find("GameManager").GetComponent<gameManager>();
+            gm = GameObject.Find("GameManager").GetComponent<gameManager>();
         }
-        return component;
+        return gm;
     }
 
     /// <summary>

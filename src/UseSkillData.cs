@@ -12,8 +12,8 @@ public class UseSkillData
 	}
 	//データをコピー
 	public UseSkillData clone (){
-		string str = JsonMapper.ToJson(this);
-		UseSkillData skillclone = JsonMapper.ToObject<UseSkillData>(str);
+		string json = JsonMapper.ToJson(this);
+		UseSkillData skillclone = JsonMapper.ToObject<UseSkillData>(json);
 		return skillclone;
 	}
 }
