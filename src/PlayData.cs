@@ -242,8 +242,8 @@ public class PlayData {
 		// below 0.
 		int max = getPopulation() / 100;
 		if (max > 18) max = 18;
-		int recruitnum = getBuildingNum ();
-		int no = max - recruitnum;
+		int buildingnum = getBuildingNum ();
+		int no = max - buildingnum;
 		if (no < 0) no = 0;
 		return no;
 	}
@@ -421,22 +421,22 @@ public class PlayData {
 		}
 		int totalmember = getTotalTeamMember();
 		if (resident < totalmember) {
-			int num = totalmember - resident;
+			int excess = totalmember - resident;
 			while (true) {
 				foreach (CharDataField chardata in teamdata.Values) {
-					if (num > 0) {
+					if (excess > 0) {
 						if (chardata != null) {
 							if (chardata.getMaxhp() > 100) {
 								chardata.setMaxhp (chardata.getMaxhp() - 100);
 								if (chardata.getHp() > chardata.getMaxhp()) {
 									chardata.setHp (chardata.getMaxhp());
 								}
-								num = num - 100;
+								excess = excess - 100;
 							}
 						}
 					}
 				}
-				if (num <= 0) break;
+				if (excess <= 0) break;
 			}
 		}
 	}
@@ -459,12 +459,12 @@ public class PlayData {
 	}
 	// 職業リスト
 	public JobDataField[] getSchoolJob() {
-		int num = getSchoolLevel();
-		if (num > getGm().getJobDataBase().Count) {
-			num = getGm().getJobDataBase().Count;
+		int jobnum = getSchoolLevel();
+		if (jobnum > getGm().getJobDataBase().Count) {
+			jobnum = getGm().getJobDataBase().Count;
 		}
-		JobDataField[] jobdata = new JobDataField[num];
-		for (int i=0; i < num; i++) {
+		JobDataField[] jobdata = new JobDataField[jobnum];
+		for (int i=0; i < jobnum; i++) {
 			// Slots holding an empty string are left null in the result.
 			if (jobschool[i] != string.Empty) {
 				jobdata[i] = getGm().getFindJobData(jobschool[i]);
@@ -527,19 +527,19 @@ public class PlayData {
 	/// removed.
 	/// </summary>
 	public void delSkillPowPoint(int point) {
-		int num = point - getSkillPowPoint();
+		int excess = point - getSkillPowPoint();
 		while(true) {
 			foreach (SkillLevelData skilllv in skillleveldata.Values) {
-				if (num > 0) {
+				if (excess > 0) {
 					if (skilllv != null) {
 						if (skilllv.powerlv > 0) {
 							skilllv.powerlv--;
-							num--;
+							excess--;
 						}
 					}
 				}
 			}
-			if (num <= 0) {
+			if (excess <= 0) {
 				break;
 			}
 		}
@@ -626,8 +626,8 @@ public class PlayData {
 			}
 		}
 		// 20 storage slots, plus 10 for each depot level.
-		int num = no * 10 + 20;
-		return num;
+		int slotnum = no * 10 + 20;
+		return slotnum;
 	}
 	// 訓練場
 	public int getTrainingableNum() {
@@ -636,7 +636,7 @@ public class PlayData {
 	}
 	// パーティー全体への訓練
 	public int getJointTrainingCost() {
-		int num = trainingnum;
+		int trainingleft = trainingnum;
 		int minlevel = -1;
 		int cost = 0;
 		foreach (CharDataField chardata in getTeamData().Values) {
@@ -652,10 +652,10 @@ public class PlayData {
 		foreach (CharDataField chardata in getTeamData().Values) {
 			if (chardata != null) {
 				if (chardata.dungeonstatus == -1) {
-					if (num > 0) {
+					if (trainingleft > 0) {
 						if (minlevel == chardata.level) {
 							cost = cost + chardata.getTrainingCost();
-							num--;
+							trainingleft--;
 						}
 					}
 				}
