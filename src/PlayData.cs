@@ -485,10 +485,9 @@ public class PlayData {
 	public void addSkillData() {
 		foreach (CharDataField chardata in getTeamData().Values) {
 			if (chardata != null) {
-				CharDataField cloneteam = chardata;
-				int jobno = getGm().getFindJobData(cloneteam.job).no;
+				int jobno = getGm().getFindJobData(chardata.job).no;
 				foreach (SkillDataField skilldata in  getGm().getSkillDataBase().Values) {
-					if (skilldata != null && skilldata.job[jobno] != 0 && skilldata.job[jobno] <= cloneteam.level && ! skillleveldata.ContainsKey(skilldata.id)) {
+					if (skilldata != null && skilldata.job[jobno] != 0 && skilldata.job[jobno] <= chardata.level && ! skillleveldata.ContainsKey(skilldata.id)) {
 						SkillLevelData tmpskillleveldata = new SkillLevelData();
 						tmpskillleveldata.skillid = skilldata.id;
 						skillleveldata.Add(skilldata.id, tmpskillleveldata);
