@@ -585,7 +585,7 @@ public class PlayData {
 		for (int ac=1; ac < 6; ac++) {
 			panel.transform.FindChild("Textnum"+ac).GetComponent<Text>().text = "0";
 		}
-		int recruitnum = (int)(Mathf.Sqrt((float)getPopulation()) * 0.1f);
+		int recruitnum = (int)(Mathf.Sqrt(getPopulation()) * 0.1f);
 		JobDataField [] jobdata = getSchoolJob();
 		int no = 0;
 		for (int i=0; i < jobdata.Length; i++) {
