@@ -149,21 +149,21 @@ public class CharDataTable
         {
             // Above fame level 40 half of rate slot 0 moves into slot 3; odd values lose 1 to
             // truncation.
-            int tmp = (int)(data.rateskill1[0] / 2f);
+            int half = (int)(data.rateskill1[0] / 2f);
             data.rateskill1[0] = (int)(data.rateskill1[0] / 2f);
-            data.rateskill1[3] = tmp;
-            tmp = (int)(data.rateskill2[0] / 2f);
+            data.rateskill1[3] = half;
+            half = (int)(data.rateskill2[0] / 2f);
             data.rateskill2[0] = (int)(data.rateskill2[0] / 2f);
-            data.rateskill2[3] = tmp;
-            tmp = (int)(data.rateskill3[0] / 2f);
+            data.rateskill2[3] = half;
+            half = (int)(data.rateskill3[0] / 2f);
             data.rateskill3[0] = (int)(data.rateskill3[0] / 2f);
-            data.rateskill3[3] = tmp;
-            tmp = (int)(data.rateskill4[0] / 2f);
+            data.rateskill3[3] = half;
+            half = (int)(data.rateskill4[0] / 2f);
             data.rateskill4[0] = (int)(data.rateskill4[0] / 2f);
-            data.rateskill4[3] = tmp;
-            tmp = (int)(data.rateskill5[0] / 2f);
+            data.rateskill4[3] = half;
+            half = (int)(data.rateskill5[0] / 2f);
             data.rateskill5[0] = (int)(data.rateskill5[0] / 2f);
-            data.rateskill5[3] = tmp;
+            data.rateskill5[3] = half;
         }
         else if (famelevel > 40 && data.skill[0] == "NONE" && data.skill[3] != "NONE")
         {

@@ -47,7 +47,7 @@ public class SkillDataField {
 	/// <returns>The SP.</returns>
 	public int getSP(){
 		// Cost reduction applies only to the four song skills listed below.
-		int tmp = sp;
+		int cost = sp;
 
 		// 歌の威力補正
 		if( id == "SKILL-POWERFULSONG" || 
@@ -58,13 +58,13 @@ public class SkillDataField {
 			if( sl != null ){
 				if( sl.powerlv > 0 ){
 					// Each power level takes one SP off the cost, never going below 0.
-					tmp -= sl.powerlv;
-					if( tmp < 0 ) tmp = 0;
+					cost -= sl.powerlv;
+					if( cost < 0 ) cost = 0;
 				}
 			}
 		}
 
-		return tmp;
+		return cost;
 	}
 
 	/// <summary>
