@@ -250,10 +250,10 @@ public class tutorialManager : DefenseRPG2 {
 			// Steps keep their order in the JSON table.
 			if(tutorialtext[i].id == mode){
 				showtutorial[tutorialcounter] = tutorialtext[i].text[gm.language];
-				textx[tutorialcounter] = (float)tutorialtext[i].text_x;
-				texty[tutorialcounter] = (float)tutorialtext[i].text_y;
-				markx[tutorialcounter] = (float)tutorialtext[i].mark_x;
-				marky[tutorialcounter] = (float)tutorialtext[i].mark_y;
+				textx[tutorialcounter] = tutorialtext[i].text_x;
+				texty[tutorialcounter] = tutorialtext[i].text_y;
+				markx[tutorialcounter] = tutorialtext[i].mark_x;
+				marky[tutorialcounter] = tutorialtext[i].mark_y;
 				tutorialcounter++;
 			}
 		}

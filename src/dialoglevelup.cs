@@ -220,7 +220,7 @@ public class dialoglevelup : DefenseRPG2
 
                         JobDataField tempjobdata = gm.getFindJobData(p.job);
                         transform.FindChild("Info/Capa/Image").GetComponent<Image>().sprite =
-                            (Sprite)Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[0];
+                            Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[0];
                         transform.FindChild("Info/Capa/TextName").GetComponent<Text>().text = p.getName();
                         transform.FindChild("Info/Capa/TextJob").GetComponent<Text>().text = tempjobdata.name[gm.language];
                         transform.FindChild("Info/Capa/TextAge").GetComponent<Text>().text = gm.getTextData("age1") + p.age + gm.getTextData("age2");

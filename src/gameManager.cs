@@ -117,14 +117,14 @@ public class gameManager : MonoBehaviour {
 		NameDataField[] NameData = JsonMapper.ToObject<NameDataField[]>(NameDataBase_text.text);
 		namedatabase = new Dictionary<string, NameDataField>();
 		for (int i = 0; i < NameData.Length; i++) {
-			if (NameData[i] != null) namedatabase.Add (NameData[i].id, (NameDataField) NameData[i]);
+			if (NameData[i] != null) namedatabase.Add (NameData[i].id, NameData[i]);
 		}
 
 		TextAsset CharDataBase_text = (TextAsset)Resources.Load("Data/character");
 		CharDataField[] CharData = JsonMapper.ToObject<CharDataField[]>(CharDataBase_text.text);
 		chardatabase = new Dictionary<string, CharDataField>();
 		for (int i = 0; i < CharData.Length; i++) {
-			if (CharData[i] != null) chardatabase.Add (CharData[i].id, (CharDataField) CharData[i]);
+			if (CharData[i] != null) chardatabase.Add (CharData[i].id, CharData[i]);
 		}
 		showLoading (8);
 		yield return new WaitForSeconds(second);
@@ -167,7 +167,7 @@ public class gameManager : MonoBehaviour {
 	/// without the "(Clone)" suffix.
 	/// </summary>
 	public GameObject instancePrefab(string prefabname) {
-		GameObject obj = Instantiate( Resources.Load<GameObject>("Prefab/"+prefabname) ) as GameObject;
+		GameObject obj = Instantiate( Resources.Load<GameObject>("Prefab/"+prefabname) );
 		obj.name = prefabname;
 		return obj;
 	}

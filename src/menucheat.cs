@@ -143,13 +143,13 @@ public class menucheat : DefenseRPG2 {
 
 	void setFame(){
 		// Cuts the slider to a whole number; 12.7 becomes 12.
-		transform.FindChild("Info/FAME").GetComponent<Slider> ().value = (float)(int)transform.FindChild ("Info/FAME").GetComponent<Slider> ().value;
+		transform.FindChild("Info/FAME").GetComponent<Slider> ().value = (int)transform.FindChild ("Info/FAME").GetComponent<Slider> ().value;
 		transform.FindChild("Info/FAME/Label").GetComponent<Text> ().text = "FAME " + transform.FindChild("Info/FAME").GetComponent<Slider> ().value;
 
 	}
 	void setEncount(){
 		transform.FindChild("Info/ENCOUNT/Label").GetComponent<Text> ().text = "ENC "+transform.FindChild("Info/ENCOUNT").GetComponent<Slider> ().value;
-		transform.FindChild("Info/ENCOUNT").GetComponent<Slider> ().value = (float)(int)transform.FindChild ("Info/ENCOUNT").GetComponent<Slider> ().value;
+		transform.FindChild("Info/ENCOUNT").GetComponent<Slider> ().value = (int)transform.FindChild ("Info/ENCOUNT").GetComponent<Slider> ().value;
 
 	}
 
@@ -159,9 +159,9 @@ public class menucheat : DefenseRPG2 {
 	/// </summary>
 	void showCheat(){
 		if(gm.playData != null){
-		transform.FindChild ("Info/FAME").GetComponent<Slider> ().value = (float)gm.playData.fame;
+		transform.FindChild ("Info/FAME").GetComponent<Slider> ().value = gm.playData.fame;
 		transform.FindChild ("Info/FAME/Label").GetComponent<Text> ().text = "FAME " + gm.playData.fame;
-		transform.FindChild ("Info/ENCOUNT").GetComponent<Slider> ().value = (float)gm.playData.raidturn;
+		transform.FindChild ("Info/ENCOUNT").GetComponent<Slider> ().value = gm.playData.raidturn;
 		transform.FindChild ("Info/ENCOUNT/Label").GetComponent<Text> ().text = "ENC " + gm.playData.raidturn;
 		for(int i =0; i < gm.playData.enemyid.Length; i++)
 		{
