@@ -30,7 +30,7 @@ public class dialogbattleresult : DefenseRPG2 {
     public void init(string mode){
         mm.dialogfilter_w.SetActive(true);
         transform.localScale = new Vector3(1f,0f,1f);
-        base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f,0f,0f);
+        gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f,0f,0f);
 
         int tmpexp = gm.playData.raidexp;
         int tmpgold = gm.playData.raidgold;
@@ -146,7 +146,7 @@ public class dialogbattleresult : DefenseRPG2 {
     }
     private void unload(){
         mm.dialogfilter_w.SetActive(false);
-        base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f,0f,0f);
+        gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f,0f,0f);
         transform.localScale = new Vector3(1f,1f,1f);
     }
 

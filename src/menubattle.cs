@@ -25,7 +25,7 @@ public class menubattle : DefenseRPG2 {
     public void init(){
         bm = GameObject.Find("battle").GetComponent<battleManager>();
         bm.commandchar = null;
-        base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f,0f,0f);
+        gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f,0f,0f);
 
         istouch = true;
 
@@ -44,7 +44,7 @@ public class menubattle : DefenseRPG2 {
     }
 
     private void unload(){
-        base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f,0f,0f);
+        gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f,0f,0f);
         istouch = false;
     }
 
@@ -87,7 +87,7 @@ public class menubattle : DefenseRPG2 {
             bm.showStatusInfo();
             unload();
         }else{
-            mm.dialogsortiecheck.GetComponent<dialogsortiecheck>().init(base.gameObject);
+            mm.dialogsortiecheck.GetComponent<dialogsortiecheck>().init(gameObject);
         }
     }
     private void showSortie(){
