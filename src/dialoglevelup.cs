@@ -57,10 +57,9 @@ public class dialoglevelup : DefenseRPG2
             if (mode == "trainingchar")
             {
                 //トレーニング
-                GameObject getobject = mm.menuchar;
                 // Without a level-up this goes to "training", while after a level-up it goes to
                 // "training2".
-                getobject.GetComponent<menuchar>().init("training");
+                mm.menuchar.GetComponent<menuchar>().init("training");
 
                 //ダイアログ画面を削除
                 unload();
@@ -69,8 +68,7 @@ public class dialoglevelup : DefenseRPG2
             if (mode == "trainingjoint")
             {
                 //トレーニング3
-                GameObject getobject = mm.menubuild;
-                getobject.GetComponent<menubuild>().init();
+                mm.menubuild.GetComponent<menubuild>().init();
 
                 //ダイアログ画面を削除
                 unload();
@@ -79,8 +77,7 @@ public class dialoglevelup : DefenseRPG2
             if (mode == "dungeonreturn")
             {
                 //引退アラート
-                GameObject getobject = mm.dialogretire;
-                getobject.GetComponent<dialogretire>().init();
+                mm.dialogretire.GetComponent<dialogretire>().init();
 
                 //ダイアログ画面を削除
                 unload();
@@ -174,8 +171,7 @@ public class dialoglevelup : DefenseRPG2
                 if (mode == "trainingchar")
                 {
                     //トレーニング2
-                    GameObject getobject = mm.menuchar;
-                    getobject.GetComponent<menuchar>().init("training2");
+                    mm.menuchar.GetComponent<menuchar>().init("training2");
 
                     //ダイアログ画面を削除
                     unload();
@@ -184,8 +180,7 @@ public class dialoglevelup : DefenseRPG2
                 if (mode == "trainingjoint")
                 {
                     //トレーニング3
-                    GameObject getobject = mm.menubuild;
-                    getobject.GetComponent<menubuild>().init();
+                    mm.menubuild.GetComponent<menubuild>().init();
 
                     //ダイアログ画面を削除
                     unload();
@@ -194,8 +189,7 @@ public class dialoglevelup : DefenseRPG2
                 if (mode == "dungeonreturn")
                 {
                     //引退アラート
-                    GameObject getobject = mm.dialogretire;
-                    getobject.GetComponent<dialogretire>().init();
+                    mm.dialogretire.GetComponent<dialogretire>().init();
 
                     //ダイアログ画面を削除
                     unload();

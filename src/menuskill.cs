@@ -230,8 +230,7 @@ public class menuskill : DefenseRPG2 {
 		buttonobj.GetComponent<button>().menuobject = this.gameObject;
 	}
 	void showSkillInfo(){
-		SkillDataField skilldata = new SkillDataField ();
-		skilldata = this.gm.getFindSkillData (this.gm.selectskillid);
+		SkillDataField skilldata = this.gm.getFindSkillData (this.gm.selectskillid);
 		SkillLevelData skilllvdata = this.gm.playData.getFindSkillLevelData (this.gm.selectskillid);
 		int lv = 0;
 		if (skilllvdata != null) {
