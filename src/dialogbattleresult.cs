@@ -55,10 +55,10 @@ public class dialogbattleresult : DefenseRPG2 {
             // second pass fills them. If no entry of a type exists, the draw indexes an empty
             // array.
             if(gm.playData.fame > 40){
-                CharDataTable chardata = new CharDataTable();
+                CharDataTable chartable = new CharDataTable();
                 int mobnum = 0;
                 int bipednum = 0;
-                foreach (CharDataField field in chardata.field){
+                foreach (CharDataField field in chartable.field){
                     if(field.id != "LASTBOSS1" && field.id != "LASTBOSS2" && field.id != "EGG1" && field.id != "EGG2"){
                         if(field.chartype == 3){
                             mobnum++;
@@ -72,7 +72,7 @@ public class dialogbattleresult : DefenseRPG2 {
                 CharDataField[] bipeddata = new CharDataField[bipednum];
                 mobnum = 0;
                 bipednum = 0;
-                foreach (CharDataField field in chardata.field){
+                foreach (CharDataField field in chartable.field){
                     if(field.id != "LASTBOSS1" && field.id != "LASTBOSS2" && field.id != "EGG1" && field.id != "EGG2"){
                         if(field.chartype == 3){
                             mobdata[mobnum] = field;
@@ -128,15 +128,15 @@ public class dialogbattleresult : DefenseRPG2 {
         // Exp is shared in proportion to sortienum. For example 90 exp split over sortienum 2 and
         // 1 gives 60 and 30, each truncated. Members with sortienum 0 are skipped, which also
         // avoids dividing by a zero total.
-        float tmpnum = 0;
+        float totalsortie = 0;
         foreach(CharDataField chardata in gm.playData.getTeamData().Values){
             if(chardata != null){
-                tmpnum += chardata.sortienum;
+                totalsortie += chardata.sortienum;
             }
         }
         foreach(CharDataField chardata in gm.playData.getTeamData().Values){
             if(chardata != null && chardata.sortienum > 0){
-                chardata.exp += (int)(tmpexp * (chardata.sortienum / tmpnum)); 
+                chardata.exp += (int)(tmpexp * (chardata.sortienum / totalsortie)); 
             }
         }
         

@@ -143,7 +143,7 @@ public class effectEnemy : DefenseRPG2 {
 		if (this.ischange) {
 			//だんだん表示していく
 			Color color = this.GetComponent<SpriteRenderer>().color;
-			Color color2 = this.transform.FindChild("change").GetComponent<SpriteRenderer>().color;
+			Color changecolor = this.transform.FindChild("change").GetComponent<SpriteRenderer>().color;
 			if (color.a <= 0.0f) {
 				this.transform.FindChild("change").GetComponent<SpriteRenderer>().sprite = Resources.Load ("Image/background/backclear", typeof(Sprite)) as Sprite;
 				// basepos was captured in change(); only its y is moved for the new form.
@@ -151,24 +151,24 @@ public class effectEnemy : DefenseRPG2 {
 				this.transform.position = this.basepos;
 				this.GetComponent<SpriteRenderer>().sprite = Resources.Load ("Image/enemy/" + this.changedata.image, typeof(Sprite)) as Sprite;
 				color.a = 1.0f;
-				color2.a = 0.0f;
+				changecolor.a = 0.0f;
 				this.GetComponent<SpriteRenderer>().color = color;
-				this.transform.FindChild("change").GetComponent<SpriteRenderer>().color = color2;
+				this.transform.FindChild("change").GetComponent<SpriteRenderer>().color = changecolor;
 				// The collider is resized to fit the new form so clicks land on it.
 				this.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(80.0f,120.0f);
 				this.gm.SendMessage("playSE","eggvoice");
 				this.ischange = false;
 			} else {
 				color.a -= 0.5f * Time.deltaTime;
-				color2.a += 0.5f * Time.deltaTime;
+				changecolor.a += 0.5f * Time.deltaTime;
 				if(color.a < 0.0f){
 					color.a = 0f;
 				}
-				if(color2.a > 1.0f){
-					color2.a = 1f;
+				if(changecolor.a > 1.0f){
+					changecolor.a = 1f;
 				}
 				this.GetComponent<SpriteRenderer>().color = color;
-				this.transform.FindChild("change").GetComponent<SpriteRenderer>().color = color2;
+				this.transform.FindChild("change").GetComponent<SpriteRenderer>().color = changecolor;
 			}
 		}
 		if (this.isdrop) {

@@ -202,8 +202,8 @@ public class gameManager : MonoBehaviour {
 	/// cut off so only the JSON is left. An empty file throws on Substring.
 	/// </summary>
 	public string getTextResources(string filename) {
-		TextAsset text = (TextAsset)Resources.Load("Data/"+filename);
-		string strs = text.text;
+		TextAsset textasset = (TextAsset)Resources.Load("Data/"+filename);
+		string strs = textasset.text;
 		if (strs.Substring(0,1) == "<") strs = strs.Substring( strs.IndexOf(">")+1, strs.Length-strs.IndexOf(">")-1);
 		return strs;
 	}
@@ -212,8 +212,8 @@ public class gameManager : MonoBehaviour {
 	/// there is no header.
 	/// </summary>
 	public string getTextVersion(string filename) {
-		TextAsset text = (TextAsset)Resources.Load("Data/"+filename);
-		string strs = text.text;
+		TextAsset textasset = (TextAsset)Resources.Load("Data/"+filename);
+		string strs = textasset.text;
 		if (strs.Substring(0,1) == "<") strs = strs.Substring( 1, strs.IndexOf(">"));
 		else strs = string.Empty;
 		return strs;
