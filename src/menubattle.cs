@@ -55,9 +55,9 @@ public class menubattle : DefenseRPG2 {
             if(Input.GetMouseButtonDown(0)){
                 if(!gm.istutorial){
                     Vector2 position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    Collider2D value = Physics2D.OverlapPoint(position);
-                    if(value){
-                        if(bm.showCharInfo(value.gameObject,"menubattle")){
+                    Collider2D hit = Physics2D.OverlapPoint(position);
+                    if(hit){
+                        if(bm.showCharInfo(hit.gameObject,"menubattle")){
                             unload();
                         }
                     }
@@ -72,13 +72,13 @@ public class menubattle : DefenseRPG2 {
     /// </summary>
     private void actionStart(){
         gm.SendMessage("playSE","click");
-        bool flag = false;
+        bool hassortie = false;
         foreach(CharDataField chardata in gm.playData.getTeamData().Values){
             if(chardata != null && chardata.sortiestatus > -1){
-                flag = true; // 編成してキャラがいる
+                hassortie = true; // 編成してキャラがいる
             }
         }
-        if(flag){
+        if(hassortie){
             // Battle characters must be set before startBattle runs.
             bm.SendMessage("setBattleChar");
             bm.startBattle();

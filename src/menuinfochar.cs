@@ -128,14 +128,14 @@ public class menuinfochar : DefenseRPG2 {
 				this.transform.FindChild("Info/Special/ImageSpecial"+ i).GetComponent<Image> ().sprite = Resources.Load ("Image/background/backclear", typeof(Sprite)) as Sprite;
 				this.transform.FindChild("Info/Special/ImageSpecial"+ i).GetComponent<button> ().buttonid = string.Empty;
 			}
-			int num = 0;
+			int specialno = 0;
 			for(int i=0;i<this.selectchardata.special.Length;i++){
 				// Only the first nine set specials get slots; the button id keeps the original
 				// index i.
-				if(this.selectchardata.special[i] != 0 && num < 9){
-					this.transform.FindChild("Info/Special/ImageSpecial"+ num).GetComponent<Image> ().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special") [i];
-					this.transform.FindChild("Info/Special/ImageSpecial"+ num).GetComponent<button> ().buttonid = "special"+i;
-					num++;
+				if(this.selectchardata.special[i] != 0 && specialno < 9){
+					this.transform.FindChild("Info/Special/ImageSpecial"+ specialno).GetComponent<Image> ().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special") [i];
+					this.transform.FindChild("Info/Special/ImageSpecial"+ specialno).GetComponent<button> ().buttonid = "special"+i;
+					specialno++;
 				}
 			}
 		}
@@ -148,20 +148,20 @@ public class menuinfochar : DefenseRPG2 {
 		}
 		//ステータスのアイコンを表示
 
-		int num2 = 0;
+		int statusno = 0;
 		// Up and down icons share nine slots, up first; extra ones are dropped.
 		for(int i=0;i<this.selectchardata.statusup.Length;i++){
-			if(this.selectchardata.statusup[i] != 0 && num2 < 9){
-				this.transform.FindChild("Info/Status/ImageStatus"+ num2).GetComponent<Image> ().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_statusup") [i];
-				this.transform.FindChild("Info/Status/ImageStatus"+ num2).GetComponent<button> ().buttonid = "statusup"+i;
-				num2++;
+			if(this.selectchardata.statusup[i] != 0 && statusno < 9){
+				this.transform.FindChild("Info/Status/ImageStatus"+ statusno).GetComponent<Image> ().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_statusup") [i];
+				this.transform.FindChild("Info/Status/ImageStatus"+ statusno).GetComponent<button> ().buttonid = "statusup"+i;
+				statusno++;
 			}
 		}
 		for(int i=0;i<this.selectchardata.statusdown.Length;i++){
-			if(this.selectchardata.statusdown[i] != 0 && num2 < 9){
-				this.transform.FindChild("Info/Status/ImageStatus"+ num2).GetComponent<Image> ().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_statusdown") [i];
-				this.transform.FindChild("Info/Status/ImageStatus"+ num2).GetComponent<button> ().buttonid = "statusdown"+i;
-				num2++;
+			if(this.selectchardata.statusdown[i] != 0 && statusno < 9){
+				this.transform.FindChild("Info/Status/ImageStatus"+ statusno).GetComponent<Image> ().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_statusdown") [i];
+				this.transform.FindChild("Info/Status/ImageStatus"+ statusno).GetComponent<button> ().buttonid = "statusdown"+i;
+				statusno++;
 			}
 		}
 	}

@@ -56,12 +56,12 @@ public class menusortie : DefenseRPG2
                 // While a tutorial step runs, taps here are ignored so the tutorial handles input.
                 if(!gm.istutorial)
                 {
-                    Vector2 p = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    Collider2D c = Physics2D.OverlapPoint(p);
+                    Vector2 position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    Collider2D hit = Physics2D.OverlapPoint(position);
                     
-                    if (c)
+                    if (hit)
                     {
-                        string sid = c.name.ToString();
+                        string sid = hit.name.ToString();
 
                         // Any collider whose name merely contains "team" counts, and its full name
                         // is stored as the slot id.
