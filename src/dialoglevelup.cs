@@ -202,38 +202,38 @@ public class dialoglevelup : DefenseRPG2
     //キャラクターのレベルアップ
     private bool levelupChardata()
     {
-        foreach (CharDataField p in gm.playData.getTeamData().Values)
+        foreach (CharDataField chardata in gm.playData.getTeamData().Values)
         {
-            if (p != null)
+            if (chardata != null)
             {
-                if (p.exp >= p.getNextExp())
+                if (chardata.exp >= chardata.getNextExp())
                 {
-                    if (p.dungeonstatus == -1)
+                    if (chardata.dungeonstatus == -1)
                     {
-                        p.upLevel();
+                        chardata.upLevel();
 
-                        JobDataField tempjobdata = gm.getFindJobData(p.job);
+                        JobDataField tempjobdata = gm.getFindJobData(chardata.job);
                         transform.FindChild("Info/Capa/Image").GetComponent<Image>().sprite =
-                            Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[0];
-                        transform.FindChild("Info/Capa/TextName").GetComponent<Text>().text = p.getName();
+                            Resources.LoadAll<Sprite>("Image/char/" + chardata.image + "_" + chardata.sex)[0];
+                        transform.FindChild("Info/Capa/TextName").GetComponent<Text>().text = chardata.getName();
                         transform.FindChild("Info/Capa/TextJob").GetComponent<Text>().text = tempjobdata.name[gm.language];
-                        transform.FindChild("Info/Capa/TextAge").GetComponent<Text>().text = gm.getTextData("age1") + p.age + gm.getTextData("age2");
-                        transform.FindChild("Info/Capa/TextLevel1").GetComponent<Text>().text = "" + p.oldleve;
+                        transform.FindChild("Info/Capa/TextAge").GetComponent<Text>().text = gm.getTextData("age1") + chardata.age + gm.getTextData("age2");
+                        transform.FindChild("Info/Capa/TextLevel1").GetComponent<Text>().text = "" + chardata.oldleve;
                         // Index 5 of capa is shown as SP and 0 to 3 as STR, DEX, INT and SPR; the
                         // old values are the stats from before upLevel.
-                        transform.FindChild("Info/Capa/TextSp1").GetComponent<Text>().text = "" + p.oldcapa[5];
-                        transform.FindChild("Info/Capa/TextStr1").GetComponent<Text>().text = "" + p.oldcapa[0];
-                        transform.FindChild("Info/Capa/TextDex1").GetComponent<Text>().text = "" + p.oldcapa[1];
-                        transform.FindChild("Info/Capa/TextInt1").GetComponent<Text>().text = "" + p.oldcapa[2];
-                        transform.FindChild("Info/Capa/TextSpr1").GetComponent<Text>().text = "" + p.oldcapa[3];
-                        transform.FindChild("Info/Capa/TextLevel2").GetComponent<Text>().text = "" + p.level;
-                        transform.FindChild("Info/Capa/TextSp2").GetComponent<Text>().text = "" + p.capa[5] + "(+" + (p.capa[5] - p.oldcapa[5]) + ")";
-                        transform.FindChild("Info/Capa/TextStr2").GetComponent<Text>().text = "" + p.capa[0] + "(+" + (p.capa[0] - p.oldcapa[0]) + ")";
-                        transform.FindChild("Info/Capa/TextDex2").GetComponent<Text>().text = "" + p.capa[1] + "(+" + (p.capa[1] - p.oldcapa[1]) + ")";
-                        transform.FindChild("Info/Capa/TextInt2").GetComponent<Text>().text = "" + p.capa[2] + "(+" + (p.capa[2] - p.oldcapa[2]) + ")";
-                        transform.FindChild("Info/Capa/TextSpr2").GetComponent<Text>().text = "" + p.capa[3] + "(+" + (p.capa[3] - p.oldcapa[3]) + ")";
+                        transform.FindChild("Info/Capa/TextSp1").GetComponent<Text>().text = "" + chardata.oldcapa[5];
+                        transform.FindChild("Info/Capa/TextStr1").GetComponent<Text>().text = "" + chardata.oldcapa[0];
+                        transform.FindChild("Info/Capa/TextDex1").GetComponent<Text>().text = "" + chardata.oldcapa[1];
+                        transform.FindChild("Info/Capa/TextInt1").GetComponent<Text>().text = "" + chardata.oldcapa[2];
+                        transform.FindChild("Info/Capa/TextSpr1").GetComponent<Text>().text = "" + chardata.oldcapa[3];
+                        transform.FindChild("Info/Capa/TextLevel2").GetComponent<Text>().text = "" + chardata.level;
+                        transform.FindChild("Info/Capa/TextSp2").GetComponent<Text>().text = "" + chardata.capa[5] + "(+" + (chardata.capa[5] - chardata.oldcapa[5]) + ")";
+                        transform.FindChild("Info/Capa/TextStr2").GetComponent<Text>().text = "" + chardata.capa[0] + "(+" + (chardata.capa[0] - chardata.oldcapa[0]) + ")";
+                        transform.FindChild("Info/Capa/TextDex2").GetComponent<Text>().text = "" + chardata.capa[1] + "(+" + (chardata.capa[1] - chardata.oldcapa[1]) + ")";
+                        transform.FindChild("Info/Capa/TextInt2").GetComponent<Text>().text = "" + chardata.capa[2] + "(+" + (chardata.capa[2] - chardata.oldcapa[2]) + ")";
+                        transform.FindChild("Info/Capa/TextSpr2").GetComponent<Text>().text = "" + chardata.capa[3] + "(+" + (chardata.capa[3] - chardata.oldcapa[3]) + ")";
 
-                        if (p.isnewskill)
+                        if (chardata.isnewskill)
                         {
                             transform.FindChild("Info/Capa/TextNewskill").GetComponent<Text>().text = gm.getTextData("newskill");
                         }
