@@ -140,7 +140,7 @@ public class dialogretire : DefenseRPG2 {
                     if (p.dungeonstatus == -1)
                     {
                         transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite =
-                            (Sprite)Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[0];
+                            Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[0];
 
                         transform.FindChild("Alert/TextName").GetComponent<Text>().text = p.getName();
 

@@ -58,8 +58,8 @@ public class menujob : DefenseRPG2
 			buttonList[num].transform.localScale = new Vector3(1, 1, 1);
 			// Frame 0 of the male and female sheets for each job is used as that job's preview
 			// picture.
-			buttonList[num].transform.FindChild("ImageJob1").GetComponent<Image>().sprite = (Sprite)Resources.LoadAll<Sprite>("Image/char/" + temp[i].id + "_m")[0];
-			buttonList[num].transform.FindChild("ImageJob2").GetComponent<Image>().sprite = (Sprite)Resources.LoadAll<Sprite>("Image/char/" + temp[i].id + "_f")[0];
+			buttonList[num].transform.FindChild("ImageJob1").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + temp[i].id + "_m")[0];
+			buttonList[num].transform.FindChild("ImageJob2").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + temp[i].id + "_f")[0];
 			buttonList[num].transform.FindChild("TextJobname").gameObject.GetComponent<Text>().text = temp[i].name[gm.language];
 			buttonList[num].transform.FindChild("TextJob").gameObject.GetComponent<Text>().text = temp[i].text[gm.language];
 
@@ -132,7 +132,7 @@ public class menujob : DefenseRPG2
 		{
 			//アラートの表示
 			GameObject getobject2 = mm.dialogalert;
-			getobject2.GetComponent<dialogalert>().init((Sprite)Resources.Load<Sprite>("Image/icon/icon_error"), gm.getTextData("alert_noonejobrecruit"), string.Empty, "error");
+			getobject2.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), gm.getTextData("alert_noonejobrecruit"), string.Empty, "error");
 			return;
 		}
 
