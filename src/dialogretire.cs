@@ -41,8 +41,7 @@ public class dialogretire : DefenseRPG2 {
         else
         {
             //タウンメニュー
-            GameObject getobject = mm.menutown;
-            getobject.GetComponent<menutown>().init();
+            mm.menutown.GetComponent<menutown>().init();
 
             //ダイアログ画面を削除
             unload();
@@ -117,8 +116,7 @@ public class dialogretire : DefenseRPG2 {
             else
             {
                 //タウンメニュー
-                GameObject getobject = mm.menutown;
-                getobject.GetComponent<menutown>().init();
+                mm.menutown.GetComponent<menutown>().init();
 
                 //ダイアログ画面を削除
                 unload();

@@ -36,8 +36,7 @@ public class menujob : DefenseRPG2
 		//チュートリアル画面を呼び出し
 		if (gm.playData.tutorial == 2 && gm.playData.tutorial_job == 1)
 		{
-			GameObject getobject = mm.tutorial;
-			getobject.GetComponent<tutorialManager>().init("job");
+			mm.tutorial.GetComponent<tutorialManager>().init("job");
 		}
 
 		JobDataField[] temp;
@@ -108,8 +107,7 @@ public class menujob : DefenseRPG2
 		gm.SendMessage("playSE", "cancel");
 
 		//メニュー検索
-		GameObject getobject = mm.menubuild;
-		getobject.GetComponent<menubuild>().init();
+		mm.menubuild.GetComponent<menubuild>().init();
 
 		unload();
 	}
@@ -131,8 +129,7 @@ public class menujob : DefenseRPG2
 		if (!checkjoin)
 		{
 			//アラートの表示
-			GameObject getobject2 = mm.dialogalert;
-			getobject2.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), gm.getTextData("alert_noonejobrecruit"), string.Empty, "error");
+			mm.dialogalert.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), gm.getTextData("alert_noonejobrecruit"), string.Empty, "error");
 			return;
 		}
 
@@ -140,8 +137,7 @@ public class menujob : DefenseRPG2
 		gm.SendMessage("playSE", "click");
 
 		//メニュー検索
-		GameObject getobject = mm.menuchar;
-		getobject.GetComponent<menuchar>().init("recruit");
+		mm.menuchar.GetComponent<menuchar>().init("recruit");
 
 		unload();
 	}
