@@ -73,31 +73,31 @@ public class dialogretire : DefenseRPG2 {
                 isshow = false;
 
                 //角度を補正
-                Vector3 temp;
-                temp = this.gameObject.GetComponent<RectTransform>().eulerAngles;
-                temp.z = 0;
-                this.gameObject.GetComponent<RectTransform>().eulerAngles = temp;
+                Vector3 angles;
+                angles = this.gameObject.GetComponent<RectTransform>().eulerAngles;
+                angles.z = 0;
+                this.gameObject.GetComponent<RectTransform>().eulerAngles = angles;
             }
             else
             {
-                Vector3 temp;
-                temp = this.gameObject.GetComponent<RectTransform>().localScale;
-                temp.x += 5f * Time.deltaTime;
-                temp.y += 5f * Time.deltaTime;
+                Vector3 scale;
+                scale = this.gameObject.GetComponent<RectTransform>().localScale;
+                scale.x += 5f * Time.deltaTime;
+                scale.y += 5f * Time.deltaTime;
 
                 // Both axes are clamped together so a frame that overshoots ends at exactly 1.
-                if (temp.x >= 1f || temp.y >= 1f)
+                if (scale.x >= 1f || scale.y >= 1f)
                 {
-                    temp.x = 1f;
-                    temp.y = 1f;
+                    scale.x = 1f;
+                    scale.y = 1f;
                 }
 
-                this.gameObject.GetComponent<RectTransform>().localScale = temp;
+                this.gameObject.GetComponent<RectTransform>().localScale = scale;
 
-                Vector3 temp2;
-                temp2 = this.gameObject.GetComponent<RectTransform>().eulerAngles;
-                temp2.z += 2700f * Time.deltaTime;
-                this.gameObject.GetComponent<RectTransform>().eulerAngles = temp2;
+                Vector3 angles;
+                angles = this.gameObject.GetComponent<RectTransform>().eulerAngles;
+                angles.z += 2700f * Time.deltaTime;
+                this.gameObject.GetComponent<RectTransform>().eulerAngles = angles;
             }
         }
 

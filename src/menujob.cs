@@ -39,32 +39,32 @@ public class menujob : DefenseRPG2
 			mm.tutorial.GetComponent<tutorialManager>().init("job");
 		}
 
-		JobDataField[] temp;
-		temp = gm.playData.getSchoolJob();
+		JobDataField[] jobs;
+		jobs = gm.playData.getSchoolJob();
 
 		//School表示
 		GameObject horizon = transform.FindChild("ScrollView/Horizon").gameObject;
 		GameObject[] buttonList;
-		buttonList = new GameObject[temp.Length];
+		buttonList = new GameObject[jobs.Length];
 
 		//数
-		int num = 0;
-		for (int i = 0; i < temp.Length; i++)
+		int count = 0;
+		for (int i = 0; i < jobs.Length; i++)
 		{
-			buttonList[num] = Instantiate(buttonobj);
-			buttonList[num].name = "Button" + num;
-			buttonList[num].transform.SetParent(horizon.transform);
-			buttonList[num].transform.localScale = new Vector3(1, 1, 1);
+			buttonList[count] = Instantiate(buttonobj);
+			buttonList[count].name = "Button" + count;
+			buttonList[count].transform.SetParent(horizon.transform);
+			buttonList[count].transform.localScale = new Vector3(1, 1, 1);
 			// Frame 0 of the male and female sheets for each job is used as that job's preview
 			// picture.
-			buttonList[num].transform.FindChild("ImageJob1").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + temp[i].id + "_m")[0];
-			buttonList[num].transform.FindChild("ImageJob2").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + temp[i].id + "_f")[0];
-			buttonList[num].transform.FindChild("TextJobname").gameObject.GetComponent<Text>().text = temp[i].name[gm.language];
-			buttonList[num].transform.FindChild("TextJob").gameObject.GetComponent<Text>().text = temp[i].text[gm.language];
+			buttonList[count].transform.FindChild("ImageJob1").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + jobs[i].id + "_m")[0];
+			buttonList[count].transform.FindChild("ImageJob2").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + jobs[i].id + "_f")[0];
+			buttonList[count].transform.FindChild("TextJobname").gameObject.GetComponent<Text>().text = jobs[i].name[gm.language];
+			buttonList[count].transform.FindChild("TextJob").gameObject.GetComponent<Text>().text = jobs[i].text[gm.language];
 
-			buttonList[num].GetComponent<button>().menuobject = this.gameObject;
-			buttonList[num].GetComponent<button>().buttonid = temp[i].id;
-			num++;
+			buttonList[count].GetComponent<button>().menuobject = this.gameObject;
+			buttonList[count].GetComponent<button>().buttonid = jobs[i].id;
+			count++;
 		}
 
 		//新規キャラクターの生成
@@ -89,9 +89,9 @@ public class menujob : DefenseRPG2
 	{
 		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480, 0, 0);
 
-		foreach (Transform n in transform.FindChild("ScrollView").FindChild("Horizon").gameObject.transform)
+		foreach (Transform child in transform.FindChild("ScrollView").FindChild("Horizon").gameObject.transform)
 		{
-			Destroy(n.gameObject);
+			Destroy(child.gameObject);
 		}
 	}
 
