@@ -95,8 +95,7 @@ public class soundManager : MonoBehaviour {
     /// Each sound effect gets its own object, so effects overlap instead of cutting each other off.
     /// </summary>
     void playSE(string sename) {
-        GameObject obj = GameObject.Find("SE");
-        obj = Object.Instantiate(Resources.Load<GameObject>("Prefab/SE"));
+        GameObject obj = Object.Instantiate(Resources.Load<GameObject>("Prefab/SE"));
         obj.name = "SE";
         AudioClip se = Resources.Load<AudioClip>("Sound/se/" + sename);
         // The "cat" effect plays even when sound effects are muted.
