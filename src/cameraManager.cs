@@ -17,21 +17,21 @@ public class cameraManager : MonoBehaviour
     {
         Camera mainCamera = GetComponent<Camera>();
 
-        float windowaspect = (float)gameHeight / (float)gameWidth;
-        float targetaspect = (float)Screen.height / (float)Screen.width;
+        float gameaspect = (float)gameHeight / (float)gameWidth;
+        float screenaspect = (float)Screen.height / (float)Screen.width;
 
         // A screen relatively wider than the game gets bars at the sides, a taller one bars at the
         // top and bottom.
-        if (windowaspect > targetaspect)
+        if (gameaspect > screenaspect)
         {
-            float scalewidth = targetaspect / windowaspect;
+            float scalewidth = screenaspect / gameaspect;
             mainCamera.rect = new Rect((1f - scalewidth) * 0.5f, 0f, scalewidth, 1f);
             // Scaling maps game pixels to screen pixels along the side that fills the screen.
             scaling = (float)Screen.height / (float)gameHeight;
         }
         else
         {
-            float scaleheight = windowaspect / targetaspect;
+            float scaleheight = gameaspect / screenaspect;
             mainCamera.rect = new Rect(0f, (1f - scaleheight) * 0.5f, 1f, scaleheight);
             scaling = (float)Screen.width / (float)gameWidth;
         }

@@ -38,8 +38,8 @@ public class dialogequipcheck : DefenseRPG2 {
 		// slot 0 already holds a real item whose equiping is 2, since equipping will then take
 		// that weapon off.
 		if ((chardata.equipment [0].IndexOf ("NONE") == -1) && (equipitemdata.equiping == 1) && (gm.playData.getFindDepotData (chardata.equipment [0]).equiping == 2)) {
-			Text t = transform.FindChild ("Alert/Text").GetComponent<Text>();
-			t.text += "\n"+gm.getTextData ("equipcheck_arm");
+			Text alerttext = transform.FindChild ("Alert/Text").GetComponent<Text>();
+			alerttext.text += "\n"+gm.getTextData ("equipcheck_arm");
 		}
 		itemdata = equipitemdata;
 		isshow = true;
@@ -124,15 +124,15 @@ public class dialogequipcheck : DefenseRPG2 {
 		}
 		if (itemdata.equiping == 3) {
 			if (chardata.equipment [2].IndexOf ("NONE") == -1) {
-				ItemDataField data = gm.playData.getFindDepotData (chardata.equipment [2]);
-				data.equiper = "-1";
+				ItemDataField armor = gm.playData.getFindDepotData (chardata.equipment [2]);
+				armor.equiper = "-1";
 			}
 			chardata.equipment [2] = itemdata.bag;
 		}
 		if (itemdata.equiping == 4) {
 			if (chardata.equipment [3].IndexOf ("NONE") == -1) {
-				ItemDataField data = gm.playData.getFindDepotData (chardata.equipment [3]);
-				data.equiper = "-1";
+				ItemDataField ring = gm.playData.getFindDepotData (chardata.equipment [3]);
+				ring.equiper = "-1";
 			}
 			chardata.equipment [3] = itemdata.bag;
 		}
