@@ -30,40 +30,40 @@ public class menuquest:DefenseRPG2
 
 	public void init(string mode)
 	{
-		this.panelaccept = base.transform.FindChild("Panelaccept").gameObject;
+		this.panelaccept = transform.FindChild("Panelaccept").gameObject;
 		this.panelaccept.SetActive(false);
-		this.panelresult = base.transform.FindChild("Panelresult").gameObject;
+		this.panelresult = transform.FindChild("Panelresult").gameObject;
 		this.panelresult.SetActive(false);
-		this.panelpay = base.transform.FindChild("Alert/Panelpay").gameObject;
+		this.panelpay = transform.FindChild("Alert/Panelpay").gameObject;
 		this.panelpay.SetActive(false);
 		// Start collapsed vertically so Update can grow the panel open once isshow is set. Accept
 		// mode sets it at once; result mode waits for showResult.
-		base.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 0f, 1f);
-		base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, 0f, 0f);
-		base.transform.FindChild("Alert/ImageCiv").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
-		base.transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
-		base.transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
-		base.transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = string.Empty;
-		base.transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = string.Empty;
-		base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
-		base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = string.Empty;
+		gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 0f, 1f);
+		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, 0f, 0f);
+		transform.FindChild("Alert/ImageCiv").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
+		transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
+		transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
+		transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = string.Empty;
+		transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = string.Empty;
+		transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/background/backclear");
+		transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = string.Empty;
 		if (mode == "accept")
 		{
 			if (this.gm.playData.quest.id == "QUEST-RECRUIT1")
 			{
 				// The first sprite of the character sheet is used as the portrait.
-				base.transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + this.gm.playData.returnteam.image + "_" + this.gm.playData.returnteam.sex)[0];
-				base.transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = this.gm.playData.quest.name[this.gm.language];
-				base.transform.FindChild("Alert/Textquest").GetComponent<Text>().text = this.gm.getTextData("seniorteam1") + this.gm.playData.returnteam.getName() + this.gm.getTextData("seniorteam2");
-				base.transform.FindChild("Alert/Textquest").GetComponent<Text>().text += this.gm.playData.quest.text[this.gm.language];
+				transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + this.gm.playData.returnteam.image + "_" + this.gm.playData.returnteam.sex)[0];
+				transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = this.gm.playData.quest.name[this.gm.language];
+				transform.FindChild("Alert/Textquest").GetComponent<Text>().text = this.gm.getTextData("seniorteam1") + this.gm.playData.returnteam.getName() + this.gm.getTextData("seniorteam2");
+				transform.FindChild("Alert/Textquest").GetComponent<Text>().text += this.gm.playData.quest.text[this.gm.language];
 			}
 			else
 			{
 				// A fixed frame of the quest giver's sheet is used, so the sheet must have at
 				// least eight sprites.
-				base.transform.FindChild("Alert/ImageCiv").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + this.gm.playData.quest.image)[7];
-				base.transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = this.gm.playData.quest.name[this.gm.language];
-				base.transform.FindChild("Alert/Textquest").GetComponent<Text>().text = this.gm.playData.quest.text[this.gm.language];
+				transform.FindChild("Alert/ImageCiv").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + this.gm.playData.quest.image)[7];
+				transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = this.gm.playData.quest.name[this.gm.language];
+				transform.FindChild("Alert/Textquest").GetComponent<Text>().text = this.gm.playData.quest.text[this.gm.language];
 			}
 			this.panelaccept.SetActive(true);
 			this.isshow = true;
@@ -78,7 +78,7 @@ public class menuquest:DefenseRPG2
 			if (this.gm.playData.quest.id == "QUEST-ITEMPOWERUP")
 			{
 				ItemDataField findDepotData = this.gm.playData.getFindDepotData(this.gm.selectitemid);
-				base.transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Icon/Item/" + findDepotData.icon);
+				transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Icon/Item/" + findDepotData.icon);
 				// The roll is 0 to 99, which gives 10% for +3, 20% for +2, 50% for +1 and 20% for
 				// a failure. The displayed value is the new total pow, not the increment.
 				int num = UnityEngine.Random.Range(0, 100);
@@ -123,7 +123,7 @@ public class menuquest:DefenseRPG2
 			else
 			{
 				CharDataField findTeamData = this.gm.playData.getFindTeamData(this.gm.selectcharid);
-				base.transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + findTeamData.image + "_" + findTeamData.sex)[0];
+				transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + findTeamData.image + "_" + findTeamData.sex)[0];
 				int num = UnityEngine.Random.Range(0, 100);
 				if (num < this.gm.playData.quest.successrate)
 				{
@@ -133,7 +133,7 @@ public class menuquest:DefenseRPG2
 					// The reward scales with fame. For example, quest gold 50 and fame 3 pay 150
 					// G.
 					this.gold = this.gm.playData.quest.gold * this.gm.playData.fame;
-					base.transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = this.gm.getTextData("questpay") + " " + this.gold.ToString() + " G";
+					transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = this.gm.getTextData("questpay") + " " + this.gold.ToString() + " G";
 					bool flag = false;
 					int i = 0;
 					while (i < 4)
@@ -149,7 +149,7 @@ public class menuquest:DefenseRPG2
 					}
 					if (flag)
 					{
-						base.transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questcapaup");
+						transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questcapaup");
 					}
 					int num2 = 0;
 					int num3 = -1;
@@ -179,14 +179,14 @@ public class menuquest:DefenseRPG2
 						SpecialDataTable specialDataTable = new SpecialDataTable();
 						// The sprite index is the same trait index used for the special array and
 						// SpecialDataTable, so the sheet order must match the table.
-						base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num3];
-						base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable.field[num3].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
+						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num3];
+						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable.field[num3].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
 					}
 					else if (num2 == 2)
 					{
 						SpecialDataTable specialDataTable2 = new SpecialDataTable();
-						base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num3];
-						base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable2.field[num3].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
+						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num3];
+						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable2.field[num3].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
 					}
 				}
 				else
@@ -194,8 +194,8 @@ public class menuquest:DefenseRPG2
 					text = this.gm.getTextData("kakko1") + this.gm.playData.quest.name[this.gm.language] + this.gm.getTextData("kakko2") + " " + this.gm.getTextData("questfail");
 					text2 = this.gm.playData.quest.textfail[this.gm.language];
 					text3 = "questfail";
-					base.transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = this.gm.getTextData("questnopay");
-					base.transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questcapanoup");
+					transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = this.gm.getTextData("questnopay");
+					transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questcapanoup");
 					int num4 = 0;
 					int num5 = -1;
 					// Same rules as on success, driven by failresult instead of successresult.
@@ -217,31 +217,31 @@ public class menuquest:DefenseRPG2
 					if (num4 == 1)
 					{
 						SpecialDataTable specialDataTable3 = new SpecialDataTable();
-						base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num5];
-						base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable3.field[num5].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
+						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num5];
+						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable3.field[num5].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
 					}
 					else if (num4 == 2)
 					{
 						SpecialDataTable specialDataTable4 = new SpecialDataTable();
-						base.transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num5];
-						base.transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable4.field[num5].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
+						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num5];
+						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable4.field[num5].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
 					}
 				}
 			}
-			base.transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = text;
-			base.transform.FindChild("Alert/Textquest").GetComponent<Text>().text = text2;
+			transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = text;
+			transform.FindChild("Alert/Textquest").GetComponent<Text>().text = text2;
 			this.panelresult.SetActive(true);
 			this.panelpay.SetActive(true);
 			if (text3 == "questsuccess")
 			{
-				base.transform.FindChild("Panelresult/ButtonCheck/Text").GetComponent<Text>().text = this.gm.getTextData("goodjob");
+				transform.FindChild("Panelresult/ButtonCheck/Text").GetComponent<Text>().text = this.gm.getTextData("goodjob");
 			}
 			else
 			{
-				base.transform.FindChild("Panelresult/ButtonCheck/Text").GetComponent<Text>().text = this.gm.getTextData("badjob");
+				transform.FindChild("Panelresult/ButtonCheck/Text").GetComponent<Text>().text = this.gm.getTextData("badjob");
 			}
 			// The sound name doubles as the outcome flag passed to showResult.
-			base.StartCoroutine(this.showResult(text3));
+			StartCoroutine(this.showResult(text3));
 		}
 	}
 
@@ -262,8 +262,8 @@ public class menuquest:DefenseRPG2
 	{
 		// Moving to x 480 takes the panel off screen, and the scale is restored so the next init
 		// starts from a known state.
-		base.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f, 0f, 0f);
-		base.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(480f, 0f, 0f);
+		gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
 		this.istouch = false;
 	}
 
@@ -274,20 +274,20 @@ public class menuquest:DefenseRPG2
 		{
 			// Opening runs at 5 scale units per second, about 0.2 s from 0, and is clamped at 1.
 			// Input is accepted only after the panel is fully open.
-			if (base.gameObject.GetComponent<RectTransform>().localScale.y >= 1f)
+			if (gameObject.GetComponent<RectTransform>().localScale.y >= 1f)
 			{
 				this.isshow = false;
 				this.istouch = true;
 			}
 			else
 			{
-				Vector3 localScale = base.gameObject.GetComponent<RectTransform>().localScale;
+				Vector3 localScale = gameObject.GetComponent<RectTransform>().localScale;
 				localScale.y += 5f * Time.deltaTime;
 				if (localScale.y > 1f)
 				{
 					localScale.y = 1f;
 				}
-				base.gameObject.GetComponent<RectTransform>().localScale = localScale;
+				gameObject.GetComponent<RectTransform>().localScale = localScale;
 			}
 		}
 		if (this.ishide)
@@ -295,7 +295,7 @@ public class menuquest:DefenseRPG2
 			// The shrink is not clamped, so y may go slightly below 0 before this branch runs.
 			// unloadmode then picks the screen to return to. Any other value leaves the panel
 			// collapsed in place.
-			if (base.gameObject.GetComponent<RectTransform>().localScale.y <= 0f)
+			if (gameObject.GetComponent<RectTransform>().localScale.y <= 0f)
 			{
 				this.ishide = false;
 				if (this.unloadmode == 0)
@@ -325,9 +325,9 @@ public class menuquest:DefenseRPG2
 			}
 			else
 			{
-				Vector3 localScale2 = base.gameObject.GetComponent<RectTransform>().localScale;
+				Vector3 localScale2 = gameObject.GetComponent<RectTransform>().localScale;
 				localScale2.y -= 5f * Time.deltaTime;
-				base.gameObject.GetComponent<RectTransform>().localScale = localScale2;
+				gameObject.GetComponent<RectTransform>().localScale = localScale2;
 			}
 		}
 	}
