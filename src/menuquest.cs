@@ -70,71 +70,71 @@ public class menuquest:DefenseRPG2
 		}
 		if (mode == "result")
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
-			string text3 = string.Empty;
+			string title = string.Empty;
+			string message = string.Empty;
+			string resultsound = string.Empty;
 			// Reset on every result. Item upgrades never set gold, so they pay 0 in showResult.
 			this.gold = 0;
 			if (this.gm.playData.quest.id == "QUEST-ITEMPOWERUP")
 			{
-				ItemDataField findDepotData = this.gm.playData.getFindDepotData(this.gm.selectitemid);
-				transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Icon/Item/" + findDepotData.icon);
+				ItemDataField item = this.gm.playData.getFindDepotData(this.gm.selectitemid);
+				transform.FindChild("Alert/ImageIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Icon/Item/" + item.icon);
 				// The roll is 0 to 99, which gives 10% for +3, 20% for +2, 50% for +1 and 20% for
 				// a failure. The displayed value is the new total pow, not the increment.
-				int num = UnityEngine.Random.Range(0, 100);
-				if (num < 10)
+				int roll = UnityEngine.Random.Range(0, 100);
+				if (roll < 10)
 				{
-					findDepotData.pow += 3;
-					text = this.gm.getTextData("powerupsuccess3");
-					text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + findDepotData.pow + this.gm.getTextData("questpowerup2");
-					text3 = "questsuccess";
+					item.pow += 3;
+					title = this.gm.getTextData("powerupsuccess3");
+					message = item.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + item.pow + this.gm.getTextData("questpowerup2");
+					resultsound = "questsuccess";
 				}
-				else if (num < 30)
+				else if (roll < 30)
 				{
-					findDepotData.pow += 2;
-					text = this.gm.getTextData("powerupsuccess2");
-					text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + findDepotData.pow + this.gm.getTextData("questpowerup2");
-					text3 = "questsuccess";
+					item.pow += 2;
+					title = this.gm.getTextData("powerupsuccess2");
+					message = item.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + item.pow + this.gm.getTextData("questpowerup2");
+					resultsound = "questsuccess";
 				}
-				else if (num < 80)
+				else if (roll < 80)
 				{
-					findDepotData.pow++;
-					text = this.gm.getTextData("powerupsuccess1");
-					text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + findDepotData.pow + this.gm.getTextData("questpowerup2");
-					text3 = "questsuccess";
+					item.pow++;
+					title = this.gm.getTextData("powerupsuccess1");
+					message = item.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + item.pow + this.gm.getTextData("questpowerup2");
+					resultsound = "questsuccess";
 				}
 				else
 				{
-					text = this.gm.getTextData("powerupfail");
+					title = this.gm.getTextData("powerupfail");
 					// A failure resets pow to 0. When it is already 0, a separate message is shown
 					// instead of "+0".
-					if (findDepotData.pow == 0)
+					if (item.pow == 0)
 					{
-						text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup3");
+						message = item.name[this.gm.language] + this.gm.getTextData("questpowerup3");
 					}
 					else
 					{
-						findDepotData.pow = 0;
-						text2 = findDepotData.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + findDepotData.pow + this.gm.getTextData("questpowerup2");
+						item.pow = 0;
+						message = item.name[this.gm.language] + this.gm.getTextData("questpowerup1") + "+" + item.pow + this.gm.getTextData("questpowerup2");
 					}
-					text3 = "questfail";
+					resultsound = "questfail";
 				}
 			}
 			else
 			{
-				CharDataField findTeamData = this.gm.playData.getFindTeamData(this.gm.selectcharid);
-				transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + findTeamData.image + "_" + findTeamData.sex)[0];
-				int num = UnityEngine.Random.Range(0, 100);
-				if (num < this.gm.playData.quest.successrate)
+				CharDataField member = this.gm.playData.getFindTeamData(this.gm.selectcharid);
+				transform.FindChild("Alert/ImageChar").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/char/" + member.image + "_" + member.sex)[0];
+				int roll = UnityEngine.Random.Range(0, 100);
+				if (roll < this.gm.playData.quest.successrate)
 				{
-					text = this.gm.getTextData("kakko1") + this.gm.playData.quest.name[this.gm.language] + this.gm.getTextData("kakko2") + " " + this.gm.getTextData("questsuccess");
-					text2 = this.gm.playData.quest.textsuccess[this.gm.language];
-					text3 = "questsuccess";
+					title = this.gm.getTextData("kakko1") + this.gm.playData.quest.name[this.gm.language] + this.gm.getTextData("kakko2") + " " + this.gm.getTextData("questsuccess");
+					message = this.gm.playData.quest.textsuccess[this.gm.language];
+					resultsound = "questsuccess";
 					// The reward scales with fame. For example, quest gold 50 and fame 3 pay 150
 					// G.
 					this.gold = this.gm.playData.quest.gold * this.gm.playData.fame;
 					transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = this.gm.getTextData("questpay") + " " + this.gold.ToString() + " G";
-					bool flag = false;
+					bool capaup = false;
 					int i = 0;
 					while (i < 4)
 					{
@@ -142,17 +142,17 @@ public class menuquest:DefenseRPG2
 						{
 							// upcapa is stored in hundredths and rounded up. A value of 150 adds 2
 							// and a value of 1 still adds 1. Only the first four entries are read.
-							findTeamData.capa[i] += Mathf.CeilToInt((float)this.gm.playData.quest.upcapa[i] * 0.01f);
-							flag = true;
+							member.capa[i] += Mathf.CeilToInt((float)this.gm.playData.quest.upcapa[i] * 0.01f);
+							capaup = true;
 						}
 						i++;
 					}
-					if (flag)
+					if (capaup)
 					{
-						transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questcapaup");
+						transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = member.getName() + this.gm.getTextData("questcapaup");
 					}
-					int num2 = 0;
-					int num3 = -1;
+					int specialchange = 0;
+					int specialindex = -1;
 					// Index 0 enables a 50% trait roll. Index 2 names a trait to remove and index
 					// 1 one to add, with -1 meaning none. Removal is tried first, so at most one
 					// trait changes per quest.
@@ -161,78 +161,78 @@ public class menuquest:DefenseRPG2
 						// Removal applies only if the member has the trait, and adding applies
 						// only if the member lacks it. Otherwise nothing changes and no trait line
 						// is shown.
-						if (this.gm.playData.quest.successresult[2] > -1 && findTeamData.special[this.gm.playData.quest.successresult[2]] != 0)
+						if (this.gm.playData.quest.successresult[2] > -1 && member.special[this.gm.playData.quest.successresult[2]] != 0)
 						{
-							findTeamData.special[this.gm.playData.quest.successresult[2]] = 0;
-							num2 = 1;
-							num3 = this.gm.playData.quest.successresult[2];
+							member.special[this.gm.playData.quest.successresult[2]] = 0;
+							specialchange = 1;
+							specialindex = this.gm.playData.quest.successresult[2];
 						}
-						else if (this.gm.playData.quest.successresult[1] > -1 && findTeamData.special[this.gm.playData.quest.successresult[1]] == 0)
+						else if (this.gm.playData.quest.successresult[1] > -1 && member.special[this.gm.playData.quest.successresult[1]] == 0)
 						{
-							findTeamData.special[this.gm.playData.quest.successresult[1]] = 1;
-							num2 = 2;
-							num3 = this.gm.playData.quest.successresult[1];
+							member.special[this.gm.playData.quest.successresult[1]] = 1;
+							specialchange = 2;
+							specialindex = this.gm.playData.quest.successresult[1];
 						}
 					}
-					if (num2 == 1)
+					if (specialchange == 1)
 					{
 						SpecialDataTable specialDataTable = new SpecialDataTable();
 						// The sprite index is the same trait index used for the special array and
 						// SpecialDataTable, so the sheet order must match the table.
-						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num3];
-						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable.field[num3].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
+						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[specialindex];
+						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = member.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable.field[specialindex].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
 					}
-					else if (num2 == 2)
+					else if (specialchange == 2)
 					{
-						SpecialDataTable specialDataTable2 = new SpecialDataTable();
-						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num3];
-						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable2.field[num3].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
+						SpecialDataTable specialDataTable = new SpecialDataTable();
+						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[specialindex];
+						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = member.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable.field[specialindex].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
 					}
 				}
 				else
 				{
-					text = this.gm.getTextData("kakko1") + this.gm.playData.quest.name[this.gm.language] + this.gm.getTextData("kakko2") + " " + this.gm.getTextData("questfail");
-					text2 = this.gm.playData.quest.textfail[this.gm.language];
-					text3 = "questfail";
+					title = this.gm.getTextData("kakko1") + this.gm.playData.quest.name[this.gm.language] + this.gm.getTextData("kakko2") + " " + this.gm.getTextData("questfail");
+					message = this.gm.playData.quest.textfail[this.gm.language];
+					resultsound = "questfail";
 					transform.FindChild("Alert/Panelpay/TextPay").GetComponent<Text>().text = this.gm.getTextData("questnopay");
-					transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questcapanoup");
-					int num4 = 0;
-					int num5 = -1;
+					transform.FindChild("Alert/Panelpay/Textcapa").GetComponent<Text>().text = member.getName() + this.gm.getTextData("questcapanoup");
+					int specialchange = 0;
+					int specialindex = -1;
 					// Same rules as on success, driven by failresult instead of successresult.
 					if (this.gm.playData.quest.failresult[0] > 0 && UnityEngine.Random.Range(0, 100) < 50)
 					{
-						if (this.gm.playData.quest.failresult[2] > -1 && findTeamData.special[this.gm.playData.quest.failresult[2]] != 0)
+						if (this.gm.playData.quest.failresult[2] > -1 && member.special[this.gm.playData.quest.failresult[2]] != 0)
 						{
-							findTeamData.special[this.gm.playData.quest.failresult[2]] = 0;
-							num4 = 1;
-							num5 = this.gm.playData.quest.failresult[2];
+							member.special[this.gm.playData.quest.failresult[2]] = 0;
+							specialchange = 1;
+							specialindex = this.gm.playData.quest.failresult[2];
 						}
-						else if (this.gm.playData.quest.failresult[1] > -1 && findTeamData.special[this.gm.playData.quest.failresult[1]] == 0)
+						else if (this.gm.playData.quest.failresult[1] > -1 && member.special[this.gm.playData.quest.failresult[1]] == 0)
 						{
-							findTeamData.special[this.gm.playData.quest.failresult[1]] = 1;
-							num4 = 2;
-							num5 = this.gm.playData.quest.failresult[1];
+							member.special[this.gm.playData.quest.failresult[1]] = 1;
+							specialchange = 2;
+							specialindex = this.gm.playData.quest.failresult[1];
 						}
 					}
-					if (num4 == 1)
+					if (specialchange == 1)
 					{
-						SpecialDataTable specialDataTable3 = new SpecialDataTable();
-						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num5];
-						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable3.field[num5].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
+						SpecialDataTable specialDataTable = new SpecialDataTable();
+						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[specialindex];
+						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = member.getName() + this.gm.getTextData("questdelspecial1") + this.gm.getTextData("kakko1") + specialDataTable.field[specialindex].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questdelspecial2");
 					}
-					else if (num4 == 2)
+					else if (specialchange == 2)
 					{
-						SpecialDataTable specialDataTable4 = new SpecialDataTable();
-						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[num5];
-						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = findTeamData.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable4.field[num5].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
+						SpecialDataTable specialDataTable = new SpecialDataTable();
+						transform.FindChild("Alert/Panelpay/SpecialIcon").GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/icon/icon_special")[specialindex];
+						transform.FindChild("Alert/Panelpay/TextSpecial").GetComponent<Text>().text = member.getName() + this.gm.getTextData("questaddspecial1") + this.gm.getTextData("kakko1") + specialDataTable.field[specialindex].name[this.gm.language] + this.gm.getTextData("kakko2") + this.gm.getTextData("questaddspecial2");
 					}
 				}
 			}
-			transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = text;
-			transform.FindChild("Alert/Textquest").GetComponent<Text>().text = text2;
+			transform.FindChild("Alert/Texttitle").GetComponent<Text>().text = title;
+			transform.FindChild("Alert/Textquest").GetComponent<Text>().text = message;
 			this.panelresult.SetActive(true);
 			this.panelpay.SetActive(true);
-			if (text3 == "questsuccess")
+			if (resultsound == "questsuccess")
 			{
 				transform.FindChild("Panelresult/ButtonCheck/Text").GetComponent<Text>().text = this.gm.getTextData("goodjob");
 			}
@@ -241,7 +241,7 @@ public class menuquest:DefenseRPG2
 				transform.FindChild("Panelresult/ButtonCheck/Text").GetComponent<Text>().text = this.gm.getTextData("badjob");
 			}
 			// The sound name doubles as the outcome flag passed to showResult.
-			StartCoroutine(this.showResult(text3));
+			StartCoroutine(this.showResult(resultsound));
 		}
 	}
 
@@ -325,9 +325,9 @@ public class menuquest:DefenseRPG2
 			}
 			else
 			{
-				Vector3 localScale2 = gameObject.GetComponent<RectTransform>().localScale;
-				localScale2.y -= 5f * Time.deltaTime;
-				gameObject.GetComponent<RectTransform>().localScale = localScale2;
+				Vector3 localScale = gameObject.GetComponent<RectTransform>().localScale;
+				localScale.y -= 5f * Time.deltaTime;
+				gameObject.GetComponent<RectTransform>().localScale = localScale;
 			}
 		}
 	}
@@ -352,24 +352,24 @@ public class menuquest:DefenseRPG2
 				this.mm.dialogalert.GetComponent<dialogalert>().init(Resources.Load<Sprite>("Image/icon/icon_error"), this.gm.getTextData("alert_shortpopulation"), string.Empty, "error");
 				return;
 			}
-			CharDataField charDataField = new CharDataField();
+			CharDataField newchar = new CharDataField();
 			JobDataField[] schoolJob = this.gm.playData.getSchoolJob();
-			charDataField.createNewchar(schoolJob[UnityEngine.Random.Range(0, schoolJob.Length)].id, true);
+			newchar.createNewchar(schoolJob[UnityEngine.Random.Range(0, schoolJob.Length)].id, true);
 			int totalBuildLevel = this.gm.playData.getTotalBuildLevel("training");
 			// Each training building level gives one level-up. Setting exp to the next threshold
 			// makes each upLevel call succeed.
 			for (int i = 0; i < totalBuildLevel; i++)
 			{
-				charDataField.exp = charDataField.getNextExp();
-				charDataField.upLevel();
+				newchar.exp = newchar.getNextExp();
+				newchar.upLevel();
 			}
 			// The clone is what joins the team. It is set to 100 max HP and full HP.
-			CharDataField charDataField2 = charDataField.clone();
-			charDataField2.setMaxhp(100);
-			charDataField2.setHp(100);
-			this.geniusid = this.gm.playData.addTeamData(charDataField2);
-			Sprite sprite = Resources.LoadAll<Sprite>("Image/char/" + charDataField2.image + "_" + charDataField2.sex)[0];
-			string info = charDataField2.getName() + this.gm.getTextData("alert_newteam");
+			CharDataField recruit = newchar.clone();
+			recruit.setMaxhp(100);
+			recruit.setHp(100);
+			this.geniusid = this.gm.playData.addTeamData(recruit);
+			Sprite sprite = Resources.LoadAll<Sprite>("Image/char/" + recruit.image + "_" + recruit.sex)[0];
+			string info = recruit.getName() + this.gm.getTextData("alert_newteam");
 			this.mm.dialogalert.GetComponent<dialogalert>().init(sprite, info, string.Empty, "newteam");
 			this.gm.playData.quest = null;
 			this.unloadmode = 3;
@@ -387,16 +387,16 @@ public class menuquest:DefenseRPG2
 				return;
 			}
 			// A clone of returnteam is added, not returnteam itself.
-			CharDataField charDataField3 = this.gm.playData.returnteam.clone();
+			CharDataField returner = this.gm.playData.returnteam.clone();
 			// The returning member leaves the retired list, so it is not held both as retired and
 			// active.
-			this.gm.playData.retiredata.Remove(charDataField3.id);
-			charDataField3.setMaxhp(100);
-			charDataField3.setHp(100);
-			this.geniusid = this.gm.playData.addTeamData(charDataField3);
-			Sprite sprite2 = Resources.LoadAll<Sprite>("Image/char/" + charDataField3.image + "_" + charDataField3.sex)[0];
-			string info2 = charDataField3.getName() + this.gm.getTextData("alert_newteam");
-			this.mm.dialogalert.GetComponent<dialogalert>().init(sprite2, info2, string.Empty, "newteam");
+			this.gm.playData.retiredata.Remove(returner.id);
+			returner.setMaxhp(100);
+			returner.setHp(100);
+			this.geniusid = this.gm.playData.addTeamData(returner);
+			Sprite sprite = Resources.LoadAll<Sprite>("Image/char/" + returner.image + "_" + returner.sex)[0];
+			string info = returner.getName() + this.gm.getTextData("alert_newteam");
+			this.mm.dialogalert.GetComponent<dialogalert>().init(sprite, info, string.Empty, "newteam");
 			this.gm.playData.quest = null;
 			this.unloadmode = 3;
 		}
