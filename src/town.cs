@@ -97,7 +97,7 @@ public class town : DefenseRPG2 {
             }
             // Picks a lane from 0 to 14, which is encoded into the object's name.
             int pos = UnityEngine.Random.Range(0, 15);
-            GameObject obj = (GameObject)gm.instancePrefab("civ");
+            GameObject obj = gm.instancePrefab("civ");
             obj.name = "civ" + pos;
             obj.transform.SetParent(gameObject.transform);
             obj.GetComponent<effectCiv>().initCiv(way);
@@ -118,7 +118,7 @@ public class town : DefenseRPG2 {
             {
                 way = "leftright";
             }
-            GameObject obj = (GameObject)gm.instancePrefab("bird");
+            GameObject obj = gm.instancePrefab("bird");
             obj.transform.SetParent(gameObject.transform);
             obj.GetComponent<effectCiv>().initBird(way);
             birdcount = 0;
@@ -357,7 +357,7 @@ public class town : DefenseRPG2 {
         // After 2 s the shadow appears. The battle then starts after the given wait, and the
         // shadow is removed last.
         yield return new WaitForSeconds(2.0f);
-        GameObject obj = (GameObject)gm.instancePrefab("bossshadow");
+        GameObject obj = gm.instancePrefab("bossshadow");
         gm.SendMessage("playBGM", "bossshadow");
         yield return new WaitForSeconds(waittime);
         // 戦闘シーンを表示
@@ -627,7 +627,7 @@ public class town : DefenseRPG2 {
                 // A member in a dungeon takes damage when a roll against its difficulty beats a
                 // roll against the member's attack and intellect. On that outcome the member
                 // advances at most half as far.
-                DungeonDataField dun = (DungeonDataField)new DungeonDataTable().field[ch.dungeonstatus];
+                DungeonDataField dun = new DungeonDataTable().field[ch.dungeonstatus];
                 ch.dungeonturn++;
                 int key = (int)((ch.getAt1(0) + ch.getAt2(0)) / 2f) + ch.getItl(0);
                 if (UnityEngine.Random.Range(0, key) < UnityEngine.Random.Range(0, dun.dif))
