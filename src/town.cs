@@ -586,15 +586,15 @@ public class town : DefenseRPG2 {
                 // dungeon.
                 if (ch.dungeonstatus == -1)
                 {
-                    int uha = (int)UnityEngine.Random.Range(ch.getStr(0) * 0.4f, ch.getStr(0) * 0.6f);
-                    ch.incHp(uha);
+                    int heal = (int)UnityEngine.Random.Range(ch.getStr(0) * 0.4f, ch.getStr(0) * 0.6f);
+                    ch.incHp(heal);
                 }
             }
         }
         // Ids are collected first and removed after the loop, because removing from the dictionary
         // while enumerating it would throw.
-        string[] num = new string[gm.playData.retiredata.Count]; 
-        int ad1 = 0;
+        string[] retireids = new string[gm.playData.retiredata.Count]; 
+        int retirecount = 0;
         // 年齢の進行処理
         if (gm.playData.month == 0)
         {
@@ -605,18 +605,18 @@ public class town : DefenseRPG2 {
                     ch.age++;
                     if(ch.age >= 70)
                     {
-                        num[ad1] = ch.id;
-                        ad1++;
+                        retireids[retirecount] = ch.id;
+                        retirecount++;
                     }
                 }
             }
         }
         // 70歳以上は引退
-        for (int i = 0; i < num.Length; i++)
+        for (int i = 0; i < retireids.Length; i++)
         {
-            if (num[i] != null)
+            if (retireids[i] != null)
             {
-                gm.playData.delRetireTeamData(num[i]);
+                gm.playData.delRetireTeamData(retireids[i]);
             }
         }
         // ダンジョン処理
@@ -629,8 +629,8 @@ public class town : DefenseRPG2 {
                 // advances at most half as far.
                 DungeonDataField dun = new DungeonDataTable().field[ch.dungeonstatus];
                 ch.dungeonturn++;
-                int key = (int)((ch.getAt1(0) + ch.getAt2(0)) / 2f) + ch.getItl(0);
-                if (UnityEngine.Random.Range(0, key) < UnityEngine.Random.Range(0, dun.dif))
+                int power = (int)((ch.getAt1(0) + ch.getAt2(0)) / 2f) + ch.getItl(0);
+                if (UnityEngine.Random.Range(0, power) < UnityEngine.Random.Range(0, dun.dif))
                 {
                     int damage = (int)UnityEngine.Random.Range(dun.damage * 0.9f, dun.damage * 1.1f) - ch.getDf(0);
                     // Defence can make damage negative, so it is floored at 0.
@@ -655,15 +655,15 @@ public class town : DefenseRPG2 {
             }
         }
         // 依頼
-        int i2 = UnityEngine.Random.Range(0, 6);
+        int roll = UnityEngine.Random.Range(0, 6);
         // A quest is offered with a 1 in 6 chance each season.
-        if (i2 == 0)
+        if (roll == 0)
         {
             TextAsset textasset = Resources.Load("Data/quest") as TextAsset;
             QuestData[] quest = LitJson.JsonMapper.ToObject<QuestData[]>(textasset.text);
-            i2 = UnityEngine.Random.Range(0, quest.Length);
+            roll = UnityEngine.Random.Range(0, quest.Length);
 
-            gm.playData.quest = quest[i2];
+            gm.playData.quest = quest[roll];
             // The quest is dropped if the population is too small or its season does not match. A
             // season of -1 means any season.
             if(gm.playData.quest.pop>gm.playData.getPopulation()
