@@ -227,11 +227,11 @@ public class menubuild : DefenseRPG2
 			CharDataTable characterdata = new CharDataTable ();
 			// Tower attack and spirit are the level 1 TOWER enemy's capa[2] and capa[3] times the
 			// building level, such as 5 times level 4 giving 20.
-			CharDataField bossdata = characterdata.getEnemydata ("TOWER", 1, 2).clone ();
+			CharDataField towerdata = characterdata.getEnemydata ("TOWER", 1, 2).clone ();
 			infocaption [3].text = gm.getTextData ("at_tower");
-			infotext [3].text = "" + (bossdata.capa [2] * builddata.level);
+			infotext [3].text = "" + (towerdata.capa [2] * builddata.level);
 			infocaption [4].text = gm.getTextData ("spr_tower");
-			infotext [4].text = "" + (bossdata.capa [3] * builddata.level);
+			infotext [4].text = "" + (towerdata.capa [3] * builddata.level);
 		}
 		if (builddata.id == "shop") {
 			// よろず屋
@@ -305,11 +305,11 @@ public class menubuild : DefenseRPG2
 			}
 			initButton ("icon_build", "buildlevelup", "" + builddattable.getCostRebuild (builddata), true, "rebuild");
 			// 情報表示
-			int num = 0;
+			int membernum = 0;
 			int totallevel = 0;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				if (chardata != null) {
-					num = num + 1;
+					membernum = membernum + 1;
 					totallevel = totallevel + chardata.level;
 				}
 			}
@@ -317,10 +317,10 @@ public class menubuild : DefenseRPG2
 			infotext [0].text = "" + gm.playData.trainingnum + " " + gm.getTextData ("point");
 			infocaption [1].text = gm.getTextData ("teamnum");
 			infotext [1].text = "" + gm.playData.getTeamDataNum ();
-			if (num > 0) {
+			if (membernum > 0) {
 				// Integer division rounds the average down, such as levels 3 and 4 giving 3; with
-				// no team, num stays 0 and the average is not shown.
-				int avelevel = totallevel / num;
+				// no team, membernum stays 0 and the average is not shown.
+				int avelevel = totallevel / membernum;
 				infocaption [2].text = gm.getTextData ("avelevel");
 				infotext [2].text = "" + avelevel;
 			}
@@ -378,18 +378,18 @@ public class menubuild : DefenseRPG2
 			initButton ("icon_cure", "allcure", "" + gm.playData.getAllCureCost (), true, "allcure");
 			initButton ("icon_build", "buildlevelup", "" + builddattable.getCostRebuild (builddata), true, "rebuild");
 			// 情報表示
-			int num = 0;
+			int damagednum = 0;
 			int totalnum = 0;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				// Counts only waiting members (dungeonstatus -1) below max HP; totalnum is the HP
 				// they are missing, such as 30/50 and 10/40 giving 2 and 50.
 				if (chardata != null && chardata.getHp () < chardata.getMaxhp () && chardata.dungeonstatus == -1) {
-					num = num + 1;
+					damagednum = damagednum + 1;
 					totalnum = totalnum + (chardata.getMaxhp () - chardata.getHp ());
 				}
 			}
 			infocaption [0].text = gm.getTextData ("damageteam");
-			infotext [0].text = "" + num;
+			infotext [0].text = "" + damagednum;
 			infocaption [1].text = gm.getTextData ("damagenum");
 			infotext [1].text = "" + totalnum;
 		}
@@ -501,15 +501,15 @@ public class menubuild : DefenseRPG2
 
 		// 潜入を行った場合
 		if (buttonid == "serch") {
-			bool cframe = false;
+			bool haswaiting = false;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				// dungeonstatus -1 marks a member waiting in town; only such members can start a
 				// dungeon run, so one is needed to open the dungeon menu.
 				if (chardata != null && chardata.dungeonstatus == -1) {
-					cframe = true;
+					haswaiting = true;
 				}
 			}
-			if (!cframe) {
+			if (!haswaiting) {
 				mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_search"), gm.getTextData ("alert_noserchableteam"), "", "error");
 				return;
 			}
@@ -519,15 +519,15 @@ public class menubuild : DefenseRPG2
 		}
 		// 潜入状況確認を行った場合
 		if (buttonid == "serchcheck") {
-			bool cframe = false;
+			bool hasaway = false;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				// Any dungeonstatus above -1 means the member is away in a dungeon; the check menu
 				// opens only if at least one is.
 				if (chardata != null && chardata.dungeonstatus > -1) {
-					cframe = true;
+					hasaway = true;
 				}
 			}
-			if (!cframe) {
+			if (!hasaway) {
 				mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_search"), gm.getTextData ("alert_nodungeonteam"), "", "error");
 				return;
 			}
@@ -561,13 +561,13 @@ public class menubuild : DefenseRPG2
 
 		// チーム確認を行った場合
 		if (buttonid == "checkteam") {
-			bool cframe = false;
+			bool hasmember = false;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				if (chardata != null) {
-					cframe = true;
+					hasmember = true;
 				}
 			}
-			if (!cframe) {
+			if (!hasmember) {
 				mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_checkteam"), gm.getTextData ("alert_noteam"), "", "error");
 				return;
 			}
@@ -577,13 +577,13 @@ public class menubuild : DefenseRPG2
 		}
 		// チーム編成を行った場合
 		if (buttonid == "equipteam") {
-			bool cframe = false;
+			bool hasmember = false;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				if (chardata != null) {
-					cframe = true;
+					hasmember = true;
 				}
 			}
-			if (!cframe) {
+			if (!hasmember) {
 				mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_checkteam"), gm.getTextData ("alert_noteam"), "", "error");
 				return;
 			}
@@ -593,13 +593,13 @@ public class menubuild : DefenseRPG2
 		}
 		// メンバー交代を行った場合
 		if (buttonid == "memberteam") {
-			bool cframe = false;
+			bool hasmember = false;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				if (chardata != null) {
-					cframe = true;
+					hasmember = true;
 				}
 			}
-			if (!cframe) {
+			if (!hasmember) {
 				mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_checkteam"), gm.getTextData ("alert_noteam"), "", "error");
 				return;
 			}
@@ -609,13 +609,13 @@ public class menubuild : DefenseRPG2
 		}
 		// チーム解散を行った場合
 		if (buttonid == "retireteam") {
-			bool cframe = false;
+			bool hasmember = false;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				if (chardata != null) {
-					cframe = true;
+					hasmember = true;
 				}
 			}
-			if (!cframe) {
+			if (!hasmember) {
 				mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_checkteam"), gm.getTextData ("alert_noteam"), "", "error");
 				return;
 			}
@@ -652,14 +652,14 @@ public class menubuild : DefenseRPG2
 		}
 		// 修錬を行った場合
 		if (buttonid == "training") {
-			bool cframe = false;
+			bool haswaiting = false;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				// Training, like dungeon runs, needs at least one member with dungeonstatus -1.
 				if (chardata != null && chardata.dungeonstatus == -1) {
-					cframe = true;
+					haswaiting = true;
 				}
 			}
-			if (!cframe) {
+			if (!haswaiting) {
 				mm.dialogalert.GetComponent<dialogalert> ().init (Resources.Load<Sprite> ("Image/icon/icon_checkteam"), gm.getTextData ("alert_nowaitingteam"), "", "error");
 				return;
 			}
@@ -717,16 +717,16 @@ public class menubuild : DefenseRPG2
 			// Counts every damaged member after the heal, including those with dungeonstatus other
 			// than -1 that the heal skipped, so the numbers here can differ from the hospital view
 			// built by initBuild, which counts only waiting members.
-			int num = 0;
+			int damagednum = 0;
 			int totalnum = 0;
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				if (chardata != null && chardata.getHp () < chardata.getMaxhp ()) {
-					num = num + 1;
+					damagednum = damagednum + 1;
 					totalnum = totalnum + (chardata.getMaxhp () - chardata.getHp ());
 				}
 			}
 			infocaption [0].text = gm.getTextData ("damageteam");
-			infotext [0].text = "" + num;
+			infotext [0].text = "" + damagednum;
 			infocaption [1].text = gm.getTextData ("damagenum");
 			infotext [1].text = "" + totalnum;
 			// initBuild rebuilds the hospital buttons so the all-cure cost shown matches the team
