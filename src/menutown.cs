@@ -113,8 +113,8 @@ public class menutown : DefenseRPG2 {
                         gm.selectbuildobj = collition2d.gameObject;
                         // The number after "build" in the object name is the index into builddata;
                         // a name like "build3" reads slot 3.
-                        int num = int.Parse(checkname.Replace("build", string.Empty));
-                        townbuild = gm.playData.builddata[num];
+                        int buildno = int.Parse(checkname.Replace("build", string.Empty));
+                        townbuild = gm.playData.builddata[buildno];
                         // Collecting income takes priority over opening the menu; a building with
                         // stored income only pays out on that tap.
                         if (townbuild != null && townbuild.income > 0) {
@@ -194,11 +194,11 @@ public class menutown : DefenseRPG2 {
         if (gm.selectbuildid == "Wall") {
             mm.menubuild.GetComponent<menubuild>().init();
         } else {
-            int num = int.Parse(gm.selectbuildid.Replace("build", string.Empty));
-            TownBuildData townbuild = gm.playData.builddata[num];
+            int buildno = int.Parse(gm.selectbuildid.Replace("build", string.Empty));
+            TownBuildData townbuild = gm.playData.builddata[buildno];
             // A vancatlot building gets its own menu and is given the building index.
             if (townbuild.id == "vancatlot") {
-                mm.menuvancatlot.GetComponent<menuvancatlot>().init(num);
+                mm.menuvancatlot.GetComponent<menuvancatlot>().init(buildno);
 
             }else {
                 mm.menubuild.GetComponent<menubuild>().init();
