@@ -184,7 +184,7 @@ public class dialogdungeonresult : DefenseRPG2
 			gm.playData.incDungeonnum(dungeontable.field[getchardata.dungeonstatus].id);
 
 			transform.FindChild("Info/Capa/Image").GetComponent<Image>().sprite =
-				(Sprite)Resources.LoadAll<Sprite>("Image/char/" + getchardata.image + "_" + getchardata.sex)[0];
+				Resources.LoadAll<Sprite>("Image/char/" + getchardata.image + "_" + getchardata.sex)[0];
 
 			transform.FindChild("Info/Capa/Caption").GetComponent<Text>().text = "" + gm.getTextData(getMode);
 			transform.FindChild("Info/Capa/Name").GetComponent<Text>().text = "" + getchardata.getName();

@@ -50,7 +50,7 @@ public class menudungeon : DefenseRPG2
 
 			// The icon file name uses the table index i, so the icon assets must be numbered in
 			// table order.
-			buttonList[num].transform.FindChild("Image").GetComponent<Image>().sprite = (Sprite)Resources.Load<Sprite>("Image/icon/icon_dungeon" + i);
+			buttonList[num].transform.FindChild("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/icon/icon_dungeon" + i);
 			buttonList[num].transform.FindChild("TextName").gameObject.GetComponent<Text>().text = dungeontable.field[i].name[gm.language];
 			buttonList[num].transform.FindChild("Text").gameObject.GetComponent<Text>().text = dungeontable.field[i].text[gm.language];
 

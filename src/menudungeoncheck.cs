@@ -61,11 +61,11 @@ public class menudungeoncheck : DefenseRPG2
 					buttonList[num].transform.localScale = new Vector3(1, 1, 1);
 
 					buttonList[num].transform.FindChild("ImageDungeon").GetComponent<Image>().sprite =
-						(Sprite)Resources.Load<Sprite>("Image/dungeon/dungeon" + p.dungeonstatus);
+						Resources.Load<Sprite>("Image/dungeon/dungeon" + p.dungeonstatus);
 
 					buttonList[num].transform.FindChild("TextDungeon").gameObject.GetComponent<Text>().text = dungeontable.field[p.dungeonstatus].name[gm.language];
 					buttonList[num].transform.FindChild("ImageDungeon/ImageChar").GetComponent<Image>().sprite =
-						(Sprite)Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[8];
+						Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[8];
 					buttonList[num].transform.FindChild("TextName").gameObject.GetComponent<Text>().text = p.getName();
 					buttonList[num].transform.FindChild("TextHp").gameObject.GetComponent<Text>().text = p.getHp() + " / " + p.getMaxhp();
 					buttonList[num].transform.FindChild("TextTurn").gameObject.GetComponent<Text>().text = p.dungeonturn + gm.getTextData("theturn");
