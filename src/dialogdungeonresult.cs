@@ -138,9 +138,9 @@ public class dialogdungeonresult : DefenseRPG2
 	private bool checkReturn()
 	{
 
-		CharDataField getchardata = null;
-		bool getstatus = false;
-		string getMode = string.Empty;
+		CharDataField returnchar = null;
+		bool isreturn = false;
+		string result = string.Empty;
 
 		foreach (CharDataField p in gm.playData.getTeamData().Values)
 		{
@@ -158,17 +158,17 @@ public class dialogdungeonresult : DefenseRPG2
 					// still counts as a success.
 					if (p.progress >= currentdungeon.depth)
 					{
-						getchardata = p;
-						getstatus = true;
-						getMode = "success";
+						returnchar = p;
+						isreturn = true;
+						result = "success";
 						break;
 					}
 
 					if (p.getHp() <= 0)
 					{
-						getchardata = p;
-						getstatus = true;
-						getMode = "failure";
+						returnchar = p;
+						isreturn = true;
+						result = "failure";
 						break;
 					}
 
@@ -177,33 +177,33 @@ public class dialogdungeonresult : DefenseRPG2
 			}
 		}
 
-		if (getstatus)
+		if (isreturn)
 		{
 
 			DungeonDataTable dungeontable = new DungeonDataTable();
-			gm.playData.incDungeonnum(dungeontable.field[getchardata.dungeonstatus].id);
+			gm.playData.incDungeonnum(dungeontable.field[returnchar.dungeonstatus].id);
 
 			transform.FindChild("Info/Capa/Image").GetComponent<Image>().sprite =
-				Resources.LoadAll<Sprite>("Image/char/" + getchardata.image + "_" + getchardata.sex)[0];
+				Resources.LoadAll<Sprite>("Image/char/" + returnchar.image + "_" + returnchar.sex)[0];
 
-			transform.FindChild("Info/Capa/Caption").GetComponent<Text>().text = "" + gm.getTextData(getMode);
-			transform.FindChild("Info/Capa/Name").GetComponent<Text>().text = "" + getchardata.getName();
-			transform.FindChild("Info/Capa/Member").GetComponent<Text>().text = "" + getchardata.getHp() + " / " + getchardata.getMaxhp();
-			transform.FindChild("Info/Capa/Turn").GetComponent<Text>().text = "" + getchardata.dungeonturn;
-			transform.FindChild("Info/Capa/Exp").GetComponent<Text>().text = "" + getchardata.dungeonexp;
+			transform.FindChild("Info/Capa/Caption").GetComponent<Text>().text = "" + gm.getTextData(result);
+			transform.FindChild("Info/Capa/Name").GetComponent<Text>().text = "" + returnchar.getName();
+			transform.FindChild("Info/Capa/Member").GetComponent<Text>().text = "" + returnchar.getHp() + " / " + returnchar.getMaxhp();
+			transform.FindChild("Info/Capa/Turn").GetComponent<Text>().text = "" + returnchar.dungeonturn;
+			transform.FindChild("Info/Capa/Exp").GetComponent<Text>().text = "" + returnchar.dungeonexp;
 
-			if (getMode == "success")
+			if (result == "success")
 			{
-				gm.playData.setDungeonsuccess(dungeontable.field[getchardata.dungeonstatus].id, getchardata);
+				gm.playData.setDungeonsuccess(dungeontable.field[returnchar.dungeonstatus].id, returnchar);
 
-				transform.FindChild("Info/Capa/Gold").GetComponent<Text>().text = "" + getchardata.dungeongold + " G";
-				gm.playData.incMoney(getchardata.dungeongold);
+				transform.FindChild("Info/Capa/Gold").GetComponent<Text>().text = "" + returnchar.dungeongold + " G";
+				gm.playData.incMoney(returnchar.dungeongold);
 
-				transform.FindChild("Info/Capa/Item").GetComponent<Text>().text = "" + getchardata.dungeonitem.name[gm.language];
-				gm.playData.addItem(getchardata.dungeonitem);
+				transform.FindChild("Info/Capa/Item").GetComponent<Text>().text = "" + returnchar.dungeonitem.name[gm.language];
+				gm.playData.addItem(returnchar.dungeonitem);
 
 				//ダンジョンアンロック条件
-				if (dungeontable.field.Length - 1 > gm.playData.dungeonlevel && getchardata.dungeonstatus == gm.playData.dungeonlevel && Random.Range(0, 6) == 0)
+				if (dungeontable.field.Length - 1 > gm.playData.dungeonlevel && returnchar.dungeonstatus == gm.playData.dungeonlevel && Random.Range(0, 6) == 0)
 				{
 					gm.playData.dungeonlevel++;
 					if (gm.playData.dungeonlevel > new DungeonDataTable().field.Length)
@@ -215,7 +215,7 @@ public class dialogdungeonresult : DefenseRPG2
 				transform.FindChild("Info/ButtonCheck/Text").GetComponent<Text>().text = gm.getTextData("goodjob");
 			}
 
-			if (getMode == "failure")
+			if (result == "failure")
 			{
 				transform.FindChild("Info/Capa/Gold").GetComponent<Text>().text = "0 G";
 				transform.FindChild("Info/Capa/Item").GetComponent<Text>().text = "";
@@ -224,16 +224,16 @@ public class dialogdungeonresult : DefenseRPG2
 			}
 
 			//ステータスの再設定
-			getchardata.exp += getchardata.dungeonexp;
-			if (getchardata.getHp() < 1) getchardata.setHp(1);
-			getchardata.dungeonstatus = -1;
-			getchardata.dungeonturn = 0;
-			getchardata.dungeonexp = 0;
-			getchardata.dungeonitem = null;
+			returnchar.exp += returnchar.dungeonexp;
+			if (returnchar.getHp() < 1) returnchar.setHp(1);
+			returnchar.dungeonstatus = -1;
+			returnchar.dungeonturn = 0;
+			returnchar.dungeonexp = 0;
+			returnchar.dungeonitem = null;
 
 		}
 
-		return getstatus;
+		return isreturn;
 	}
 
 }

@@ -33,7 +33,7 @@ public class menudungeon : DefenseRPG2
 		buttonList = new GameObject[gm.playData.dungeonlevel + 1];
 
 		//数
-		int num = 0;
+		int buttonno = 0;
 
 		//上限値
 		int max = gm.playData.dungeonlevel + 1;
@@ -43,57 +43,57 @@ public class menudungeon : DefenseRPG2
 
 		for (int i = 0; i < max; i++)
 		{
-			buttonList[num] = Instantiate(buttonobj);
-			buttonList[num].name = "Button" + num;
-			buttonList[num].transform.SetParent(horizon.transform);
-			buttonList[num].transform.localScale = new Vector3(1, 1, 1);
+			buttonList[buttonno] = Instantiate(buttonobj);
+			buttonList[buttonno].name = "Button" + buttonno;
+			buttonList[buttonno].transform.SetParent(horizon.transform);
+			buttonList[buttonno].transform.localScale = new Vector3(1, 1, 1);
 
 			// The icon file name uses the table index i, so the icon assets must be numbered in
 			// table order.
-			buttonList[num].transform.FindChild("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/icon/icon_dungeon" + i);
-			buttonList[num].transform.FindChild("TextName").gameObject.GetComponent<Text>().text = dungeontable.field[i].name[gm.language];
-			buttonList[num].transform.FindChild("Text").gameObject.GetComponent<Text>().text = dungeontable.field[i].text[gm.language];
+			buttonList[buttonno].transform.FindChild("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/icon/icon_dungeon" + i);
+			buttonList[buttonno].transform.FindChild("TextName").gameObject.GetComponent<Text>().text = dungeontable.field[i].name[gm.language];
+			buttonList[buttonno].transform.FindChild("Text").gameObject.GetComponent<Text>().text = dungeontable.field[i].text[gm.language];
 
 			DungeonSuccess ds = gm.playData.getFindDungeonData(dungeontable.field[i].id);
-			buttonList[num].transform.FindChild("Panel/num").gameObject.GetComponent<Text>().text = "" + ds.num;
-			buttonList[num].transform.FindChild("Panel/success").gameObject.GetComponent<Text>().text = "" + ds.success;
+			buttonList[buttonno].transform.FindChild("Panel/num").gameObject.GetComponent<Text>().text = "" + ds.num;
+			buttonList[buttonno].transform.FindChild("Panel/success").gameObject.GetComponent<Text>().text = "" + ds.success;
 			// A rate is shown only once there is a success; num is at least success here, so the
 			// division has a nonzero divisor. Example: 3 successes in 4 runs gives 75 %.
 			if (ds.success > 0)
 			{
 				float rate = (float)ds.success / (float)ds.num;
-				buttonList[num].transform.FindChild("Panel/rate").gameObject.GetComponent<Text>().text = "" + Mathf.RoundToInt(rate * 100) + " %";
+				buttonList[buttonno].transform.FindChild("Panel/rate").gameObject.GetComponent<Text>().text = "" + Mathf.RoundToInt(rate * 100) + " %";
 			}
 			else
 			{
-				buttonList[num].transform.FindChild("Panel/rate").gameObject.GetComponent<Text>().text = "-- %";
+				buttonList[buttonno].transform.FindChild("Panel/rate").gameObject.GetComponent<Text>().text = "-- %";
 			}
 			// Zero in either bound means no record yet, so a dash is shown instead of a range like
 			// "0 - 0".
 			if (ds.maxlv > 0 && ds.minlv > 0)
 			{
-				buttonList[num].transform.FindChild("Panel/level").gameObject.GetComponent<Text>().text = "" + ds.minlv + " - " + ds.maxlv;
+				buttonList[buttonno].transform.FindChild("Panel/level").gameObject.GetComponent<Text>().text = "" + ds.minlv + " - " + ds.maxlv;
 			}
 			else
 			{
-				buttonList[num].transform.FindChild("Panel/level").gameObject.GetComponent<Text>().text = "---";
+				buttonList[buttonno].transform.FindChild("Panel/level").gameObject.GetComponent<Text>().text = "---";
 			}
 			if (ds.maxturn > 0 && ds.minturn > 0)
 			{
-				buttonList[num].transform.FindChild("Panel/turn").gameObject.GetComponent<Text>().text = "" + ds.minturn + " - " + ds.maxturn;
+				buttonList[buttonno].transform.FindChild("Panel/turn").gameObject.GetComponent<Text>().text = "" + ds.minturn + " - " + ds.maxturn;
 			}
 			else
 			{
-				buttonList[num].transform.FindChild("Panel/turn").gameObject.GetComponent<Text>().text = "---";
+				buttonList[buttonno].transform.FindChild("Panel/turn").gameObject.GetComponent<Text>().text = "---";
 			}
 
 
-			buttonList[num].GetComponent<button>().menuobject = this.gameObject;
+			buttonList[buttonno].GetComponent<button>().menuobject = this.gameObject;
 			// The button id is the table index as text; click() stores it as the selected dungeon.
-			buttonList[num].GetComponent<button>().buttonid = "" + i;
+			buttonList[buttonno].GetComponent<button>().buttonid = "" + i;
 
 
-			num++;
+			buttonno++;
 		}
 	}
 

@@ -48,40 +48,40 @@ public class menudungeoncheck : DefenseRPG2
 		buttonList = new GameObject[teamnum];
 
 		//数
-		int num = 0;
+		int buttonno = 0;
 		foreach (CharDataField p in gm.playData.getTeamData().Values)
 		{
 			if (p != null)
 			{
 				if (p.dungeonstatus > -1)
 				{
-					buttonList[num] = Instantiate(buttonobj);
-					buttonList[num].name = "Button" + num;
-					buttonList[num].transform.SetParent(vertical.transform);
-					buttonList[num].transform.localScale = new Vector3(1, 1, 1);
+					buttonList[buttonno] = Instantiate(buttonobj);
+					buttonList[buttonno].name = "Button" + buttonno;
+					buttonList[buttonno].transform.SetParent(vertical.transform);
+					buttonList[buttonno].transform.localScale = new Vector3(1, 1, 1);
 
-					buttonList[num].transform.FindChild("ImageDungeon").GetComponent<Image>().sprite =
+					buttonList[buttonno].transform.FindChild("ImageDungeon").GetComponent<Image>().sprite =
 						Resources.Load<Sprite>("Image/dungeon/dungeon" + p.dungeonstatus);
 
-					buttonList[num].transform.FindChild("TextDungeon").gameObject.GetComponent<Text>().text = dungeontable.field[p.dungeonstatus].name[gm.language];
-					buttonList[num].transform.FindChild("ImageDungeon/ImageChar").GetComponent<Image>().sprite =
+					buttonList[buttonno].transform.FindChild("TextDungeon").gameObject.GetComponent<Text>().text = dungeontable.field[p.dungeonstatus].name[gm.language];
+					buttonList[buttonno].transform.FindChild("ImageDungeon/ImageChar").GetComponent<Image>().sprite =
 						Resources.LoadAll<Sprite>("Image/char/" + p.image + "_" + p.sex)[8];
-					buttonList[num].transform.FindChild("TextName").gameObject.GetComponent<Text>().text = p.getName();
-					buttonList[num].transform.FindChild("TextHp").gameObject.GetComponent<Text>().text = p.getHp() + " / " + p.getMaxhp();
-					buttonList[num].transform.FindChild("TextTurn").gameObject.GetComponent<Text>().text = p.dungeonturn + gm.getTextData("theturn");
+					buttonList[buttonno].transform.FindChild("TextName").gameObject.GetComponent<Text>().text = p.getName();
+					buttonList[buttonno].transform.FindChild("TextHp").gameObject.GetComponent<Text>().text = p.getHp() + " / " + p.getMaxhp();
+					buttonList[buttonno].transform.FindChild("TextTurn").gameObject.GetComponent<Text>().text = p.dungeonturn + gm.getTextData("theturn");
 
 					// Progress as a fraction of the dungeon depth, for example 3 of 10 gives 0.3,
 					// shown as 30%.
 					float per = (float)p.progress / (float)dungeontable.field[p.dungeonstatus].depth;
-					buttonList[num].transform.FindChild("TextProgress").gameObject.GetComponent<Text>().text = (int)(per * 100) + "%";
-					Vector3 prog = buttonList[num].transform.FindChild("ImageDungeon/ImageChar").GetComponent<RectTransform>().anchoredPosition;
+					buttonList[buttonno].transform.FindChild("TextProgress").gameObject.GetComponent<Text>().text = (int)(per * 100) + "%";
+					Vector3 prog = buttonList[buttonno].transform.FindChild("ImageDungeon/ImageChar").GetComponent<RectTransform>().anchoredPosition;
 					// Places the marker from x = 10 at the start to x = 280 at full depth; 0.3
 					// puts it at 91.
 					prog.x = 10 + 270 * per;
-					buttonList[num].transform.FindChild("ImageDungeon/ImageChar").GetComponent<RectTransform>().anchoredPosition = prog;
+					buttonList[buttonno].transform.FindChild("ImageDungeon/ImageChar").GetComponent<RectTransform>().anchoredPosition = prog;
 
 
-					num++;
+					buttonno++;
 				}
 			}
 		}
