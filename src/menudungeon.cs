@@ -123,8 +123,7 @@ public class menudungeon : DefenseRPG2
 		gm.SendMessage("playSE", "cancel");
 
 		//メニュー検索
-		GameObject getobject = mm.menubuild;
-		getobject.GetComponent<menubuild>().init();
+		mm.menubuild.GetComponent<menubuild>().init();
 
 		unload();
 	}
@@ -137,8 +136,7 @@ public class menudungeon : DefenseRPG2
 		gm.SendMessage("playSE", "click");
 
 		//メニュー検索
-		GameObject getobject = mm.menuchar;
-		getobject.GetComponent<menuchar>().init("dungeon");
+		mm.menuchar.GetComponent<menuchar>().init("dungeon");
 
 
 		unload();

@@ -110,8 +110,7 @@ public class menudungeoncheck : DefenseRPG2
 		gm.SendMessage("playSE", "cancel");
 
 		//メニュー検索
-		GameObject getobject = mm.menubuild;
-		getobject.GetComponent<menubuild>().init();
+		mm.menubuild.GetComponent<menubuild>().init();
 
 		unload();
 	}
