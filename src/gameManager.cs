@@ -38,7 +38,7 @@ public class gameManager : MonoBehaviour {
 	public bool isAd;
 	public string gameMode;
 	public int showmoney;
-	public int isincome;
+	public int totalincome;
 	public int diffuculty;
 	public string selectbuildid;
 	public string selectjobid;
@@ -177,7 +177,7 @@ public class gameManager : MonoBehaviour {
 	}
 	/// <summary>
 	/// Single-select buttons reset the previous selection to white and mark the new one green;
-	/// "MULTI" buttons toggle green on and off on their own and keep isButton in step with the
+	/// "MULTI" buttons toggle green on and off on their own and keep isSelected in step with the
 	/// colour.
 	/// </summary>
 	public void touchButton(GameObject buttonobj, string buttontype) {
@@ -186,10 +186,10 @@ public class gameManager : MonoBehaviour {
 		if (buttontype == "MULTI") {
 			if (buttonobj.transform.GetComponent<Image>().color ==  new Color(1, 1, 1) ) {
 				buttonobj.transform.GetComponent<Image>().color = new Color(0, 1, 0);
-				buttonobj.GetComponent<button>().isButton = true;
+				buttonobj.GetComponent<button>().isSelected = true;
 			} else {
 				buttonobj.transform.GetComponent<Image>().color = new Color(1, 1, 1);
-				buttonobj.GetComponent<button>().isButton = false;
+				buttonobj.GetComponent<button>().isSelected = false;
 			}
 		} else {
 			selectbutton = buttonobj;

@@ -40,7 +40,7 @@ public class menutown : DefenseRPG2 {
         }
         // Only one popup is shown per call, in this order: tutorial steps first, then review
         // prompts, then an ad.
-        if (gm.playData.tutorial == 2 && gm.playData.tutorial_income==1 && gm.isincome>0) {
+        if (gm.playData.tutorial == 2 && gm.playData.tutorial_income==1 && gm.totalincome>0) {
             mm.tutorial.GetComponent<tutorialManager>().init("income");
         } else
         if (gm.playData.tutorial == 2 && gm.playData.tutorial_town2 == 1) {

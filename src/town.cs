@@ -533,7 +533,7 @@ public class town : DefenseRPG2 {
             }
         }
         // 施設による生産量の回復
-        gm.isincome = 0;
+        gm.totalincome = 0;
         for (int i = 0; i < gm.playData.builddata.Length; i++)
         {
             //マーケットによる収入
@@ -568,7 +568,7 @@ public class town : DefenseRPG2 {
             }
 
             // Holds the total uncollected income across all buildings.
-            gm.isincome += gm.playData.builddata[i].income;
+            gm.totalincome += gm.playData.builddata[i].income;
         }
         // 訓練兵の人数回復
         gm.playData.trainingnum = gm.playData.getTrainingableNum();
