@@ -20,18 +20,18 @@ public class menucheat : DefenseRPG2 {
 	/// These counters build up from button presses and take effect only in confirm(). init() sets
 	/// them back to zero.
 	/// </summary>
-	private int moneytime;
+	private int moneycount;
 	private bool peoplemax;
-	private int leveltime;
-	private int agetime;
+	private int levelcount;
+	private int agecount;
 
 	public void init(){
 		GetComponent<RectTransform> ().anchoredPosition = new Vector3 (0, 0, 0);
 		showCheat ();
-		moneytime = 0;
+		moneycount = 0;
 		peoplemax = false;
-		leveltime = 0;
-		agetime = 0;
+		levelcount = 0;
+		agecount = 0;
 	}
 	
 	public void unload(){
@@ -123,7 +123,7 @@ public class menucheat : DefenseRPG2 {
 
 	void upMoney(){
 		gm.SendMessage ("playSE", "cheat");
-		moneytime++;
+		moneycount++;
 	}
 
 	void upPeople(){
@@ -133,12 +133,12 @@ public class menucheat : DefenseRPG2 {
 
 	void upLevel(){
 		gm.SendMessage ("playSE", "cheat");
-		leveltime++;
+		levelcount++;
 	}
 
 	void upAge(){
 		gm.SendMessage ("playSE", "cheat");
-		agetime++;
+		agecount++;
 	}
 
 	void setFame(){
@@ -250,7 +250,7 @@ public class menucheat : DefenseRPG2 {
 			}
 			
 			// Each upMoney press adds 1,000,000; three presses add 3,000,000.
-			for (int i=0; i < moneytime; i++) {
+			for (int i=0; i < moneycount; i++) {
 				gm.playData.incMoney (1000000);
 			}
 			
@@ -268,8 +268,8 @@ public class menucheat : DefenseRPG2 {
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				if (chardata != null) {
 					// Each level step first adds exactly the experience needed for the next level,
-					// then levels up. With leveltime 2, every team member gains two levels.
-					for (int i=0; i < leveltime; i++) {
+					// then levels up. With levelcount 2, every team member gains two levels.
+					for (int i=0; i < levelcount; i++) {
 						chardata.exp += chardata.getNextExp ();
 						chardata.upLevel ();
 					}
@@ -278,14 +278,14 @@ public class menucheat : DefenseRPG2 {
 
 			foreach (CharDataField chardata in gm.playData.getTeamData().Values) {
 				if (chardata != null) {
-					chardata.age += agetime;
+					chardata.age += agecount;
 				}
 			}
 
-			// Retired characters age as well, by the same agetime as the team.
+			// Retired characters age as well, by the same agecount as the team.
 			foreach (CharDataField chardata in gm.playData.retiredata.Values) {
 				if (chardata != null) {
-					chardata.age += agetime;
+					chardata.age += agecount;
 				}
 			}
 		}
