@@ -22,7 +22,7 @@ public class effectEnemy : DefenseRPG2 {
 	private int enemyno;
 	private int counttime;
 	private int statusno;
-	private List<Sprite> list;
+	private List<Sprite> statusicons;
 	private Image iconobj;
 	private CharDataField changedata;
 	private Vector3 basepos;
@@ -60,30 +60,30 @@ public class effectEnemy : DefenseRPG2 {
 					if(!this.isrestart){
 						this.isrestart = true;
 						//ステータスリストを取得
-						this.list = new List<Sprite>();
+						this.statusicons = new List<Sprite>();
 						for(int i = 0; i < chardata.statusup.Length; i++){
 							if(chardata.statusup[i] != 0){
-								this.list.Add(Resources.LoadAll<Sprite>("Image/icon/icon_statusup")[i]);
+								this.statusicons.Add(Resources.LoadAll<Sprite>("Image/icon/icon_statusup")[i]);
 							}
 						}
 						for(int i = 0; i < chardata.statusdown.Length; i++){
 							if(chardata.statusdown[i] != 0){
-								this.list.Add(Resources.LoadAll<Sprite>("Image/icon/icon_statusdown")[i]);
+								this.statusicons.Add(Resources.LoadAll<Sprite>("Image/icon/icon_statusdown")[i]);
 							}
 						}
 						//表示できるものがあるならisstatusをtrue
-						if(this.list.Count > 0){
+						if(this.statusicons.Count > 0){
 							this.isstatus = true;
 						}
 					}
 					//ステータスアイコン
 					if(this.isstatus){
-						if(this.isshowturn && this.list.Count > 0){
+						if(this.isshowturn && this.statusicons.Count > 0){
 							//表示するターン
-							if(this.statusno >= this.list.Count){
+							if(this.statusno >= this.statusicons.Count){
 								this.statusno = 0;
 							}
-							this.iconobj.sprite = this.list[this.statusno];
+							this.iconobj.sprite = this.statusicons[this.statusno];
 							this.statusno++;
 							this.isshowturn = false;
 						}else{

@@ -16,7 +16,7 @@ public class effectTeam : DefenseRPG2 {
 	private int sortieno;
 	private int counttime;
 	private int statusno;
-	private List<Sprite> list;
+	private List<Sprite> statusicons;
 	private Text[] hpobj;
 	private Text[] spobj;
 	private Image iconobj;
@@ -93,21 +93,21 @@ public class effectTeam : DefenseRPG2 {
 						//ステータスリストを取得
 						Sprite[] iconup = Resources.LoadAll<Sprite>("Image/icon/icon_statusup");
 						Sprite[] icondown = Resources.LoadAll<Sprite>("Image/icon/icon_statusdown");
-						this.list = new List<Sprite>();
+						this.statusicons = new List<Sprite>();
 						for(int i = 0; i < chardata.statusup.Length; i++){
 							if(chardata.statusup[i] != 0){
 								// Relies on the sprite sheet holding at least as many frames as
 								// statusup has entries.
-								this.list.Add(iconup[i]);
+								this.statusicons.Add(iconup[i]);
 							}
 						}
 						for(int i = 0; i < chardata.statusdown.Length; i++){
 							if(chardata.statusdown[i] != 0){
-								this.list.Add(icondown[i]);
+								this.statusicons.Add(icondown[i]);
 							}
 						}
 						//表示できるものがあるならisstatusをtrue
-						if(this.list.Count > 0){
+						if(this.statusicons.Count > 0){
 							// isstatus is never set back to false here, so an emptied list still
 							// drives the blank frame.
 							this.isstatus = true;
@@ -122,12 +122,12 @@ public class effectTeam : DefenseRPG2 {
 					}
 					//ステータスアイコン
 					if(isstatus){
-						if(this.isshowturn && this.list.Count > 0){
+						if(this.isshowturn && this.statusicons.Count > 0){
 							//表示するターン
-							if(statusno >= this.list.Count){
+							if(statusno >= this.statusicons.Count){
 								statusno = 0;
 							}
-							this.iconobj.sprite = this.list[this.statusno];
+							this.iconobj.sprite = this.statusicons[this.statusno];
 							this.statusno++;
 							this.isshowturn = false;
 						}else{
