@@ -8,13 +8,13 @@ public class button : DefenseRPG2
     public GameObject menuobject;
     public string buttonid;
     public string buttontype;
-    [System.NonSerialized] public bool isButton;
+    [System.NonSerialized] public bool isSelected;
 
     // Use this for initialization
     new void Start()
     {
         base.Start();
-        this.isButton = false;
+        this.isSelected = false;
     }
 
     // Update is called once per frame

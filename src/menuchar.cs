@@ -399,7 +399,7 @@ public class menuchar : DefenseRPG2
             // click so the cost text and info panel are recomputed after training.
             foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
             {
-                if (child.gameObject.GetComponent<button>().isButton)
+                if (child.gameObject.GetComponent<button>().isSelected)
                 {
                     string charid = child.gameObject.GetComponent<button>().buttonid;
                     CharDataField selectchardata = gm.playData.getFindTeamData(charid);
@@ -914,7 +914,7 @@ public class menuchar : DefenseRPG2
         int selectnum = 0;
         foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
         {
-            if (child.gameObject.GetComponent<button>().isButton)
+            if (child.gameObject.GetComponent<button>().isSelected)
             {
                 string buttonid = child.gameObject.GetComponent<button>().buttonid;
                 CharDataField selectdata = gm.playData.getFindTeamData(buttonid);
@@ -958,7 +958,7 @@ public class menuchar : DefenseRPG2
 
         foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
         {
-            if (child.gameObject.GetComponent<button>().isButton)
+            if (child.gameObject.GetComponent<button>().isSelected)
             {
                 string buttonid = child.gameObject.GetComponent<button>().buttonid;
                 CharDataField selectdata = gm.playData.getFindTeamData(buttonid);
@@ -1005,7 +1005,7 @@ public class menuchar : DefenseRPG2
         int cost = 0;
         foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
         {
-            if (child.gameObject.GetComponent<button>().isButton)
+            if (child.gameObject.GetComponent<button>().isSelected)
             {
                 string buttonid = child.gameObject.GetComponent<button>().buttonid;
                 CharDataField selectdata = gm.playData.getFindTeamData(buttonid);
@@ -1035,7 +1035,7 @@ public class menuchar : DefenseRPG2
 
         foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
         {
-            if (child.gameObject.GetComponent<button>().isButton)
+            if (child.gameObject.GetComponent<button>().isSelected)
             {
                 string buttonid = child.gameObject.GetComponent<button>().buttonid;
                 CharDataField selectdata = gm.playData.getFindTeamData(buttonid);
@@ -1142,7 +1142,7 @@ public class menuchar : DefenseRPG2
             int selectnum = 0;
             foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
             {
-                if (child.gameObject.GetComponent<button>().isButton)
+                if (child.gameObject.GetComponent<button>().isSelected)
                 {
                     string charid = child.gameObject.GetComponent<button>().buttonid;
                     CharDataField selectdata = gm.playData.getFindTeamData(charid);
@@ -1169,7 +1169,7 @@ public class menuchar : DefenseRPG2
             int cost = 0;
             foreach (Transform child in transform.FindChild("ScrollView/Vertical").gameObject.transform)
             {
-                if (child.gameObject.GetComponent<button>().isButton)
+                if (child.gameObject.GetComponent<button>().isSelected)
                 {
                     string charid = child.gameObject.GetComponent<button>().buttonid;
                     CharDataField selectdata = gm.playData.getFindTeamData(charid);

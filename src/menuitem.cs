@@ -275,7 +275,7 @@ public class menuitem : DefenseRPG2 {
 		GameObject vertical = this.transform.FindChild ("ScrollView/Vertical").gameObject;
 		
 		foreach (Transform child in vertical.transform) {
-			if(child.gameObject.GetComponent<button>().isButton){
+			if(child.gameObject.GetComponent<button>().isSelected){
 				string buttonid = child.gameObject.GetComponent<button>().buttonid;
 				ItemDataField itemdata = gm.playData.getFindDepotData(buttonid);
 				// Only unequipped items with an orb ask for confirmation first, because sell()
@@ -303,7 +303,7 @@ public class menuitem : DefenseRPG2 {
 		bool isCanSell = false;
 		GameObject vertical = this.transform.FindChild ("ScrollView/Vertical").gameObject;
 		foreach (Transform child in vertical.transform) {
-			if(child.gameObject.GetComponent<button>().isButton){
+			if(child.gameObject.GetComponent<button>().isSelected){
 				isSelect = true;
 				string buttonid = child.gameObject.GetComponent<button>().buttonid;
 				ItemDataField itemdata = gm.playData.getFindDepotData(buttonid);
@@ -661,7 +661,7 @@ public class menuitem : DefenseRPG2 {
 					prefab.GetComponent<button>().buttonid = itemdata.bag;
 					prefab.GetComponent<button>().menuobject = this.gameObject;
 					// Only sell and checkitem allow several buttons to be picked at once; sell()
-					// and actionSell() walk every child with isButton set rather than reading
+					// and actionSell() walk every child with isSelected set rather than reading
 					// selectitemid.
 					if(mode == "sell" || mode == "checkitem"){
 						prefab.GetComponent<button>().buttontype = "MULTI";
