@@ -14,7 +14,7 @@ public class menucommand : DefenseRPG2 {
     private bool istouch;
     private int isinput;
     private int count;
-    private string statusdown;
+    private string statusskillid;
     
     public menucommand(){
 
@@ -45,12 +45,12 @@ public class menucommand : DefenseRPG2 {
         // always takes the commandConfuse branch, so the 10% roll after it never runs.
         if(bm.commandchar.statusdown[2] != 0 && isnormal){ // 戦闘不能
             isnormal = false;
-            statusdown = "TURN-FALLING";
+            statusskillid = "TURN-FALLING";
             StartCoroutine(commandCantaction());
         }
         if(bm.commandchar.statusdown[3] != 0 && isnormal){ // 睡眠
             isnormal = false;
-            statusdown = "TURN-SLEEPING";
+            statusskillid = "TURN-SLEEPING";
             StartCoroutine(commandCantaction());
         }
         if(bm.commandchar.statusdown[4] != 0 && isnormal){ // 混乱
@@ -195,7 +195,7 @@ public class menucommand : DefenseRPG2 {
         //空白時間を作る
         yield return new WaitForSeconds(1.0f);
         //固定
-        SkillDataField motionskill = gm.getFindSkillData(statusdown);
+        SkillDataField motionskill = gm.getFindSkillData(statusskillid);
         int skillnum = motionskill.num;
 
         UseSkillData[] useskilldata = new UseSkillData[skillnum];
