@@ -9,7 +9,7 @@ public class menuquest:DefenseRPG2
 	private bool ishide;
 
 	private bool istouch;
-	private string geniusid;
+	private string newteamid;
 
 	private int gold;
 	private int unloadmode;
@@ -316,9 +316,9 @@ public class menuquest:DefenseRPG2
 				}
 				else if (this.unloadmode == 3)
 				{
-					// geniusid was set when the recruit was added, so the team screen opens on the
+					// newteamid was set when the recruit was added, so the team screen opens on the
 					// new member.
-					this.gm.selectcharid = this.geniusid;
+					this.gm.selectcharid = this.newteamid;
 					this.mm.menuchar.GetComponent<menuchar>().init("checkteam2");
 					this.unload();
 				}
@@ -367,7 +367,7 @@ public class menuquest:DefenseRPG2
 			CharDataField recruit = newchar.clone();
 			recruit.setMaxhp(100);
 			recruit.setHp(100);
-			this.geniusid = this.gm.playData.addTeamData(recruit);
+			this.newteamid = this.gm.playData.addTeamData(recruit);
 			Sprite sprite = Resources.LoadAll<Sprite>("Image/char/" + recruit.image + "_" + recruit.sex)[0];
 			string info = recruit.getName() + this.gm.getTextData("alert_newteam");
 			this.mm.dialogalert.GetComponent<dialogalert>().init(sprite, info, string.Empty, "newteam");
@@ -393,7 +393,7 @@ public class menuquest:DefenseRPG2
 			this.gm.playData.retiredata.Remove(returner.id);
 			returner.setMaxhp(100);
 			returner.setHp(100);
-			this.geniusid = this.gm.playData.addTeamData(returner);
+			this.newteamid = this.gm.playData.addTeamData(returner);
 			Sprite sprite = Resources.LoadAll<Sprite>("Image/char/" + returner.image + "_" + returner.sex)[0];
 			string info = returner.getName() + this.gm.getTextData("alert_newteam");
 			this.mm.dialogalert.GetComponent<dialogalert>().init(sprite, info, string.Empty, "newteam");
