@@ -211,12 +211,10 @@ namespace UnityEngine
                 if (pair.Key is MonoBehaviour || (pair.Key is Component && !(pair.Key is Transform)))
                     CopyFields((Component)pair.Key, (Component)pair.Value, map);
             copy.selfActive = true;
-            roots().Add(copy);
+            Engine.roots.Add(copy);
             Engine.AwakeTree(copy);
             return copy;
         }
-
-        static List<GameObject> roots() { return Engine.roots; }
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
