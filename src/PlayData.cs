@@ -686,7 +686,7 @@ public class PlayData {
 
 	#endregion
 
-	#region ダンジョン успех
+	#region ダンジョン成功
 
 	/// <summary>
 	/// Makes and stores an empty record on first lookup, so this never returns null.
